@@ -1,0 +1,8 @@
+namespace Animation
+{
+	public enum CharactersActions
+	{
+		Idle = 0,
+		Walk = 1,
+	}
+}

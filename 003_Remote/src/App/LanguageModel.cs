@@ -1,0 +1,5 @@
+namespace App { 
+    public class LanguageModel { 
+        public bool IsLanguageInitialized { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Character.Equipment.EquipmentModels.Weapons
+{
+    public class BaseWeaponModel : MonoBehaviour
+    {
+        public int WeaponDamage;
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using WorldObject.Base;
+using Isometric;
+
+namespace Character.Models
+{
+    public class SimpleOrientationModel : IOrientationModel
+    {
+        public IsoOrientation.IsoOrientationType Orientation { get; set; }
+        public event EventHandler<IsoOrientation.IsoOrientationType> OrientationChanged;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Commands.CommandMonobehaviour.Behaviours
+{
+    public abstract class BaseMonobehaviourCommand : MonoBehaviour, ICommand
+    {
+        public abstract void Execute();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Commands
+{
+	/// <summary>
+	/// Basic interface for implementing simple commands.
+	/// </summary>
+	public interface ICommand
+	{
+		void Execute();
+	}
+}

@@ -1,0 +1,9 @@
+using RSG;
+
+namespace Commands.PromiseCommands.Interfaces
+{
+	public interface IChainablePromiseCommand
+	{
+		IPromise Execute();
+	}
+}

@@ -1,0 +1,7 @@
+namespace Constants 
+{
+    public class Tags 
+    {
+        public const string NPC_TAG = "NPC";
+    }
+}

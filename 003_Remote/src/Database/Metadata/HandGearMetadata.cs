@@ -1,0 +1,6 @@
+namespace Database.Metadata
+{
+    public class HandGearMetadata : CharacterObjectMetadata
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Database.Metadata
+{
+    public interface ICategorized
+    {
+        List<Category> Categories { get; set; }
+    }
+}

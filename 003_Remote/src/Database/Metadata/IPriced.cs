@@ -1,0 +1,7 @@
+namespace Database.Metadata
+{
+    public interface IPriced
+    {
+        int Price { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Database.Rules.Prerequisites
+{
+    public interface IPrerequisite
+    {
+        ValidationResult Validate();
+    }
+}

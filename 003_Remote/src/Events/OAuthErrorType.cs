@@ -1,0 +1,12 @@
+namespace Events
+{
+	public enum OAuthErrorType
+	{
+		TokenRevoked,
+		TokenExpired,
+		TokenInvalid,
+		InvalidCredentials,
+		InvalidClient,
+		Generic
+	}
+}

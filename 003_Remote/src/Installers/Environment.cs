@@ -1,0 +1,10 @@
+namespace Installers
+{
+	public enum Environment
+	{
+		LocalBuild,
+		Develop,
+		Stage,
+		Prod
+	}
+}

@@ -1,0 +1,8 @@
+namespace Isometric.IsoOrientation.Interfaces
+{
+	public interface IIsoOrientationDef
+	{
+		bool IsFourDirections { get; set; }
+		bool IsCompositeObject { get; set; }
+	}
+}

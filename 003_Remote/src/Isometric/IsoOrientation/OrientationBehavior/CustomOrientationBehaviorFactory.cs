@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using IsoTools;
+using Isometric.IsoOrientation.Interfaces;
+using Isometric.IsoOrientation.OrientationBehavior.Composite;
+using Isometric.IsoOrientation.OrientationBehavior.Simple;
+using JetBrains.Annotations;
+using UnityEngine;
+using Zenject;
+
+namespace Isometric.IsoOrientation.OrientationBehavior
+{
+	public class CustomOrientationBehaviorFactory : IFactory<GameObject, IIsoOrientationDef, IOrientationBehavior>
+	{
+		private readonly DiContainer container;
+
+		[UsedImplicitly]
+		public CustomOrientationBehaviorFactory(DiContainer container)
+		{
+			this.container = container;
+		}
+
+		public IOrientationBehavior Create(GameObject parent, IIsoOrientationDef def)
+		{
+			var notClicObject = 0;
+			if (parent.GetComponent<NpcReceiverList>() != null && parent.GetComponent<NpcReceiverList>().NpcReceivers.Count != 0)
+			{
+				notClicObject = 1;
+			}
+			var rootIsoObject = parent.GetComponent<IsoObject>();
+
+			if (def.IsCompositeObject)
+			{
+				var modelIsoObjects = parent.GetComponentsInChildren<IsoObject>().ToList();
+				modelIsoObjects.Remove(rootIsoObject);
+
+				return container.Instantiate<SingleVisualCompositeOrientator>(new List<object> {rootIsoObject, modelIsoObjects});
+			}
+			var visualChildCount = parent.transform.GetChild(0).childCount;
+			if (def.IsFourDirections)
+			{
+				if (visualChildCount == 2+notClicObject)
+				{
+					return container.Instantiate<FourSidesTwoVisualSimpleOrientator>(new[] {rootIsoObject});
+				}
+				if (visualChildCount == 4+notClicObject)
+				{
+					return container.Instantiate<FourSideFourVisualSimpleOrientator>(new[] {rootIsoObject});
+				}
+			}
+			else
+			{
+				if (visualChildCount == 1+notClicObject)
+				{
+					return container.Instantiate<SingleVisualSimpleOrientator>(new[] {rootIsoObject});
+				}
+				if (visualChildCount == 2+notClicObject)
+				{
+					return container.Instantiate<TwoSideSimpleOrientator>(new[] {rootIsoObject});
+				}
+			}
+
+			return container.Instantiate<SingleVisualSimpleOrientator>(new[] {rootIsoObject});
+		}
+
+	}
+
+	public class OrientationBehaviorFactory : PlaceholderFactory<GameObject, IIsoOrientationDef, IOrientationBehavior>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Lights
+{
+    public class DontReceiveLight : MonoBehaviour {}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Lights
+{
+	public interface ILightableModel
+	{
+		bool LightState { get; set; }
+
+		event EventHandler LightStateChanged;
+	}
+}

@@ -1,0 +1,105 @@
+using UI;
+using Zenject;
+using System;
+using Commands.QueryCommands;
+using MainMenu.Commands;
+using MainMenu.Model;
+using Remote;
+using Remote.WebServices.Responses.MixedEntities;
+using RSG;
+using UI.UIElements.Popup;
+using UI.UIs.LoginFlow.ClassRoomCode;
+using Users;
+using Users.Interfaces;
+using Users.QueryConditions;
+using Utils;
+using UnityEngine;
+
+namespace LoginScreen.LoginFlow.ClassroomCode
+{
+    public class NoClassroomCodeController : BaseLoginController<NoClassroomCodeView, BaseLoginView.Factory<NoClassroomCodeView>>, IPopupContentController
+    {
+        private readonly AddToClassCommand.Factory addToClassCommandFactory;
+        private readonly ClassroomCodeController.Factory classRoomControllerFactory;
+        private readonly LoginScreenModel loginScreenModel;
+        private readonly LoginPopupModel model;
+        private readonly IUIManager uiManager;
+
+        private ClassroomCodeController classroomCodeController;
+
+        public NoClassroomCodeController(BaseLoginView.Factory<NoClassroomCodeView> viewFactory, LoginPopupModel model,
+            ClassroomCodeController.Factory classRoomControllerFactory, AddToClassCommand.Factory addToClassCommandFactory, IUIManager uiManager, LoginScreenModel loginScreenModel)
+            : base(viewFactory)
+        {
+            this.addToClassCommandFactory = addToClassCommandFactory;
+            this.model = model;
+            this.classRoomControllerFactory = classRoomControllerFactory;
+            this.uiManager = uiManager;
+            this.loginScreenModel = loginScreenModel;
+        }
+
+        public override IPromise Show()
+        {
+            return base.Show().Then(() =>
+            {
+                view.GoToPortfolioClicked += ViewOnGoToPortfolioClicked;
+                classroomCodeController = classRoomControllerFactory.Create(view);
+                classroomCodeController.GoBackEvent += OnGoBack;
+                classroomCodeController.ClassroomVerifiedEvent += OnClassroomVerified;
+                classroomCodeController.ClassroomConfirmedEvent += OnClassroomConfirmed;
+                classroomCodeController.Show();
+            });
+        }
+
+        public override IPromise Hide()
+        {
+            view.GoToPortfolioClicked -= ViewOnGoToPortfolioClicked;
+            classroomCodeController.GoBackEvent -= OnGoBack;
+            classroomCodeController.ClassroomVerifiedEvent -= OnClassroomVerified;
+            classroomCodeController.ClassroomConfirmedEvent -= OnClassroomConfirmed;
+            classroomCodeController.Hide();
+            return base.Hide();
+        }
+
+        private void ViewOnGoToPortfolioClicked(object sender, EventArgs e)
+        {
+            model.CurrentState = LoginPopupModel.LoginPopupState.LoginSuccess;
+            loginScreenModel.MainMenuDeepLink = "Portfolio"; // Deeplink to Portfolio
+        }
+
+        private void OnClassroomConfirmed(object sender, EventArgs e)
+        {
+            var command = addToClassCommandFactory.Create(model.LoggedInUser);
+            command.Classroom = model.Classroom;
+            command.Execute().Then(() =>
+                {
+                    return loginScreenModel.ClassroomManager.GetMyClassrooms(true);
+                })
+                .Then((classrooms) =>
+                {
+                    model.CurrentState = LoginPopupModel.LoginPopupState.LoginSuccess;
+                }).Catch((exception) =>
+                {
+                    var errorMessage = "";
+                    if (exception is InvalidOperationException)
+                    {
+                        return;
+                    }
+                    if (!string.IsNullOrEmpty(errorMessage))
+                    {
+                         uiManager.ShowBigBearPopUp(errorMessage, UI.UIElements.Popup.BearPopUp.BearType.OldAnimated);
+                    }
+                });
+        }
+
+        private void OnClassroomVerified(object sender, VerifyClassroomResponse e)
+        {
+            model.Classroom = e;
+        }
+
+        private void OnGoBack(object sender, EventArgs e)
+        {
+            model.GoBack();
+        }
+    }
+}

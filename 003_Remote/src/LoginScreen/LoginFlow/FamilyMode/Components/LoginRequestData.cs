@@ -1,0 +1,8 @@
+namespace LoginScreen.LoginFlow.FamilyMode.Components
+{
+    public class LoginRequestData
+    {
+        public string Username { set; get; }
+        public string Password { set; get; }
+    }
+}

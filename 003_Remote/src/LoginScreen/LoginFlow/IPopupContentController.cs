@@ -1,0 +1,10 @@
+using RSG;
+
+namespace LoginScreen.LoginFlow
+{
+	public interface IPopupContentController
+	{
+		IPromise Show();
+		IPromise Hide();
+	}
+}

@@ -1,0 +1,11 @@
+using RSG;
+
+namespace PlayMode
+{
+	public interface IPlayModeManager
+	{
+		bool IsPlayersWorld { get; }
+
+		IPromise LoadWorld();
+	}
+}

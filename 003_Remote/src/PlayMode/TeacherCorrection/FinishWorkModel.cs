@@ -1,0 +1,8 @@
+namespace PlayMode.TeacherCorrection
+{
+    public class FinishWorkModel
+    {
+        public Constants.UserChallengeStates WorkState { get; set; }
+        public string GeneralComment { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace PlayerCreation.MetadataObject
+{
+    public class AIObject : CharacterObject
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace PlayerCreation.MetadataObject
+{
+    public class BackGearObject : CharacterObject
+    {
+        public bool IsUnderHair;
+    }
+}

@@ -1,0 +1,9 @@
+using Database.Metadata;
+
+namespace PlayerCreation.MetadataObject
+{
+    public class CharacterObject : ConvertToMetaObject
+    {
+        public bool IsPlayCharGear;
+    }
+}

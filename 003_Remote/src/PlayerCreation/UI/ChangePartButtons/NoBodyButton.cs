@@ -1,0 +1,8 @@
+using Database.Metadata;
+
+namespace PlayerCreation.UI.ChangePartButtons
+{
+    public class NoBodyButton : NoPartButton<BodyMetadata>
+    {
+    }
+}

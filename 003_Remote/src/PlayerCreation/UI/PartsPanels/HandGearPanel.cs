@@ -1,0 +1,21 @@
+using JetBrains.Annotations;
+using PlayerCreation.UI.ChangePartButtons;
+using UI.UIElements.MetadataPanel;
+using UnityEngine;
+using Zenject;
+using Plugins.UnityAnimatedButton;
+using TMPro;
+using UI.StillLoader;
+using ButtonMetadataPanelController = UI.UIElements.MetadataPanel.ButtonMetadataPanelController;
+
+namespace PlayerCreation.UI.PartsPanels
+{
+    public class HandGearPanel : CharPartPanel<Database.Metadata.HandGearMetadata>
+    {
+        public new class Factory : PlaceholderFactory<HandGearPanel>
+        {
+            [Inject]
+            public Factory() { }
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using hg.ApiWebKit.core.attributes;
+using Object = UnityEngine.Object;
+using Newtonsoft.Json;
+using Remote.WAKExtensions.Converters;
+using Remote.WebServices.Operations.Base;
+using Remote.WebServices.Responses.DataModels;
+using Remote.WebServices.Handlers;
+using SceneChange;
+using RSG;
+using Flows;
+using SceneChange.Flows;
+using Users.Interfaces;
+using Utils.TPL;
+using Zenject;
+using Remote.WebServices.Interfaces;
+using Remote.WebServices.Helpers;
+using Utils;
+
+namespace Remote.WebServices.Operations
+{
+    [HttpGET,HttpPath("localhost", "/api/challenges/{$challengeID}")]
+    public class GetChallengeOperation : CredentialedOperation<ChallengeEntity>,IGetChallengeOperation
+    {
+        [HttpUriSegment]
+        private int challengeID;
+
+        public GetChallengeOperation(LoginToken loginToken , IPlayer loggedInUser , ILoginManager loginManager , SceneChangeManager sceneChangeManager) : base(loginToken, loggedInUser, loginManager, sceneChangeManager)
+        {
+        }
+
+        public int ChallengeID
+        {
+            get { return challengeID; }
+            set { challengeID = value; }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using TriggerSystem.Triggers;
+using UnityEngine;
+using Zenject;
+
+namespace TriggerSystem.Factories
+{
+    public class ExitPlayModeTriggerResultFactory : PlaceholderFactory<TriggerData.TriggerResultData>
+    {
+    }
+}

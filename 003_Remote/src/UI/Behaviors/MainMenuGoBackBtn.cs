@@ -1,0 +1,6 @@
+namespace UI.Behaviors
+{
+	public class MainMenuGoBackBtn : UnityEngine.UI.Button
+	{
+	}
+}

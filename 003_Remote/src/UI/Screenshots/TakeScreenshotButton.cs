@@ -1,0 +1,22 @@
+using UI.Screenshots.Wrappers;
+using UnityEngine.EventSystems;
+using Zenject;
+
+namespace UI.Screenshots
+{
+    public class TakeScreenshotButton : UnityEngine.MonoBehaviour, IPointerClickHandler
+    {
+        private TakeScreenshotManager takeScreenshotsManager;
+
+        [Inject]
+        public void Construct(TakeScreenshotManager takeScreenshotsManager)
+        {
+            this.takeScreenshotsManager = takeScreenshotsManager;
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            takeScreenshotsManager.CaptureScreenshot();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UI.Behaviors.SliderButton;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Zenject;
+
+namespace UI.Screenshots
+{
+    [RequireComponent(typeof(SliderButton))]
+    public class TogglePlayerCharacter : MonoBehaviour, IPointerClickHandler
+    {
+        private ScreenshotModel model;
+        private SliderButton sliderButton;
+
+        [Inject]
+        public void Construct(ScreenshotModel model)
+        {
+            this.model = model;
+            GetComponent<SliderButton>().ToggledOn = model.ShowCharacter;
+        }
+
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            model.ShowCharacter = !model.ShowCharacter;
+        }
+    }
+}

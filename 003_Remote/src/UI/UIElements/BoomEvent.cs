@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+namespace UI.UIElements
+{
+    public class BoomEvent : MonoBehaviour
+    {
+        public event EventHandler ReadyToShowBearEvent;
+
+        public void OnReadyToShowBear()
+        {
+            ReadyToShowBearEvent?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Constants;
+
+namespace UI.UIElements.ButtonMenu.UCStateButtonMenu
+{
+    public class UcStateButton : BaseMenuBtn<UserChallengeStates>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UI.UIElements.Buttons
+{
+    public class CustomUnityButton : Button
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace WorldEditing.Behavior
+{
+	public interface IReceiveNpcObject
+	{
+		void HighlightWhenCanReceive();
+	}
+}

@@ -1,0 +1,6 @@
+namespace WorldEditing.Interactions
+{
+	public class EditNpcReceiverInteraction: BaseWorldEditInteraction
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using Zenject;
+
+namespace WorldObject.Base
+{
+    public class CoreWorldObjectPlayModeInstaller : Installer<CoreWorldObjectPlayModeInstaller>
+    {
+        public override void InstallBindings()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Database.Metadata;
+
+namespace WorldObject
+{
+    public class BaseWorldObjectData : ConvertToMetaObject
+    {
+        public bool IsWalkable;
+
+        public WorldObjectType ObjectType;
+
+        public int Price;
+    }
+}

@@ -1,0 +1,9 @@
+namespace WorldObject
+{
+    using UnityEngine;
+
+    public class DefineObjectIcon : MonoBehaviour
+    {
+        public GameObject Icon;
+    }
+}
