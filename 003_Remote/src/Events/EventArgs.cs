@@ -7,7 +7,6 @@ using hg.ApiWebKit;
 using hg.ApiWebKit.Core;
 using hg.ApiWebKit.OAuthInterceptor.models;
 using System.Text.RegularExpressions;
-using UI.Tutorial;
 
 namespace Events
 {

@@ -1,11 +1,8 @@
 using Database;
 using Database.Metadata;
-using Interactable.Actions_V2;
 using Isometric;
-using NpcViewer.Commands;
 using SceneObjectManagement;
 using UI;
-using UI.NpcViewer;
 using UI.Screens;
 using UI.UIElements;
 using Utils;

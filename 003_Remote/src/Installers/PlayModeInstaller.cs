@@ -31,8 +31,6 @@ using PlayMode.WorldTitle;
 using Worlds.Interfaces;
 using Worlds.Models;
 using Vector2 = UnityEngine.Vector2;
-using Worlds.Interactable;
-using GameScene;
 using UI.UIElements;
 using Math = System.Math;
 

@@ -45,7 +45,6 @@ using Isometric.IsoOrientation.OrientationBehavior.FlipColliders;
 using DG.Tweening.Core;
 using IsoTools;
 using UI.Navigation;
-using UI.UIElements.Popups;
 using UnityEngine.Serialization;
 
 namespace Installers

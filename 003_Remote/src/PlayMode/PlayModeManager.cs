@@ -5,9 +5,7 @@ using Database;
 using Database.Rules;
 using JetBrains.Annotations;
 using PlayMode.WorldTitle;
-using Plugins.Extensions;
 using RSG;
-using RSG.UnityTools;
 using UI.BlockUI;
 using UnityEngine;
 using Users.Interfaces;
@@ -16,7 +14,6 @@ using Utils.Timer;
 using Worlds;
 using Worlds.Interfaces;
 using Zenject;
-using UnityTools;
 
 namespace PlayMode
 {

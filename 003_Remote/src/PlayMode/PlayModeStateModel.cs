@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CI.QuickSave;
-using Isometric.Persistence;
 using JetBrains.Annotations;
 using Newtonsoft.Json;
 using SceneObjectManagement;

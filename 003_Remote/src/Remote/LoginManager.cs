@@ -1,6 +1,5 @@
 using System;
 
-using Commands.PromiseCommands.Factories;
 
 using Demo;
 using Demo.Service;

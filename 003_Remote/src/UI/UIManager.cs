@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using App.ContentDeepLink;
 using Database.Rules;
 using Events;
-using LanguageSelect;
 using LoginScreen.LoginFlow;
 using Remote.WebServices.Responses.MixedEntities;
 using RSG;

@@ -8,7 +8,6 @@ using WorldObject.Base;
 using WorldObject.NPCObject;
 using WorldObject.Player;
 using Zenject;
-using ZestCore.Utility;
 
 namespace WorldObject
 {

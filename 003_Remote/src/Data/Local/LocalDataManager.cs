@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using AssetBundles;
-using Data.Models;
 using Installers;
 using Newtonsoft.Json;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Database.Rules.Pagination;
 using RSG;
 using Remote.WebServices.Operations;
 using Remote.WebServices.Responses.DataModels;

@@ -1,6 +1,4 @@
 using Guest.Command;
-using Guest.Scene.Login.Controller;
-using Guest.Scene.Login.Menu;
 using Guest.Service;
 using Remote.WebServices.Operations;
 using Zenject;

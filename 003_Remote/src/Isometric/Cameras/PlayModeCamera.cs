@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.ScriptableObjects.Data;
 using RSG;
 using UnityEngine;
 using Com.LuisPedroFonseca.ProCamera2D;

@@ -1,5 +1,4 @@
 using Com.LuisPedroFonseca.ProCamera2D;
-using IsoTools.Internal;
 using UnityEngine;
 
 namespace Isometric.Sky

@@ -1,8 +1,6 @@
 using Commands.PromiseCommands.Interfaces;
 using Demo.Service;
-using Mixpanel;
 using Remote;
-using Remote.Mixpanel;
 using SceneObjectManagement;
 using UnityEngine;
 using Utils;

@@ -6,7 +6,6 @@ using LoginScreen.LoginFlow.GuestLogin;
 using RSG;
 using TMPro;
 using UI.BlockUI;
-using UI.UIElements.Button;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

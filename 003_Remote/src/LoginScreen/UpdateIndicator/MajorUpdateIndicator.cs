@@ -1,4 +1,3 @@
-using UI.UIElements.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Serialization;

@@ -1,8 +1,6 @@
 using System;
-using DataModels;
 using Remote.WebServices.Operations;
 using Remote.WebServices.Responses.MixedEntities;
-using User.User_Classroom;
 using Users.Interfaces;
 using Utils;
 using Events;

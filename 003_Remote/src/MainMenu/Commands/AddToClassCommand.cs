@@ -3,7 +3,6 @@ using RSG;
 using Remote.WebServices.Operations;
 using Remote.WebServices.Responses.DataModels;
 using Users.Interfaces;
-using User.User_Classroom;
 using Remote.WebServices.Responses.MixedEntities;
 using Utils;
 using Zenject;

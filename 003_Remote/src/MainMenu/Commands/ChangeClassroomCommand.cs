@@ -3,7 +3,6 @@ using Commands.PromiseCommands;
 using Remote.WebServices.Operations;
 using Remote.WebServices.Responses.DataModels;
 using Remote.WebServices.Responses.MixedEntities;
-using User.User_Classroom;
 using Users.Interfaces;
 using Zenject;
 

@@ -6,7 +6,6 @@ using MainMenu.ChooseClassroom;
 using UI;
 using UI.UIElements.Popup.BearPopUp;
 using Users.Interfaces;
-using Users.Student_User;
 using Zenject;
 
 namespace MainMenu.Commands

@@ -1,6 +1,5 @@
 using I2.Loc;
 using MainMenu.Views;
-using Packages.JalnorexUtils;
 using RSG;
 using TMPro;
 using UI;

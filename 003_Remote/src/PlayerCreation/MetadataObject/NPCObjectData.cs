@@ -1,11 +1,9 @@
 using AssetManagement;
 using Database.Metadata;
 using JetBrains.Annotations;
-using Plugins.PromiseSystem;
 using TenPN.DecisionFlex;
 using UnityEngine;
 using Zenject;
-using WorldObject.Metadata;
 
 namespace PlayerCreation.MetadataObject
 {

@@ -1,7 +1,6 @@
 using Events;
 using UI;
 using UI.UIElements.Popup;
-using UI.UIElements.Popup.Containers;
 using UnityEngine;
 using RSG;
 using static I2.Loc.LocalizationManager;

@@ -1,4 +1,3 @@
-using UI.Commands;
 using UnityEngine.EventSystems;
 using Utils.Monobehaviour;
 using Zenject;

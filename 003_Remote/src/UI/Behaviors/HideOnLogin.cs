@@ -1,6 +1,5 @@
 using Events;
 using Remote;
-using UI.Game_Elements.Scripts.Info;
 using UnityEngine;
 using Users;
 using Users.Interfaces;

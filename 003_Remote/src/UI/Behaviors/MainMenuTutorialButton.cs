@@ -1,6 +1,5 @@
 using System;
 using MainMenu;
-using UI.Commands;
 using UI.Slides.Managers;
 using UnityEngine;
 using UnityEngine.UI;

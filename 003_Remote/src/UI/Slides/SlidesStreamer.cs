@@ -8,7 +8,6 @@ using UI.Slides.Structs;
 using UI.UIElements;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils.Extensions;
 using Zenject;
 
 namespace UI.Slides

@@ -13,7 +13,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Users.Interfaces;
 using Utils.Timer;
-using Utils.Variables;
 using Zenject;
 
 namespace UI.Slides

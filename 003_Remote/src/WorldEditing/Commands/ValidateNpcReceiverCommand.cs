@@ -3,7 +3,6 @@ using UnityEngine;
 using WorldEditing.Behavior;
 using WorldEditing.Behavior.Dragging;
 using WorldObject;
-using WorldObject.NPCObject.Toolbar;
 
 namespace WorldEditing.Commands
 {

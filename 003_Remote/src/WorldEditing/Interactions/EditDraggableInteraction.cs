@@ -1,12 +1,10 @@
 using System.Collections;
 using Com.LuisPedroFonseca.ProCamera2D;
-using DataProvider;
 using Isometric;
 using IsoTools;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
-using UniversalDeepLinking;
 using Utils;
 using WorldEditing.Behavior.Dragging;
 using WorldEditing.Models;

@@ -1,7 +1,5 @@
 using Character.Controller;
-using Character.EditHouse;
 using Constants;
-using Isometric.Grid;
 using IsoTools;
 using Remote.WebServices.Responses.DataModels;
 using TextManagement;

@@ -11,7 +11,6 @@ using WorldEditing.WriteAsYouBuild;
 using WorldObject;
 using WorldObject.Base;
 using Zenject;
-using Size = IsoTools.Size;
 
 namespace WorldEditing.Interactions
 {

@@ -1,5 +1,4 @@
 using System.Collections;
-using DataProvider;
 using Isometric.IsoOrientation;
 using Isometric.IsoOrientation.Interfaces;
 using UnityEngine;

@@ -9,8 +9,6 @@ using SceneObjectManagement;
 using UI;
 using UI.UIElements.Popup;
 using UnityEngine;
-using WAK;
-using WAK.Utils;
 using WorldEditing.Commands;
 using WorldEditing.Models;
 using WorldEditing.UIElements.Chainable;

@@ -1,4 +1,3 @@
-using Common;
 using Commands.PromiseCommands.Interfaces;
 using Constants;
 using Database;
@@ -14,7 +13,6 @@ using UI.Screenshots;
 using UI.Slides.Managers;
 using UI.UIElements;
 using UnityEngine;
-using UtilsBox;
 using Utils;
 using Worlds.Interfaces;
 using Worlds.Models;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Toolbag.Extensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using WorldEditing.Commands.ObjectControls;

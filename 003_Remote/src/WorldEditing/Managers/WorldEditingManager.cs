@@ -7,7 +7,6 @@ using RSG;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Toolbag.Extensions;
 using UI;
 using UI.BlockUI;
 using UnityEngine;

@@ -1,11 +1,9 @@
 using Database.Metadata;
 using Events;
-using Extensions;
 using Installers;
 using UI.UIElements.Popup.BearPopUp;
 using UI.UIElements.Popup.TextButtonPopup;
 using UnityEngine.EventSystems;
-using Utils.DebugTools;
 using WorldEditing.Commands;
 using WorldEditing.UIElements.TopPanel;
 using WorldObject.NPCObject;

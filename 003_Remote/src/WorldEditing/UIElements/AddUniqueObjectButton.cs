@@ -1,12 +1,10 @@
 using Database.Metadata;
 using Events;
-using Extensions;
 using Installers;
 using UI.UIElements.MetadataPanel;
 using UI.UIElements.Popup.BearPopUp;
 using UI.UIElements.Popup.TextButtonPopup;
 using UnityEngine.EventSystems;
-using Utils.DebugTools;
 using I2.Loc;
 using RSG;
 using WorldEditing.Models;

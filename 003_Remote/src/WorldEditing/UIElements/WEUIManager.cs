@@ -7,7 +7,6 @@ using UI.BlockUI;
 using UI.Behaviors;
 using UI.UIElements.Popup;
 using UI.UIElements.Popup.BearPopUp;
-using UI.UIElements.Popup.PopupChoice;
 using Zenject;
 using WorldEditing.Models;
 

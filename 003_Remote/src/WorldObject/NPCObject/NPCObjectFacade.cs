@@ -5,7 +5,6 @@ using Character.Controller;
 using Database.Metadata;
 using Isometric;
 using PlayerCreation.MetadataObject;
-using TenPN.AStar2D;
 using TextManagement.Providers;
 using TriggerSystem;
 using TriggerSystem.TriggerData;

@@ -7,7 +7,6 @@ using TriggerSystem;
 using TriggerSystem.Results;
 using TriggerSystem.Triggers;
 using WorldEditing;
-using WorldEditing.Behavior.Selecting;
 using WorldEditing.Models;
 using WorldObject.Base;
 using Zenject;

@@ -6,7 +6,6 @@ using Isometric.IsoOrientation;
 using Isometric.Pathfinding.Agents;
 using IsoTools;
 using JetBrains.Annotations;
-using NPC.Data.CrossPromotion.QuickConversation.ViewModel;
 using TurnManagement;
 using UnityEngine;
 using Zenject;

@@ -2,8 +2,6 @@ using System;
 using Character;
 using Isometric;
 using Isometric.Pathfinding;
-using Isometric.Serialization;
-using Serialization;
 using UnityEngine;
 using Users.Interfaces;
 using Zenject;

@@ -1,4 +1,3 @@
-using LoginScreen.Utils;
 using Remote.WebServices.Operations;
 using Remote.WebServices.Responses.MixedEntities;
 using RSG;

@@ -1,7 +1,6 @@
 using System;
 using UI.UIElements;
 using UI.UIElements.Popup;
-using UI.UIs.Popup.Content;
 using Utils.UI;
 using Zenject;
 using JetBrains.Annotations;

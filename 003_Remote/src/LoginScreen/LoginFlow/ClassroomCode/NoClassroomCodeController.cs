@@ -1,17 +1,13 @@
 using UI;
 using Zenject;
 using System;
-using Commands.QueryCommands;
 using MainMenu.Commands;
-using MainMenu.Model;
 using Remote;
 using Remote.WebServices.Responses.MixedEntities;
 using RSG;
 using UI.UIElements.Popup;
-using UI.UIs.LoginFlow.ClassRoomCode;
 using Users;
 using Users.Interfaces;
-using Users.QueryConditions;
 using Utils;
 using UnityEngine;
 

@@ -1,12 +1,10 @@
 using LoginScreen.LoginFlow.ClassroomCode;
-using LoginScreen.Utils;
 using Remote;
 using Remote.WebServices.Operations;
 using System;
 using System.Text.RegularExpressions;
 using UI;
 using UI.UIElements.Popup;
-using UI.Utils;
 
 namespace LoginScreen.LoginFlow.CreateAccount
 {

@@ -1,5 +1,4 @@
 using System;
-using LoginScreen.Utils;
 
 namespace LoginScreen.LoginFlow.CreateAccount
 {

@@ -1,4 +1,3 @@
-using LoginScreen.Utils;
 using Remote;
 using System;
 

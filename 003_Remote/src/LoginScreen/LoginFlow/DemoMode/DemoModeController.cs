@@ -1,11 +1,9 @@
 using System;
-using Login.Commands;
 using LoginScreen.Command;
 using RSG;
 using I2.Loc;
 using System.Collections.Generic;
 using System.Linq;
-using Adventure;
 using UI.Slides.Structs;
 using UnityEngine;
 using Zenject;

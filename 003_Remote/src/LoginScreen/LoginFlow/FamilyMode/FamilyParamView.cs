@@ -1,6 +1,5 @@
 using System;
 using Commands;
-using LoginController;
 using LoginScreen.LoginFlow.FamilyMode.Components;
 using Remote.Family;
 using UI.Behaviors.SliderButton;

@@ -11,7 +11,6 @@ using RSG;
 using UI;
 using UI.BlockUI;
 using UI.UIElements.Popup;
-using UI.WebExceptionHandling;
 using Users.Interfaces;
 using Debug = UnityEngine.Debug;
 

@@ -6,8 +6,6 @@ using LoginScreen.LoginFlow.FamilyMode.Components;
 using Remote.Family;
 using TMPro;
 using UI.BlockUI;
-using UI.Sly;
-using UI.Tooltip;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -1,15 +1,12 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Articy.Unity.Interfaces;
-using Client.Model;
 using LoginScreen.Command;
 using LoginScreen.LoginFlow.CreateAccount;
 using LoginScreen.LoginFlow.FamilyMode.Components;
 using RSG;
 using Users;
 using Users.Interfaces;
-using Users.Settings.Interfaces;
 using Zenject;
 
 namespace LoginScreen.LoginFlow.Login {

@@ -3,7 +3,6 @@ using System.Linq;
 using MainMenu.Commands;
 using MainMenu.Controllers;
 using UI.Navigation;
-using User.User_Classroom;
 using Users;
 using Users.Interfaces;
 using Zenject;

@@ -1,5 +1,4 @@
 using Users.Interfaces;
-using Users.Student_User;
 using Zenject;
 using Manager = Users.Manager;
 

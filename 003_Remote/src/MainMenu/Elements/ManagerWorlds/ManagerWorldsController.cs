@@ -8,7 +8,6 @@ using RSG;
 using UI;
 using UI.Navigation;
 using UI.UIElements.Popup;
-using UI.UIElements.Popup.BearPopup;
 using Users.Interfaces;
 using Utils;
 using I2.Loc;

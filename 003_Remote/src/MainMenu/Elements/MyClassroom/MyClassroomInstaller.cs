@@ -1,7 +1,6 @@
 using Commands.PromiseCommands;
 using Guest.Service;
 using MainMenu.Elements.MyClassroom;
-using MainMenu.Services.Operations;
 using Remote.WebServices.Operations;
 using UI;
 using UI.UIElements.Challenges;

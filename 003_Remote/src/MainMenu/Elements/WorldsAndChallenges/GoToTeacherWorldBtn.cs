@@ -1,5 +1,4 @@
 using Commands;
-using Commands.Factories;
 using MainMenu.Commands;
 using Users.Interfaces;
 using UnityEngine;

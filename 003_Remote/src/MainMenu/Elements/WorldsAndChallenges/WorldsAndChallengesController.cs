@@ -6,7 +6,6 @@ using MainMenu.Controllers;
 using RSG;
 using Remote.WebServices.Responses.MixedEntities;
 using UI.Navigation;
-using UI.Screen;
 using UnityEngine;
 using Users.Interfaces;
 using Zenject;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Constants;
-using DevTools.Utilities;
 using Remote.WebServices.Responses.MixedEntities;
 using UI.UIElements.Challenges;
 using UI.UIElements.StudentWorldBlock;

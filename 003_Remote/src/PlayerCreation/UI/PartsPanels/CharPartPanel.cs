@@ -4,9 +4,7 @@ using PlayerCreation.UI.ChangePartButtons;
 using UI.UIElements.MetadataPanel;
 using UnityEngine;
 using Zenject;
-using Plugins.UnityAnimatedButton;
 using TMPro;
-using UI.StillLoader;
 using Utils;
 
 namespace PlayerCreation.UI.PartsPanels

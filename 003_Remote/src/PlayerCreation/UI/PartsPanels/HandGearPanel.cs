@@ -3,9 +3,7 @@ using PlayerCreation.UI.ChangePartButtons;
 using UI.UIElements.MetadataPanel;
 using UnityEngine;
 using Zenject;
-using Plugins.UnityAnimatedButton;
 using TMPro;
-using UI.StillLoader;
 using ButtonMetadataPanelController = UI.UIElements.MetadataPanel.ButtonMetadataPanelController;
 
 namespace PlayerCreation.UI.PartsPanels

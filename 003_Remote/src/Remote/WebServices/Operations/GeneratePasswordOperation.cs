@@ -4,7 +4,6 @@ using JetBrains.Annotations;
 using RSG;
 using Remote.WebServices.Operations.Base;
 using Remote.WebServices.Responses.DataModels;
-using Remote.WebServices.Handlers;
 using Newtonsoft.Json;
 using App;
 using Object = UnityEngine.Object;

@@ -4,15 +4,10 @@ using Newtonsoft.Json;
 using Remote.WAKExtensions.Converters;
 using Remote.WebServices.Operations.Base;
 using Remote.WebServices.Responses.DataModels;
-using Remote.WebServices.Handlers;
 using SceneChange;
 using RSG;
-using Flows;
-using SceneChange.Flows;
 using Users.Interfaces;
-using Utils.TPL;
 using Zenject;
-using Remote.WebServices.Interfaces;
 using Remote.WebServices.Helpers;
 using Utils;
 

@@ -4,7 +4,6 @@ using RSG;
 using Remote.WebServices.Helpers;
 using Remote.WebServices.Operations.Base;
 using Remote.WebServices.Responses.DataModels;
-using Prototype.NetworkLobby;
 using Users.Interfaces;
 using UnityEngine;
 using Utils;

@@ -3,7 +3,6 @@ using RSG;
 using Remote.WebServices.Helpers;
 using Remote.WebServices.Operations.Base;
 using Remote.WebServices.Responses.DataModels;
-using Prototype.NetworkLobby;
 using Remote.WebServices;
 using Users.Interfaces;
 using Utils;

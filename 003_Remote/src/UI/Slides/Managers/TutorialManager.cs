@@ -1,24 +1,15 @@
 using System;
 using System.Collections.Generic;
-using Database.Constants;
-using Database.Data;
-using Database.Data.TutorialData;
 using Database.Rules;
-using Database.Rules.Rule;
 using Installers;
 using JetBrains.Annotations;
-using Server.Power;
-using Server.SalesForce;
 using UI.Behaviors;
-using UI.Models.Structs;
 using UI.Slides.Structs;
 using UI.UIElements.Popup;
 using UnityEngine;
 using UnityEngine.UI;
 using Users;
 using Users.Interfaces;
-using WorldEditing.Behavior.ChallengeController;
-using WorldEditing.Models.ObjectData;
 using Zenject;
 
 namespace UI.Slides.Managers

@@ -3,7 +3,6 @@ using Database.Rules;
 using Installers;
 using Tutorial;
 using UI.Slides.Structs;
-using UI.Slides.Tutorial;
 using Users.Interfaces;
 
 namespace UI.Slides.Managers

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Utils;
 using Utils.Timer;
 using WorldEditing.Commands;
-using WorldEditing.Commands.PromiseCommands;
 using Zenject;
 
 namespace UI.UIElements.Buttons

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UI.UIElements.WorldList;
 using UnityEngine;
 
 namespace UI.UIElements.Challenges

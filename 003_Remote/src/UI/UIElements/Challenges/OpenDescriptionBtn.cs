@@ -14,7 +14,6 @@ using Users.Interfaces;
 using Worlds.Interfaces;
 using WorldEditing.Commands;
 using WorldEditing.UIElements;
-using WorldEditing.UIElements.Timemap;
 using WorldEditing.UIElements.ValidationFeedback;
 using Zenject;
 

@@ -1,4 +1,3 @@
-using Events.Users;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

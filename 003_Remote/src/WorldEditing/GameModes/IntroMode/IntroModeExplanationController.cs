@@ -1,4 +1,3 @@
-using DataProvider;
 using UI.Navigation;
 using UnityEngine;
 

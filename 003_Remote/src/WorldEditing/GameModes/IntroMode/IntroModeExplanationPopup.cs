@@ -1,4 +1,3 @@
-using GameData;
 using UI;
 using UI.Behaviors;
 using UI.UIElements;

@@ -1,7 +1,5 @@
-using Hints;
 using Remote.WebServices.Responses.DataModels;
 using TextManagement;
-using WorldEditing.Evaluator;
 using WorldEditing.UIElements.TextEditor.Widgets.WalkingButtons;
 using WorldObject;
 using Zenject;

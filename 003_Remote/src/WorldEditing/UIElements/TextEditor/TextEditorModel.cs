@@ -1,5 +1,4 @@
 using System;
-using Services.UserStatusService.Models;
 using TextManagement.Command;
 using UnityEngine;
 using WorldEditing.Commands;

@@ -1,4 +1,3 @@
-using Packages.JalnorexUtils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

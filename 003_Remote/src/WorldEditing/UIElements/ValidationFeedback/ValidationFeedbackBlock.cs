@@ -3,7 +3,6 @@ using Database.Rules.Prerequisites;
 using I2.Loc;
 using TMPro;
 using UnityEngine;
-using Utils.Extensions;
 using Zenject;
 
 namespace WorldEditing.UIElements.ValidationFeedback

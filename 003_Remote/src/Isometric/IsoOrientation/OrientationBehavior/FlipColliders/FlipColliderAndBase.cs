@@ -1,7 +1,6 @@
 using IsoTools;
 using UnityEngine;
 using Utils;
-using Utils.Extensions;
 using WorldEditing.Components;
 using Zenject;
 

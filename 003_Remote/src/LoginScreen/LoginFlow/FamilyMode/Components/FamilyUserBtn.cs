@@ -1,7 +1,6 @@
 using DG.Tweening;
 using LoginScreen.LoginFlow.FamilyMode.Components;
 using Remote.Family;
-using UI.Tooltip;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

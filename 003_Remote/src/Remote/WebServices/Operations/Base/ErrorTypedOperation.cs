@@ -5,7 +5,6 @@ using hg.ApiWebKit.core.attributes;
 using hg.ApiWebKit.core.http;
 using hg.ApiWebKit.mappers;
 using JetBrains.Annotations;
-using Logging;
 using Newtonsoft.Json;
 using Remote.WAKExtensions.Converters;
 using Remote.WebServices.Responses;

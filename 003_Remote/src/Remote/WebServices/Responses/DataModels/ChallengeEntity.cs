@@ -1,7 +1,6 @@
 using System;
 using Constants;
 using Database.Rules;
-using Logging;
 using Newtonsoft.Json;
 
 namespace Remote.WebServices.Responses.DataModels

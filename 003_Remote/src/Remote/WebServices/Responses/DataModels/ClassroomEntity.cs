@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Database.Rules;
-using Logging;
 using Newtonsoft.Json;
 using Users;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Database.Rules;
-using Logging;
 using Newtonsoft.Json;
 using Remote.WebServices.Responses.DataModels;
 using TextManagement;

@@ -1,4 +1,3 @@
-using Logging;
 using Newtonsoft.Json;
 
 namespace Remote.WebServices.Responses.MixedEntities

@@ -1,10 +1,8 @@
 using System;
-using Hints;
 using Remote.WebServices.Responses.DataModels;
 using Remote.WebServices.Responses.MixedEntities;
 using TextManagement;
 using TextManagement.Command;
-using Toasts;
 using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
