@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Utils;
 using Zenject;
+using Debug = UnityEngine.Debug;
 
 namespace App {
     public class AppInitializer : IDisposable {

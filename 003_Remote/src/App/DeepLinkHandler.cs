@@ -5,6 +5,7 @@ using JetBrains.Annotations;
 using LoginScreen;
 using LoginScreen.Command;
 using MainMenu.Commands;
+using Remote;
 using RSG;
 using SceneChange;
 using UI;
@@ -88,7 +89,7 @@ namespace App {
             }
 
             // block UI until deeplink has been processed
-            stillLoaderManager.BlockUi(handleEsc: false);
+            stillLoaderManager.BlockUi(false);
 
             IPromise<bool> chainedPromise = PromiseUtil.Resolve(true);
             if (!deeplink.HasConsumedLogin) {
@@ -110,7 +111,7 @@ namespace App {
                 })
                 .Finally(() => {
                     // unblock UI when done
-                    stillLoaderManager.UnblockUi(handleEsc: false);
+                    stillLoaderManager.UnblockUi(false);
                     if (deeplink.HasConsumedLink) {
                         deeplink = null;
                     }

@@ -46,6 +46,11 @@ namespace Commands
             public Factory()
             {
             }
+
+            public new EnableDisableButtonCommand Create(Button button, bool enabled)
+            {
+                return base.Create(button, enabled);
+            }
         }
     }
 }

@@ -9,6 +9,7 @@ using hg.ApiWebKit;
 using Remote.WebServices.Operations;
 
 using RSG;
+using UnityEngine;
 
 using Zenject;
 

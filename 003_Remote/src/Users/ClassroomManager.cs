@@ -8,6 +8,7 @@ using Remote.WebServices.Operations;
 using Remote.WebServices.Responses.DataModels;
 using RSG;
 using UI;
+using UnityEngine;
 using Users.Controller;
 using Users.Interfaces;
 using Utils;

@@ -3,6 +3,7 @@ using Database.Metadata;
 using Remote.WebServices.Operations;
 using Remote.WebServices.Responses.DataModels;
 using RSG;
+using UnityEngine;
 using Users.Interfaces;
 using Utils;
 using Zenject;

@@ -1,5 +1,6 @@
 using Commands.PromiseCommands.Interfaces;
 using RSG;
+using UnityEngine;
 
 namespace Commands.PromiseCommands
 {

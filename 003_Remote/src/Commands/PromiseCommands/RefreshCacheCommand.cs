@@ -1,6 +1,7 @@
 using Commands.PromiseCommands.Interfaces;
 using Database.Rules;
 using RSG;
+using UnityEngine;
 using Users.Interfaces;
 using Zenject;
 

@@ -6,6 +6,7 @@ using AssetBundles;
 using Installers;
 using Newtonsoft.Json;
 using UnityEngine;
+using Environment = System.Environment;
 
 namespace Data.Local
 {

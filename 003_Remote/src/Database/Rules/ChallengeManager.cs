@@ -5,6 +5,7 @@ using RSG;
 using Remote.WebServices.Operations;
 using Remote.WebServices.Responses.DataModels;
 using Remote.WebServices.Responses.MixedEntities;
+using UnityEngine;
 using Users.Interfaces;
 using Utils;
 

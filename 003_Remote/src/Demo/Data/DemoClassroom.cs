@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Remote.WebServices.Responses.DataModels;
 using Users;
 using Users.Interfaces;
-using UserStatus = Constants.UserStatus;
 
 
 namespace Demo.Data

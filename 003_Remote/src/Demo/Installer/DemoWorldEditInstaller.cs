@@ -9,7 +9,7 @@ using Zenject;
 
 namespace Demo.Installer
 {
-	public class DemoWorldEditInstaller : Installer
+	public class DemoWorldEditInstaller : Zenject.Installer
 	{
 		public override void InstallBindings()
 		{

@@ -10,7 +10,7 @@ using Zenject;
 
 namespace Demo.Service
 {
-    public class DemoStudent : IStudent
+    public class DemoStudent : IStudent, IPlayer
     {
         public class Factory : PlaceholderFactory<DemoStudent> { }
 

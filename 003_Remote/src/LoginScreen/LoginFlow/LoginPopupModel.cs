@@ -43,7 +43,12 @@ namespace LoginScreen.LoginFlow
 			Family_FinishParam,
 			Family_Param,
 			Family_PickUser,
-			Family_AddUser
+			Family_AddUser,
+
+			BrowseClassesList = LoginSuccess,
+			GenericNews = LoginSuccess,
+			Default = Family_Deactivate,
+			Family_Pick = Family_ConnectToStart
 		}
 
 		private readonly Stack<LoginPopupState> backStack;

@@ -100,7 +100,7 @@ namespace LoginScreen.LoginFlow.ClassroomCode
 					view.ShowIncorrectCross();
 					view.ConfirmBtnEnabled = false;
 					var wrEx = ex as Events.WebRequestException;
-					if (wrEx == null || wrEx.StatusCode != 404)
+					if (wrEx == null || (int)wrEx.StatusCode != 404)
 					{
 						Debug.LogException(ex);
 					}
@@ -108,13 +108,13 @@ namespace LoginScreen.LoginFlow.ClassroomCode
 					var webEx = ex as Events.WebRequestException;
 					if (webEx != null)
 					{
-						if (webEx.StatusCode == 404 && webEx.ErrorType == "RESOURCE_NOT_FOUND")
+						if ((int)webEx.StatusCode == 404 && webEx.ErrorType == "RESOURCE_NOT_FOUND")
 						{
 							uiManager.ShowBigBearPopUp(LocalizationManager.GetTranslation("create_account_classroom_not_found"), BearPopUp.BearType.OldAnimated);
 						}
 						else
 						{
-							if (webEx.StatusCode == 401 && webEx.ErrorType == "NO_LICENCE_FOUND")
+							if ((int)webEx.StatusCode == 401 && webEx.ErrorType == "NO_LICENCE_FOUND")
 							{
 								uiManager.ShowBigBearPopUp(LocalizationManager.GetTranslation("create_account_no_seat_left"), BearPopUp.BearType.OldAnimated);
 							}

@@ -7,6 +7,7 @@ using Events;
 using Remote.WebServices.Operations;
 using Remote.WebServices.Responses.DataModels;
 using RSG;
+using Debug = UnityEngine.Debug;
 
 namespace LoginScreen.LoginFlow.CreateAccount
 {

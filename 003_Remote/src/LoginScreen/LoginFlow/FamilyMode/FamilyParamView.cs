@@ -29,7 +29,7 @@ namespace LoginScreen.LoginFlow.FamilyMode
         {
             this.fadeInOut = fadeInOut;
             this.familyModeModel = familyModeModel;
-            this.enableButtonCommand = enableBtnFactory.Create(this.saveChangesBtn, enabled: false);
+            this.enableButtonCommand = enableBtnFactory.Create(this.saveChangesBtn, false);
         }
 
         public event EventHandler SaveParamClickEvent;

@@ -18,7 +18,6 @@ using Users;
 using Users.Interfaces;
 using Utils;
 using Zenject;
-using Constants = Constants.Constants;
 
 namespace MainMenu.Elements.ClassmateElement
 {

@@ -1,6 +1,7 @@
 using System.Reflection;
 using hg.ApiWebKit;
 using Newtonsoft.Json;
+using UnityEngine;
 
 namespace Remote.WAKExtensions.Converters
 {

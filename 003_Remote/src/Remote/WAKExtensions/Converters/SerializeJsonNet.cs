@@ -2,6 +2,7 @@ using System.Reflection;
 using hg.ApiWebKit;
 using Newtonsoft.Json;
 using System;
+using UnityEngine;
 
 namespace Remote.WAKExtensions.Converters
 {

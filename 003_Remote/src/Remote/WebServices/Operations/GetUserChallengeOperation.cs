@@ -49,4 +49,21 @@ namespace Remote.WebServices.Operations {
 				ILoginManager loginManager,
 				SceneChange.SceneChangeManager sceneChangeManager ) : base( loginToken, loggedInUser, loginManager, sceneChangeManager ) { }
 	}
+
+	[HttpGET, HttpPath( "localhost", "/api/users/{$userID}/userChallenges/{$userChallengeID}" )]
+	public class GetUserChallengeOperation : UserChallengeOperation, IGetUserChallengeOperation {
+		
+		[HttpUriSegment]
+		private int userChallengeID;
+		public int UserChallengeID {
+			get { return userChallengeID; }
+			set { userChallengeID = value; }
+		}
+
+		public GetUserChallengeOperation( 
+				LoginToken loginToken, 
+				IPlayer loggedInUser, 
+				ILoginManager loginManager,
+				SceneChange.SceneChangeManager sceneChangeManager ) : base( loginToken, loggedInUser, loginManager, sceneChangeManager ) { }
+	}
 }

@@ -2,6 +2,7 @@ using System;
 using Constants;
 using Database.Rules;
 using Newtonsoft.Json;
+using UnityEngine;
 
 namespace Remote.WebServices.Responses.DataModels
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Database.Rules;
 using Newtonsoft.Json;
 using Users;
+using UnityEngine;
 
 namespace Remote.WebServices.Responses.DataModels
 {

@@ -7,7 +7,6 @@ using TextManagement;
 using Worlds.Data;
 using Worlds.Interfaces;
 using Zenject;
-using static Constants.Screens;
 
 namespace Remote.WebServices.Responses.MixedEntities
 {

@@ -1,0 +1,6 @@
+namespace Database.Metadata
+{
+    public interface INPCMetadata : IMetadata, IThemed, IPriced
+    {
+    }
+}

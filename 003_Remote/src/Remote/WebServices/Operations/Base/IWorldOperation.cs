@@ -1,0 +1,7 @@
+namespace Remote.WebServices.Operations.Base
+{
+	public interface IWorldOperation
+	{
+		int WorldId { get; set; }
+	}
+}

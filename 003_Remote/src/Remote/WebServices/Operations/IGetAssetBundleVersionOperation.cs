@@ -1,0 +1,6 @@
+namespace Remote.WebServices.Operations
+{
+	public interface IGetAssetBundleVersionOperation : IAssetBundleVersionOperation
+	{
+	}
+}

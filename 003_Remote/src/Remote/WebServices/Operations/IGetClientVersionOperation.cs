@@ -1,0 +1,9 @@
+using RSG;
+
+namespace Remote.WebServices.Operations
+{
+	public interface IGetClientVersionOperation
+	{
+		IPromise<string> Send();
+	}
+}

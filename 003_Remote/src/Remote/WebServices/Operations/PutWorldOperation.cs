@@ -1,0 +1,30 @@
+using hg.ApiWebKit.core.attributes;
+using hg.ApiWebKit.mappers;
+using Remote.WAKExtensions.Converters;
+using Remote.WebServices.Responses.DataModels;
+using SceneChange;
+using Users.Interfaces;
+
+namespace Remote.WebServices.Operations
+{
+  [HttpPath("localhost", "/api/worlds")]
+  [HttpContentType("application/json")]
+  [HttpRequestHeader("Content-Encoding", "gzip")]
+  [HttpPUT]
+  public class PutWorldOperation : WorldOperation, IPutWorldOperation
+  {
+    [HttpRequestJsonBody(false, Converter = typeof(SerializeJsonNet))]
+    private WorldEntity worldEntity;
+
+    public PutWorldOperation(LoginToken loginToken, IPlayer loggedInUser, ILoginManager loginManager,
+      SceneChangeManager sceneChangeManager) : base(loginToken, loggedInUser, loginManager, sceneChangeManager)
+    {
+    }
+
+    public WorldEntity WorldEntity
+    {
+      get => this.worldEntity;
+      set => this.worldEntity = value;
+    }
+  }
+}

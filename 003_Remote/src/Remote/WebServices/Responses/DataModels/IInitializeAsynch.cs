@@ -1,0 +1,9 @@
+using System;
+
+namespace Remote.WebServices.Responses.DataModels
+{
+	public interface IInitializeAsynch
+	{
+		event EventHandler InitializedEvent;
+	}
+}

@@ -1,0 +1,11 @@
+namespace ScheduledEvent
+{
+	public enum ScheduledEvent
+	{
+		None,
+		Christmas,
+		Easter,
+		Halloween,
+		Summer
+	}
+}

@@ -1,0 +1,9 @@
+using Remote.WebServices.Responses.DataModels;
+
+namespace TextManagement.Providers
+{
+    public interface ITextEntryProvider
+    {
+        TextEntry TextEntry { get; }
+    }
+}

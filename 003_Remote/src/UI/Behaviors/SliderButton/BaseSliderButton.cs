@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace UI.Behaviors.SliderButton
+{
+    public class BaseSliderButton : MonoBehaviour, IPointerClickHandler
+    {
+        [Tooltip("The knob that slides from one side to the other")]
+        [SerializeField] private RectTransform handle;
+        [SerializeField] private float handleOffset = 20f;
+
+        private bool toggledOn;
+
+        public event EventHandler<bool> SliderSwitched;
+
+        public bool ToggledOn
+        {
+            get => toggledOn;
+            set
+            {
+                toggledOn = value;
+                ShowState();
+            }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            ToggledOn = !toggledOn;
+            OnSwitched();
+        }
+
+        protected virtual void OnSwitched()
+        {
+            SliderSwitched?.Invoke(this, toggledOn);
+        }
+
+        protected virtual void ShowState()
+        {
+            handle.anchoredPosition = new Vector2(toggledOn ? handleOffset : -handleOffset, handle.anchoredPosition.y);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Users
+{
+    public enum ClassroomStatus
+    {
+        CONFIRMED,
+        PENDING,
+        store_closed
+    }
+}

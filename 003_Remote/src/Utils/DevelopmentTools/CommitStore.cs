@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Utils.DevelopmentTools
+{
+    public class CommitStore : ScriptableObject
+    {
+    }
+}

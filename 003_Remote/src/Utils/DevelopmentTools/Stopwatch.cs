@@ -1,0 +1,15 @@
+using Utils.Timer;
+
+namespace Utils.DevelopmentTools
+{
+    public class Stopwatch : IStopwatch
+    {
+        private readonly System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
+
+        public float Time => (float) stopwatch.Elapsed.TotalSeconds;
+
+        public void Start() => stopwatch.Restart();
+
+        public void Stop() => stopwatch.Stop();
+    }
+}

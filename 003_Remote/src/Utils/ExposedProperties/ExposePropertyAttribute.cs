@@ -1,0 +1,9 @@
+using System;
+
+namespace Utils.ExposedProperties
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public class ExposePropertyAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Utils.Monobehaviour
+{
+    public interface IMonobehaviour
+    {
+        GameObject GameObject { get; }
+    }
+}

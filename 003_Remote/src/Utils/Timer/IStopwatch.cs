@@ -1,0 +1,9 @@
+namespace Utils.Timer
+{
+    public interface IStopwatch
+    {
+        float Time { get; }
+        void Start();
+        void Stop();
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using RSG;
+
+namespace Utils.Timer
+{
+    public interface ITimer
+    {
+        IPromise WaitFor(float seconds);
+        IPromise WaitForFixedUpdate();
+        IPromise WaitForEndOfFrame();
+        IPromise WaitUntil(Func<float, bool> predicate);
+        IPromise WaitWhile(Func<float, bool> predicate);
+        bool Cancel(IPromise promise);
+    }
+}

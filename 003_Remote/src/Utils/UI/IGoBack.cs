@@ -1,0 +1,7 @@
+namespace Utils.UI
+{
+    public interface IGoBack
+    {
+        void GoBack();
+    }
+}

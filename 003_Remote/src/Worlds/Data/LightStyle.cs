@@ -1,0 +1,8 @@
+namespace Worlds.Data
+{
+    public enum LightStyle
+    {
+        Day,
+        Night
+    }
+}

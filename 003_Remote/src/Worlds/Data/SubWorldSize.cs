@@ -1,0 +1,9 @@
+namespace Worlds.Data
+{
+    public enum SubWorldSize
+    {
+        NotSpecified,
+        Small,
+        Big
+    }
+}

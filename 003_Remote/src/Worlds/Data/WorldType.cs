@@ -1,0 +1,8 @@
+namespace Worlds.Data
+{
+    public enum WorldType
+    {
+        StudentWorld,
+        WorldEditWorld
+    }
+}

@@ -1,0 +1,9 @@
+namespace Worlds.Interfaces
+{
+    public interface ISubworldButtonModel
+    {
+        int ID { get; }
+        string Name { get; }
+        int OrderPosition { get; }
+    }
+}

@@ -1,0 +1,23 @@
+// Streaming-assets stand-in (replaces the BetterStreamingAssets plug-in): opens asset bundles by their path under Application.streamingAssetsPath.
+using System.IO;
+using UnityEngine;
+
+public static class BetterStreamingAssets
+{
+    private static string root;
+
+    public static void Initialize()
+    {
+        root = Application.streamingAssetsPath;
+    }
+
+    public static AssetBundle LoadAssetBundle(string path)
+    {
+        var fullPath = Path.Combine(root ?? Application.streamingAssetsPath, path);
+        if (!Directory.Exists(fullPath))
+        {
+            throw new DirectoryNotFoundException("No asset bundle at " + fullPath);
+        }
+        return AssetBundle.LoadFromFile(fullPath);
+    }
+}

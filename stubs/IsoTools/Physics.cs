@@ -1,0 +1,36 @@
+// IsoTools stand-in (replaces the IsoTools asset): iso colliders and rigidbodies hold their settings; the physics does nothing.
+using UnityEngine;
+
+namespace IsoTools.Physics
+{
+    public abstract class IsoCollider : MonoBehaviour
+    {
+        public bool isTrigger;
+    }
+
+    public class IsoBoxCollider : IsoCollider
+    {
+        public Vector3 size = Vector3.one;
+        public Vector3 offset;
+    }
+
+    public class IsoRigidbody : MonoBehaviour
+    {
+        public Vector3 velocity;
+        public bool useGravity = true;
+        public bool isKinematic;
+    }
+
+    public struct IsoRaycastHit
+    {
+        public IsoCollider collider;
+    }
+
+    public static class IsoPhysics
+    {
+        public static int RaycastNonAlloc(Ray ray, IsoRaycastHit[] results)
+        {
+            return 0;
+        }
+    }
+}

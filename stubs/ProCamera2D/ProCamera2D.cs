@@ -1,0 +1,72 @@
+// ProCamera2D stand-in (replaces Luis Pedro Fonseca's ProCamera2D asset): the camera and its extensions hold their settings; nothing follows or renders.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Com.LuisPedroFonseca.ProCamera2D
+{
+    public class CameraTarget
+    {
+        public Transform TargetTransform;
+        public float TargetInfluenceH = 1f;
+        public float TargetInfluenceV = 1f;
+    }
+
+    public class ProCamera2D : MonoBehaviour
+    {
+        private static ProCamera2D instance;
+
+        public List<CameraTarget> CameraTargets = new List<CameraTarget>();
+        public float OffsetX;
+        public float OffsetY;
+        public float HorizontalFollowSmoothness;
+        public float VerticalFollowSmoothness;
+
+        public static ProCamera2D Instance => instance != null ? instance : instance = FindObjectOfType<ProCamera2D>();
+
+        public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f, float duration = 0f)
+        {
+            var target = new CameraTarget { TargetTransform = targetTransform, TargetInfluenceH = targetInfluenceH, TargetInfluenceV = targetInfluenceV };
+            CameraTargets.Add(target);
+            return target;
+        }
+
+        public void RemoveAllCameraTargets(float duration = 0f)
+        {
+            CameraTargets.Clear();
+        }
+
+        public void MoveCameraInstantlyToPosition(Vector2 cameraPos)
+        {
+            transform.position = new Vector3(cameraPos.x, cameraPos.y, transform.position.z);
+        }
+    }
+
+    public class ProCamera2DPanAndZoom : MonoBehaviour
+    {
+        public Vector2 DragPanSpeedMultiplier = Vector2.one;
+    }
+
+    public class ProCamera2DPixelPerfect : MonoBehaviour
+    {
+        public float PixelsPerUnit = 32f;
+        public Vector2 TargetViewportSizeInPixels = new Vector2(80f, 50f);
+        public float Zoom = 1f;
+
+        public void ResizeCameraToPixelPerfect()
+        {
+            var camera = GetComponent<Camera>();
+            if (camera != null)
+            {
+                camera.orthographicSize = TargetViewportSizeInPixels.y / (2f * PixelsPerUnit * Mathf.Max(Zoom, 1f));
+            }
+        }
+    }
+
+    public class ProCamera2DNumericBoundaries : MonoBehaviour
+    {
+        public float TopBoundary;
+        public float BottomBoundary;
+        public float LeftBoundary;
+        public float RightBoundary;
+    }
+}
