@@ -1,13 +1,168 @@
+// The start: plays the Unity player's part for the game scripts, and no more. It sets the engine's folders, makes the
+// project context (its installers with their settings, prefabs as blank placeholders), registers each scene's
+// installers, loads LoginScreen, hands a deep link to the deep-link manager and runs frames. Standard input plays the
+// mouse and keyboard, one command a line: click NAME, type NAME TEXT, frames N, show, quit.
 using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Demo.Installer;
+using FenriRio.UniversalDeepLinking;
+using Guest.Installer;
+using Installers;
+using Installers.ScriptableObjectInstallers;
+using Installers.ScriptableObjects;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Zenject;
+using Object = UnityEngine.Object;
 
 namespace Constellation
 {
-    // The start: plays the Unity player's part (issue 14 brings the game in).
     public static class Program
     {
-        public static void Main(string[] args)
+        public const string DEFAULT_SERVER = "http://127.0.0.1:5080/";
+
+        public static int Main(string[] args)
         {
-            Console.WriteLine(args.Length == 0 ? "Constellation" : "Constellation " + args[0]);
+            Start(args.Length > 0 ? args[0] : null);
+            Run(Console.In, Console.Out);
+            return 0;
+        }
+
+        /// <summary>What the player does before the first frame: folders, contexts, scenes, the first scene, the link.</summary>
+        public static void Start(string deepLink = null, string server = null)
+        {
+            server ??= System.Environment.GetEnvironmentVariable("CONSTELLATION_SERVER") is string s && s.Length > 0 ? s : DEFAULT_SERVER;
+            EngineLoop.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
+            EngineLoop.AssetBundlesRoot = Path.Combine(AppContext.BaseDirectory, "AssetBundles");
+
+            var project = ProjectContext.Instance;
+            project.gameObject.AddComponent<ProjectInstaller>();
+            project.gameObject.AddComponent<DemoDataInstaller>();
+            project.gameObject.AddComponent<GuestDataInstaller>();
+            project.ScriptableObjectInstallers.Add(ProjectSettings());
+            project.ScriptableObjectInstallers.Add(WebSettings(server));
+
+            var main = Asset<MainSettingsInstaller>();
+            var gameScene = Asset<GameSceneSettingsInstaller>();
+            var subWorldAssets = Asset<SubWorldAssetInstaller>();
+            Scene("LoginScreen", new[] { typeof(LoginScreenInstaller) }, main, Asset<LoginPopupSettingsInstaller>());
+            Scene("MainMenu", new[] { typeof(MainInstaller), typeof(MainMenuInstaller), typeof(ChallengeInstaller), typeof(TutorialInstaller) },
+                main, Asset<MainMenuTutorialSettingsInstaller>(), Asset<MainMenuDemoSettingsInstaller>());
+            Scene("WorldEditor", new[] { typeof(MainInstaller), typeof(ChallengeInstaller), typeof(TutorialInstaller), typeof(WorldEditingInstaller) },
+                main, gameScene, subWorldAssets, Asset<WorldEditSettingsInstaller>(), Asset<WorldEditTutorialSettingsInstaller>(), Asset<WEDemoTutorialSettingsInstaller>());
+            Scene("PlayMode", new[] { typeof(MainInstaller), typeof(ChallengeInstaller), typeof(PlayModeInstaller) },
+                main, gameScene, subWorldAssets, Asset<PlayModeSettingsInstaller>(), Asset<CharacterSettingsInstaller>());
+
+            new ZenjectSceneLoader().LoadScene("LoginScreen");
+            EngineLoop.RunFrame();
+            if (deepLink != null) DeepLinkManager.Instance.ManuallyTriggerDeepLink(deepLink);
+        }
+
+        /// <summary>Runs frames in real time, taking one command a line from the input until quit or its end.</summary>
+        public static void Run(TextReader input, TextWriter output)
+        {
+            var commands = new BlockingCollection<string>();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = input.ReadLine()) != null) commands.Add(line);
+                commands.Add("quit");
+            }) { IsBackground = true }.Start();
+
+            var frameTime = TimeSpan.FromSeconds(EngineLoop.DeltaTime);
+            var waitFrames = 0;
+            while (!EngineLoop.QuitRequested)
+            {
+                EngineLoop.RunFrame();
+                if (waitFrames > 0)
+                {
+                    waitFrames--;
+                    Thread.Sleep(frameTime);
+                }
+                else if (commands.TryTake(out var line, frameTime))
+                {
+                    waitFrames = Execute(line, output);
+                }
+            }
+        }
+
+        /// <summary>Carries out one input command; answers the number of frames to let pass before the next.</summary>
+        public static int Execute(string line, TextWriter output)
+        {
+            var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            switch (words.FirstOrDefault())
+            {
+                case null:
+                    return 0;
+                case "frames" when words.Length > 1 && int.TryParse(words[1], out var frames):
+                    return frames;
+                case "show":
+                    foreach (var root in Roots()) Show(root.transform, 0, output);
+                    return 0;
+                case "quit":
+                    Application.Quit();
+                    return 0;
+                case "click" when words.Length > 1 && Find(words[1]) is GameObject target:
+                    var pointer = new PointerEventData(EventSystem.current);
+                    ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
+                    ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
+                    ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
+                    return 1;
+                case "type" when words.Length > 1 && Find(words[1])?.GetComponentInParent<TMP_InputField>() is TMP_InputField field:
+                    field.Select();
+                    field.text = words.Length > 2 ? words[2] : "";
+                    field.DeactivateInputField();
+                    return 1;
+                default:
+                    output.WriteLine("? " + line);
+                    return 0;
+            }
+        }
+
+        private static GameObject[] Roots() => Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct().ToArray();
+
+        private static GameObject Find(string name) =>
+            Roots().SelectMany(root => root.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+                .FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+
+        private static void Show(Transform transform, int depth, TextWriter output)
+        {
+            if (!transform.gameObject.activeInHierarchy) return;
+            var text = transform.GetComponent<TMP_Text>()?.text ?? transform.GetComponent<Text>()?.text;
+            output.WriteLine(new string(' ', depth * 2) + transform.name + (string.IsNullOrEmpty(text) ? "" : ": " + text.Replace("\n", " ")));
+            foreach (Transform child in transform) Show(child, depth + 1, output);
+        }
+
+        private static void Scene(string name, Type[] installers, params ScriptableObjectInstaller[] settings)
+        {
+            ZenjectSceneLoader.RegisterScene(name, context =>
+            {
+                foreach (var installer in installers) context.gameObject.AddComponent(installer);
+                context.ScriptableObjectInstallers.AddRange(settings);
+            });
+        }
+
+        private static T Asset<T>() where T : ScriptableObject => ScriptableObject.Placeholder<T>(typeof(T).Name);
+
+        private static ProjectSettingsInstaller ProjectSettings()
+        {
+            var settings = Asset<ProjectSettingsInstaller>();
+            var loadDatabase = settings.ProjectSettings.StaticDatabase.gameObject.AddComponent<Database.LoadDatabase>();
+            JsonUtility.FromJsonOverwrite("{\"assetBundle\":\"database\",\"databaseName\":\"StaticDatabase\"}", loadDatabase);
+            return settings;
+        }
+
+        private static WebSettingsInstaller WebSettings(string server)
+        {
+            var settings = Asset<WebSettingsInstaller>();
+            var web = settings.WebSettingsInstance;
+            web.LocalWebAddress = web.DevelopWebAddress = web.StageWebAddress = web.ProdWebAddress = server.TrimEnd('/');
+            return settings;
         }
     }
 }

@@ -13,11 +13,6 @@ public static class BetterStreamingAssets
 
     public static AssetBundle LoadAssetBundle(string path)
     {
-        var fullPath = Path.Combine(root ?? Application.streamingAssetsPath, path);
-        if (!Directory.Exists(fullPath))
-        {
-            throw new DirectoryNotFoundException("No asset bundle at " + fullPath);
-        }
-        return AssetBundle.LoadFromFile(fullPath);
+        return AssetBundle.LoadFromFile(Path.Combine(root ?? Application.streamingAssetsPath, path));
     }
 }

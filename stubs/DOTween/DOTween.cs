@@ -228,7 +228,3 @@ namespace DG.Tweening
         }
     }
 }
-
-namespace DG.Tweening.Plugins.Options
-{
-}

@@ -12,6 +12,7 @@ namespace RSG
         IPromise Then(Func<T, IPromise> onResolved);
         IPromise<TConverted> Then<TConverted>(Func<T, IPromise<TConverted>> onResolved);
         IPromise<TConverted> Then<TConverted>(Func<T, TConverted> transform);
+        IPromise<T> Catch(Func<Exception, T> onRejected);
         new IPromise<T> Finally(Action onComplete);
         void Done(Action<T> onResolved, Action<Exception> onRejected);
         void Done(Action<T> onResolved);
@@ -73,6 +74,13 @@ namespace RSG
                 onRejected(ex);
                 result.Resolve();
             });
+            return result;
+        }
+
+        public IPromise<T> Catch(Func<Exception, T> onRejected)
+        {
+            var result = new Promise<T>();
+            Forward(result, result.Resolve, ex => result.Resolve(onRejected(ex)));
             return result;
         }
 

@@ -14,6 +14,7 @@ namespace TMPro
             set => m_text = value ?? "";
         }
 
+        public TMP_TextInfo textInfo => new TMP_TextInfo(text);
         public Vector4 margin { get; set; }
         public float fontSizeMax { get; set; } = 72f;
     }

@@ -15,6 +15,7 @@ namespace Constants
         [Description("Challenge_failed")]
         FAILED,
         [Description("Challenge_new")]
-        NEW
+        NEW,
+        NONE
     }
 }

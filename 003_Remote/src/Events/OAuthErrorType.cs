@@ -7,6 +7,7 @@ namespace Events
 		TokenInvalid,
 		InvalidCredentials,
 		InvalidClient,
+		MissingToken,
 		Generic
 	}
 }

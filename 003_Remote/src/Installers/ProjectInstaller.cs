@@ -16,7 +16,7 @@ using Utils;
 using Utils.DevelopmentTools;
 using Utils.Timer;
 using WorldObject.Environments;
-using Environment = App.Environment;
+using Environment = Installers.Environment;
 using Zenject;
 using SimpleSQL;
 using I2.Loc;

@@ -3,7 +3,6 @@ using AssetManagement;
 using Commands.PromiseCommands;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using LoginScreen.LoginFlow;
 using LoginScreen.UpdateIndicator;
 using MainMenu.ChooseClassroom.Controller;

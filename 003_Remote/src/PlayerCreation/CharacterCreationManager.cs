@@ -209,7 +209,7 @@ namespace PlayerCreation
                     var webExc = ex as WebRequestException;
                     if (webExc != null)
                     {
-                        webExceptionHandler.DisplayWebRequestException(webExc);
+                        webExceptionHandler.DisplayWebRequestException(webExc, WebExceptionButtons.Close);
                     }
                 });
         }

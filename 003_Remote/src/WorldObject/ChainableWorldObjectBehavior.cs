@@ -6,6 +6,7 @@ namespace WorldObject
     using Database.Save;
 
     using Isometric;
+    using IsoOrientation = Isometric.IsoOrientation;
     using Isometric.Placeholder;
 
     using IsoTools;

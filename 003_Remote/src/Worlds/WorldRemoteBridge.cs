@@ -5,6 +5,7 @@ using Database.Rules;
 using Remote.WebServices.Operations;
 using Remote.WebServices.Responses.DataModels;
 using UI.BlockUI;
+using UnityEngine;
 using Utils;
 using Worlds.Interfaces;
 using Worlds.Models;

@@ -40,6 +40,8 @@ namespace UnityEngine
             set => resourcesRoot = value;
         }
 
+        public static string AssetBundlesRoot { get; set; }
+
         public static void Post(Action action) => Posted.Enqueue(action);
 
         public static void RunFrames(int count)

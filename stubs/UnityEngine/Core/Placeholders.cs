@@ -43,6 +43,8 @@ namespace UnityEngine
             }
         }
 
+        internal static void FillAsset(ScriptableObject so) => FillObject(so, null, 0, typeof(ScriptableObject));
+
         private static void FillObject(object target, GameObject owner, int depth, Type stopAt)
         {
             foreach (var f in SerializedFields(target.GetType(), stopAt))

@@ -15,6 +15,14 @@ namespace UnityEngine
 
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 
+        public static T Placeholder<T>(string name) where T : ScriptableObject
+        {
+            var so = CreateInstance<T>();
+            so.name = name;
+            Placeholders.FillAsset(so);
+            return so;
+        }
+
         internal override void DestroyNow()
         {
             if (!destroyed)

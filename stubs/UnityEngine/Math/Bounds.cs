@@ -4,6 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Bounds : IEquatable<Bounds>
     {
         private Vector3 m_Center;

@@ -4,6 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Color : IEquatable<Color>
     {
         public float r;
@@ -44,6 +45,7 @@ namespace UnityEngine
     }
 
     [Serializable]
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Color32 : IEquatable<Color32>
     {
         public byte r;

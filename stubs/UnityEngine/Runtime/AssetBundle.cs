@@ -12,12 +12,29 @@ namespace UnityEngine
 
         public static AssetBundle LoadFromFile(string path)
         {
+            path = Installed(path);
             if (!Directory.Exists(path))
             {
                 Debug.LogError("Unable to open archive file: " + path);
                 return null;
             }
             return new AssetBundle { folder = path, name = Path.GetFileName(path.TrimEnd('/', '\\')) };
+        }
+
+        // With EngineLoop.AssetBundlesRoot set, ".../AssetBundles/<platform>/<bundle>" is read from <root>/<bundle>;
+        // a bundle of art that is not there stands as an empty folder: its prefabs and sprites are blank placeholders.
+        private static string Installed(string path)
+        {
+            var root = EngineLoop.AssetBundlesRoot;
+            var at = path.Replace('\\', '/').IndexOf("/AssetBundles/", StringComparison.Ordinal);
+            if (root == null || at < 0 || Directory.Exists(path))
+            {
+                return path;
+            }
+            var rest = path.Substring(at + "/AssetBundles/".Length);
+            var bundle = Path.Combine(root, rest.Substring(rest.IndexOf('/') + 1));
+            Directory.CreateDirectory(bundle);
+            return bundle;
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)

@@ -1,4 +1,5 @@
 using System;
+using Character.Constants;
 using Character.Models;
 using Isometric.IsoOrientation;
 using Isometric.IsoOrientation.Interfaces;

@@ -1,6 +1,6 @@
 using System;
 using WorldObject.Base;
-using Isometric;
+using IsoOrientation = Isometric.IsoOrientation;
 
 namespace Character.Models
 {

@@ -25,7 +25,7 @@ namespace MainMenu.ChooseClassroom
                     return;
                 }
 
-                if (value.ClassroomStatus == ValueTypes.ClassroomStatus.store_closed)
+                if (value.ClassroomStatus == Users.ClassroomStatus.store_closed)
                 {
                     throw new ClassroomOverflowException();
                 }

@@ -1,6 +1,5 @@
 using I2.Loc;
 using UI;
-using UI.UIElements.Popup.BearPopUp;
 using Zenject;
 
 namespace MainMenu.Commands

@@ -4,7 +4,7 @@ using Guest.Service;
 using I2.Loc;
 using MainMenu.ChooseClassroom;
 using UI;
-using UI.UIElements.Popup.BearPopUp;
+using UI.UIElements.Popup;
 using Users.Interfaces;
 using Zenject;
 

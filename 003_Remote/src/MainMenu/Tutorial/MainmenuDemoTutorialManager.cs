@@ -1,5 +1,5 @@
 using I2.Loc;
-using Installers.TutorialInstaller;
+using static Installers.TutorialInstaller;
 using MainMenu.Elements;
 using MainMenu.Visual;
 using Tutorial;

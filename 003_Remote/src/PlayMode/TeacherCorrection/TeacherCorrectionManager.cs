@@ -14,7 +14,6 @@ using Installers;
 using Utils;
 using Utils.Timer;
 using Zenject;
-using Constants = Constants;
 using Remote.WebServices.Responses.MixedEntities;
 
 namespace PlayMode.TeacherCorrection

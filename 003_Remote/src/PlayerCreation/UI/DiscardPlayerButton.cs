@@ -1,6 +1,8 @@
 using Commands;
+using Events;
 using Remote;
 using Remote.ExceptionCommands;
+using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

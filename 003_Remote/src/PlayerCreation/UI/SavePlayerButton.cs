@@ -1,7 +1,9 @@
 using AssetManagement;
 using Commands;
+using Events;
 using Remote;
 using Remote.ExceptionCommands;
+using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

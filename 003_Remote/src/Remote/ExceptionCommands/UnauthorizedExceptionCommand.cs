@@ -28,7 +28,7 @@ namespace Remote.ExceptionCommands
             return uiManager.ShowErrorMessage(message, WebExceptionButtons.Logout)
                 .Then(() =>
                 {
-                    stillLoaderManager.UnblockUi(force: false);
+                    stillLoaderManager.UnblockUi(destroyMainShield: false);
                     loginManager.Logout();
                     throw new UserDenyException();
                 });

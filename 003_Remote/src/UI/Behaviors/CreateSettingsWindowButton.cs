@@ -1,3 +1,4 @@
+using Commands;
 using UnityEngine.EventSystems;
 using Utils.Monobehaviour;
 using Zenject;

@@ -1,4 +1,5 @@
 using System;
+using Commands;
 using MainMenu;
 using UI.Slides.Managers;
 using UnityEngine;

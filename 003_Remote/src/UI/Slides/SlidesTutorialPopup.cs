@@ -5,6 +5,7 @@ using I2.Loc;
 using JetBrains.Annotations;
 using Remote;
 using UI.Behaviors;
+using UI.BlockUI;
 using UI.Slides.Structs;
 using UI.UIElements;
 using UI.UIElements.Buttons;

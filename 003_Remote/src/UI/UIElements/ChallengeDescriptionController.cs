@@ -1,6 +1,7 @@
 using Database.Rules;
 using MainMenu.Views;
 using Remote.WebServices.Responses.MixedEntities;
+using UI.Behaviors;
 using UnityEngine;
 using Zenject;
 

@@ -3,7 +3,7 @@ using Remote.WebServices.Responses.DataModels;
 
 namespace Users.Interfaces
 {
-    public interface IManager : IUser
+    public interface IManager : IPlayer
     {
         List<WorldEntity> Worlds { get; set; }
     }

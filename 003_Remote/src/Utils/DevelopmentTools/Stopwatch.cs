@@ -10,6 +10,10 @@ namespace Utils.DevelopmentTools
 
         public void Start() => stopwatch.Restart();
 
-        public void Stop() => stopwatch.Stop();
+        public float Stop()
+        {
+            stopwatch.Stop();
+            return Time;
+        }
     }
 }

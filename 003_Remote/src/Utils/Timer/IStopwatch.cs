@@ -4,6 +4,6 @@ namespace Utils.Timer
     {
         float Time { get; }
         void Start();
-        void Stop();
+        float Stop();
     }
 }

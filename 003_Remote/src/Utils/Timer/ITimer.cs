@@ -8,6 +8,7 @@ namespace Utils.Timer
         IPromise WaitFor(float seconds);
         IPromise WaitForFixedUpdate();
         IPromise WaitForEndOfFrame();
+        IPromise<T> WaitForEndOfFrame<T>(T value);
         IPromise WaitUntil(Func<float, bool> predicate);
         IPromise WaitWhile(Func<float, bool> predicate);
         bool Cancel(IPromise promise);

@@ -25,6 +25,8 @@ namespace Utils.Timer
 
         public IPromise WaitForEndOfFrame() => Wait(new WaitForEndOfFrame());
 
+        public IPromise<T> WaitForEndOfFrame<T>(T value) => WaitForEndOfFrame().Then(() => Promise<T>.Resolved(value));
+
         public IPromise WaitUntil(Func<float, bool> predicate)
         {
             var start = Time.time;

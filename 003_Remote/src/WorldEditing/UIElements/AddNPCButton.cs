@@ -1,8 +1,7 @@
 using Database.Metadata;
 using Events;
 using Installers;
-using UI.UIElements.Popup.BearPopUp;
-using UI.UIElements.Popup.TextButtonPopup;
+using UnityEngine;
 using UnityEngine.EventSystems;
 using WorldEditing.Commands;
 using WorldEditing.UIElements.TopPanel;

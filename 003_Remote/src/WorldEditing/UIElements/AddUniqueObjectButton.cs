@@ -2,8 +2,6 @@ using Database.Metadata;
 using Events;
 using Installers;
 using UI.UIElements.MetadataPanel;
-using UI.UIElements.Popup.BearPopUp;
-using UI.UIElements.Popup.TextButtonPopup;
 using UnityEngine.EventSystems;
 using I2.Loc;
 using RSG;

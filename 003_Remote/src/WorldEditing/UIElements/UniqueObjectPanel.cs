@@ -29,7 +29,7 @@ namespace WorldEditing.UIElements
 
 				prefabPanel.FilterObjectBarColorizer.gameObject.SetActive(false);
 				prefabPanel.FilterBarColorizer.gameObject.SetActive(false);
-				uiManager.ShowWindow(panel.GetComponent<BaseUIWindow>(), animate: true, consumeClosingEvent:false);
+				uiManager.ShowWindow(panel.GetComponent<BaseUIWindow>());
 				panel.transform.GetChild(0).gameObject.SetActive(true);
 				return panel;
 			}

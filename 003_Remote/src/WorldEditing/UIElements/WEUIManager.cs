@@ -6,7 +6,7 @@ using UI;
 using UI.BlockUI;
 using UI.Behaviors;
 using UI.UIElements.Popup;
-using UI.UIElements.Popup.BearPopUp;
+using static UI.UIElements.Popup.BearPopUp;
 using Zenject;
 using WorldEditing.Models;
 

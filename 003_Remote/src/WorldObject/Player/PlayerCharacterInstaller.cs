@@ -12,7 +12,7 @@ using TurnManagement;
 using UnityEngine;
 using Users.Interfaces;
 using Zenject;
-using IsoOrientation = Isometric.IsoOrientation.IsoOrientation;
+using IsoOrientation = Isometric.IsoOrientation;
 
 namespace WorldObject.Player
 {

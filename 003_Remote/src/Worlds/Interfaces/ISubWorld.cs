@@ -29,6 +29,8 @@ namespace Worlds.Interfaces
         IPromise<IDecorationObject> AddDecorationObject(DecorationObjectMetadata metadata, Vector2 position);
         IPromise<INPCObject> AddNPC(NPCMetadata metadata);
         IPromise<INPCObject> AddNPC(NPCMetadata metadata, Vector2 position);
+        void AddWorldObject(IWorldObject worldObject);
+        void RemoveWorldObject(IWorldObject worldObject);
         void OpenAllTriggersPanel();
         IPromise ApplyEnvironment(int entityId);
     }

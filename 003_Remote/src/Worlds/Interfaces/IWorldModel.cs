@@ -19,7 +19,7 @@ namespace Worlds.Interfaces
         int UserID { get; }
         float Version { get; }
         ISubWorld ActiveSubworld { get; set; }
-        List<int> SubWorldIDs { get; set; }
+        List<int> SubWorldIDs { get; }
         List<SubWorldModel> SubWorlds { get; set; }
         string Name { get; set; }
 

@@ -132,7 +132,7 @@ namespace Worlds.Models
                 var subworldModel = SubWorlds.FirstOrDefault(x => x.ID == subworldEntity.ID);
                 if (subworldModel != null)
                 {
-                    subworldModel.FromEntity(subworldEntity, isLoadingIsland: true);
+                    subworldModel.FromEntity(subworldEntity, isConnectingSubworlds: true);
                 }
                 else
                 {

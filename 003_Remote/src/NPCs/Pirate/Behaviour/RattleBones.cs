@@ -1,6 +1,7 @@
 using TenPN.DecisionFlex;
 using System;
 using TurnManagement;
+using Action = TenPN.DecisionFlex.Action;
 
 namespace NPCs.Pirate.Behaviour {
     public class RattleBones : Action, ITurnBasedAction

@@ -4,7 +4,6 @@ using UI.UIElements.MetadataPanel;
 using UnityEngine;
 using Zenject;
 using TMPro;
-using ButtonMetadataPanelController = UI.UIElements.MetadataPanel.ButtonMetadataPanelController;
 
 namespace PlayerCreation.UI.PartsPanels
 {

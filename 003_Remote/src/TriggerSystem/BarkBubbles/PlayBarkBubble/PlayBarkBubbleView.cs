@@ -3,6 +3,7 @@ using DG.Tweening;
 using I2.Loc;
 using Isometric.Cameras;
 using Utils.Timer;
+using Remote.WebServices.Responses.DataModels;
 using RSG;
 using TMPro;
 using UnityEngine;

@@ -6,10 +6,6 @@ namespace UI.Behaviors.SliderButton
 {
     public class BaseSliderButton : MonoBehaviour, IPointerClickHandler
     {
-        [Tooltip("The knob that slides from one side to the other")]
-        [SerializeField] private RectTransform handle;
-        [SerializeField] private float handleOffset = 20f;
-
         private bool toggledOn;
 
         public event EventHandler<bool> SliderSwitched;
@@ -37,7 +33,6 @@ namespace UI.Behaviors.SliderButton
 
         protected virtual void ShowState()
         {
-            handle.anchoredPosition = new Vector2(toggledOn ? handleOffset : -handleOffset, handle.anchoredPosition.y);
         }
     }
 }

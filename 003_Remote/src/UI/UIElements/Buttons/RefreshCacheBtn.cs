@@ -1,3 +1,5 @@
+using Commands;
+using Commands.PromiseCommands;
 using Demo;
 using Users.Interfaces;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using Commands;
 using Database.Rules;
 using Demo;
 using I2.Loc;

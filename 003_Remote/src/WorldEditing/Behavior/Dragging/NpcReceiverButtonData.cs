@@ -1,6 +1,7 @@
 namespace WorldEditing.Behavior.Dragging
 {
     using Isometric;
+    using IsoOrientation = Isometric.IsoOrientation;
     using UnityEngine;
 
     [ExecuteInEditMode]

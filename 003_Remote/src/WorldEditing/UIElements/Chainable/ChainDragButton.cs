@@ -1,5 +1,6 @@
 using System;
 using Isometric;
+using IsoOrientation = Isometric.IsoOrientation;
 using IsoTools;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,6 @@
 using System;
 using Analytics;
+using Database.Rules;
 using AI;
 using I2.Loc;
 using Remote.WebServices.Responses.DataModels;
@@ -7,11 +8,12 @@ using TextManagement;
 using TextManagement.Command;
 using TriggerSystem;
 using TriggerSystem.TriggerData;
+using UnityEngine;
 using Utils;
 using WorldEditing.Commands;
 using WorldEditing.Managers;
 using WorldEditing.UIElements.TopPanel;
-using WorldEditing.UIElements.TopPanel.Timer;
+using Utils.Timer;
 using WorldEditing.WriteAsYouBuild;
 using WorldObject;
 using Zenject;
@@ -130,7 +132,7 @@ namespace WorldEditing.UIElements.TextEditor {
 				textEntry.AddStudentRevision(currentText);
 				textEntryManager.InsertEntry(textEntry);
 				((ITriggerable)worldObject).AddTriggerResultData(barkTriggerResultFactory.Create(textEntry,
-					WorldObjectUtil.GetWorldObjectType(worldObject)));
+					WorldObjectUtils.GetWorldObjectType(worldObject)));
 			}
 			
 			wordCount.UpdateWordCount();

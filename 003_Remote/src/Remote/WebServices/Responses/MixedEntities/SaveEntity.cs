@@ -38,7 +38,7 @@ namespace Remote.WebServices.Responses.MixedEntities
 			{
 				world.ActiveSubworld.ApplyContentToModel();
 				var subWorlds = world.SubWorlds
-					.Select(x => x.ToEntity())
+					.Select(x => x.ToEntity(true))
 					.ToList();
 				foreach (var subworld in subWorlds)
 				{

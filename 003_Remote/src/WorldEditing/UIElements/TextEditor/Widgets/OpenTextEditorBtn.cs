@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
+using WorldEditing.Commands;
 using WorldEditing.GameModes.IntroMode;
 using WorldEditing.Models;
 using WorldObject;

@@ -1,0 +1,6 @@
+namespace Character.ChangeableParts.TwoSided.Data
+{
+	public interface ITwoSidedStruct
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Character.Controller
+{
+	public static class CharacterWalkType
+	{
+		public const int SMOOTH = 0;
+	}
+}

@@ -1,0 +1,6 @@
+namespace PlayerCreation
+{
+    public class PlayerCreationGuidedTutorialManager
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace TriggerSystem.BarkBubbles
+{
+    public enum BubbleStyle
+    {
+        None,
+        UniqueBubble,
+        DecorationBubble,
+        NpcBubble
+    }
+}

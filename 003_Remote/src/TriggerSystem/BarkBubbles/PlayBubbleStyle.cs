@@ -1,0 +1,10 @@
+namespace TriggerSystem.BarkBubbles
+{
+    public enum PlayBubbleStyle
+    {
+        ObjectBubble,
+        NpcBubble,
+        IntroductionBubble,
+        ConclusionBubble
+    }
+}

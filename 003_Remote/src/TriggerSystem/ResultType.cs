@@ -1,0 +1,10 @@
+namespace TriggerSystem
+{
+    public enum ResultType
+    {
+        BarkResult,
+        LoadNewScene,
+        LoadSubWorld,
+        ExitPlayMode
+    }
+}

@@ -1,0 +1,10 @@
+namespace TriggerSystem.TriggerData
+{
+    public class TriggerResultData
+    {
+        public TriggerType ResultTriggerType;
+        public string TriggerJson;
+        public ResultType ResultType;
+        public string ResultJson;
+    }
+}

@@ -1,0 +1,8 @@
+namespace TriggerSystem
+{
+    public enum TriggerType
+    {
+        Click,
+        Proximity
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TurnManagement
+{
+    public interface ITurnBasedAction
+    {
+        event EventHandler<ActionPerformedArgs> ActionPerformedEventHandler;
+    }
+}

@@ -1,0 +1,9 @@
+namespace TurnManagement
+{
+    public interface ITurnBasedActor
+    {
+        int ActionPointsUsed { get; }
+        int AvailableActionPoints { get; }
+        void NextTurn();
+    }
+}

@@ -1,0 +1,9 @@
+namespace UI.BlockUI
+{
+    public interface IUIBlocker
+    {
+        float Alpha { set; }
+
+        void Hide();
+    }
+}

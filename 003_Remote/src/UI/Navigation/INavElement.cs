@@ -1,0 +1,8 @@
+namespace UI.Navigation
+{
+	public interface INavElement
+	{
+		void Show();
+		void Hide();
+	}
+}

@@ -1,0 +1,7 @@
+namespace UI.Slides.Managers
+{
+    public interface IWETutorialManager : ITutorialManager
+    {
+        void ShowTutorialAtStart();
+    }
+}

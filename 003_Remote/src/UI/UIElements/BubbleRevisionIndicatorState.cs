@@ -1,0 +1,9 @@
+namespace UI.UIElements
+{
+    public enum BubbleRevisionIndicatorState
+    {
+        None,
+        TeacherRevision,
+        CorrectedRevision
+    }
+}

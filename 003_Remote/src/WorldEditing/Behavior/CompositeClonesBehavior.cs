@@ -1,0 +1,6 @@
+namespace WorldEditing.Behavior
+{
+    public class CompositeClonesBehavior : ClonesBehavior
+    {
+    }
+}

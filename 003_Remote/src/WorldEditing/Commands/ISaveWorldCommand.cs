@@ -1,0 +1,8 @@
+using Commands.PromiseCommands.Interfaces;
+
+namespace WorldEditing.Commands
+{
+    public interface ISaveWorldCommand : IPromiseCommand
+    {
+    }
+}

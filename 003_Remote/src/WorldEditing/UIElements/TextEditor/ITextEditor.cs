@@ -1,0 +1,7 @@
+namespace WorldEditing.UIElements.TextEditor
+{
+	public interface ITextEditor
+	{
+		void ShowEditTrigger();
+	}
+}

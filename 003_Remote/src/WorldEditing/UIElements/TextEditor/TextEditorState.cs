@@ -1,0 +1,9 @@
+namespace WorldEditing.UIElements.TextEditor
+{
+	public enum TextEditorState
+	{
+		ShowNone,
+		ShowRevision,
+		ShowComment
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace WorldEditing.UIElements
+{
+    public class ToggleButton : MonoBehaviour, IPointerClickHandler
+    {
+        public event EventHandler Clicked;
+
+        public bool ToggledOn { get; set; }
+
+        public void OnPointerClick(PointerEventData eventData) => OnClick();
+
+        protected virtual void OnClick() => Clicked?.Invoke(this, EventArgs.Empty);
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace WorldEditing.UIElements.ValidationFeedback
+{
+	public interface IValidationFeedbackWindow : IDisposable
+	{
+		void Show();
+		void Hide();
+	}
+}

@@ -1,0 +1,7 @@
+namespace WorldObject
+{
+    public interface IIsoBaseObject
+    {
+        bool BaseEnabled { get; set; }
+    }
+}

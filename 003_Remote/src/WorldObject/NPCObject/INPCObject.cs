@@ -1,0 +1,8 @@
+namespace WorldObject.NPCObject
+{
+    public interface INPCObject : IWorldObject
+    {
+        NPCObjectModel GetModel();
+        void Tick();
+    }
+}

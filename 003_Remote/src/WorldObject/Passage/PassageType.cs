@@ -1,0 +1,12 @@
+namespace WorldObject.Passage
+{
+    public enum PassageType
+    {
+        Entrance,
+        Intro,
+        Outro,
+        Exit,
+        SubWorldSW = Intro,
+        SubWorldNE = Outro
+    }
+}

@@ -1,0 +1,9 @@
+namespace WorldObject
+{
+    public enum WorldObjectType
+    {
+        Decoration,
+        Npc,
+        Unique
+    }
+}
