@@ -28,12 +28,13 @@ namespace Constellation
 
         public static int Main(string[] args)
         {
-            Start(args.Length > 0 ? args[0] : null);
+            Start();
             Run(Console.In, Console.Out);
             return 0;
         }
 
-        /// <summary>What the player does before the first frame: folders, contexts, scenes, the first scene, the link.</summary>
+        /// <summary>What the player does before the first frame: folders, contexts, scenes, the first scene, and the
+        /// deep link (the deep-link manager takes one from the command line itself; others are handed to it).</summary>
         public static void Start(string deepLink = null, string server = null)
         {
             server ??= System.Environment.GetEnvironmentVariable("CONSTELLATION_SERVER") is string s && s.Length > 0 ? s : DEFAULT_SERVER;
@@ -44,7 +45,7 @@ namespace Constellation
             project.gameObject.AddComponent<ProjectInstaller>();
             project.gameObject.AddComponent<DemoDataInstaller>();
             project.gameObject.AddComponent<GuestDataInstaller>();
-            project.ScriptableObjectInstallers.Add(ProjectSettings());
+            project.ScriptableObjectInstallers.Add(Asset<ProjectSettingsInstaller>());
             project.ScriptableObjectInstallers.Add(WebSettings(server));
 
             var main = Asset<MainSettingsInstaller>();
@@ -60,7 +61,8 @@ namespace Constellation
 
             new ZenjectSceneLoader().LoadScene("LoginScreen");
             EngineLoop.RunFrame();
-            if (deepLink != null) DeepLinkManager.Instance.ManuallyTriggerDeepLink(deepLink);
+            var deepLinks = DeepLinkManager.Instance;
+            if (deepLink != null) deepLinks.ManuallyTriggerDeepLink(deepLink);
         }
 
         /// <summary>Runs frames in real time, taking one command a line from the input until quit or its end.</summary>
@@ -148,14 +150,6 @@ namespace Constellation
         }
 
         private static T Asset<T>() where T : ScriptableObject => ScriptableObject.Placeholder<T>(typeof(T).Name);
-
-        private static ProjectSettingsInstaller ProjectSettings()
-        {
-            var settings = Asset<ProjectSettingsInstaller>();
-            var loadDatabase = settings.ProjectSettings.StaticDatabase.gameObject.AddComponent<Database.LoadDatabase>();
-            JsonUtility.FromJsonOverwrite("{\"assetBundle\":\"database\",\"databaseName\":\"StaticDatabase\"}", loadDatabase);
-            return settings;
-        }
 
         private static WebSettingsInstaller WebSettings(string server)
         {

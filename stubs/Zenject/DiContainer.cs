@@ -249,6 +249,21 @@ namespace Zenject
                 : new List<Binding>();
         }
 
+        // Scenes are not written: a behaviour that no installer binds is one the scene would have held, so it stands
+        // there as a blank placeholder object, made once and bound in the scene's container.
+        private object SceneObject(Type type)
+        {
+            var scene = Sources(InjectSources.Any).FirstOrDefault(c => c.Context is SceneContext);
+            if (scene == null || !typeof(Behaviour).IsAssignableFrom(type) || type.IsAbstract)
+            {
+                return null;
+            }
+            var component = (Component)scene.PrefabComponent(GameObject.Placeholder(type.Name), type, null, new Binding(scene, new Type[0]));
+            component.gameObject.name = type.Name;
+            scene.Bind(type).FromInstance(component);
+            return component;
+        }
+
         private object TryResolveCtx(InjectContext ctx)
         {
             var type = ctx.MemberType;
@@ -277,7 +292,7 @@ namespace Zenject
             var element = ElementType(type);
             if (element == null)
             {
-                return NotFound;
+                return ctx.Optional ? NotFound : SceneObject(type) ?? NotFound;
             }
             var items = ResolveAllCtx(ctx, element);
             if (type.IsArray)

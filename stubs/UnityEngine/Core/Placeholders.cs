@@ -83,6 +83,10 @@ namespace UnityEngine
             {
                 var child = new GameObject(name, (SceneManagement.SceneData)null) { placeholderDepth = depth + 1, placeholder = owner == null };
                 child.tr.AttachRaw(owner?.tr);
+                if (PrefabFiles.Find(name) is string prefab)
+                {
+                    PrefabFiles.Load(prefab, name, child);
+                }
                 if (type == typeof(GameObject))
                 {
                     return child;

@@ -55,7 +55,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject))
             {
-                return GameObject.Placeholder(name);
+                return file != null && file.EndsWith(".prefab") ? PrefabFiles.Load(file, name) : GameObject.Placeholder(name);
             }
             if (type == typeof(Sprite))
             {

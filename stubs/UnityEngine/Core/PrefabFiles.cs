@@ -1,0 +1,68 @@
+// Engine stand-in (replaces Unity's UnityEngine): a prefab that a job needs, in its plainest form: a JSON file (.prefab)
+// naming each object's components with their serialized values, and its children; "@a/b" refers to an object of the
+// prefab by its path ("@" alone: the root), as the asset's references would. What it does not name stays blank.
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+    internal static class PrefabFiles
+    {
+        internal static string Find(string name) => EngineLoop.ResourcesRoot == null ? null : Resources.FindFile(Path.Combine(EngineLoop.ResourcesRoot, "Prefabs"), name + ".prefab");
+
+        internal static GameObject Load(string file, string name, GameObject go = null)
+        {
+            go ??= GameObject.Placeholder(name);
+            var spec = JObject.Parse(File.ReadAllText(file));
+            Build(go, spec);
+            Assign(go, spec, go);
+            return go;
+        }
+
+        private static void Build(GameObject go, JObject spec)
+        {
+            foreach (var child in (spec["children"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+            {
+                var c = go.transform.Find(child.Name)?.gameObject ?? new GameObject(child.Name, (SceneManagement.SceneData)null) { placeholderDepth = go.placeholderDepth + 1 };
+                c.transform.AttachRaw(go.transform);
+                Build(c, (JObject)child.Value);
+            }
+            foreach (var component in (spec["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+            {
+                var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(component.Name)).FirstOrDefault(t => t != null)
+                    ?? throw new InvalidOperationException("No component type " + component.Name);
+                if (go.GetComponent(type) == null)
+                {
+                    go.AddComponent(type);
+                }
+            }
+        }
+
+        private static void Assign(GameObject go, JObject spec, GameObject root)
+        {
+            foreach (var child in (spec["children"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+            {
+                Assign(go.transform.Find(child.Name).gameObject, (JObject)child.Value, root);
+            }
+            foreach (var component in (spec["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+            {
+                var target = go.GetComponents<Component>().First(c => c.GetType().FullName == component.Name);
+                foreach (var value in ((JObject)component.Value).Properties())
+                {
+                    var field = Placeholders.SerializedFields(target.GetType(), typeof(object)).First(f => f.Name == value.Name);
+                    field.SetValue(target, value.Value.Type == JTokenType.String && ((string)value.Value).StartsWith("@")
+                        ? Refer(root, ((string)value.Value).Substring(1), field.FieldType)
+                        : value.Value.ToObject(field.FieldType));
+                }
+            }
+        }
+
+        private static object Refer(GameObject root, string path, Type type)
+        {
+            var go = path.Length == 0 ? root : root.transform.Find(path).gameObject;
+            return type == typeof(GameObject) ? go : type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.GetComponent(type);
+        }
+    }
+}
