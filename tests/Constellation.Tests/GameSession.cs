@@ -1,0 +1,83 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Constellation.Tests
+{
+    /// <summary>
+    /// The game started the way the program Constellation starts it, against the server stand-in run in this process
+    /// on a free loopback port, with its own data folder; input goes through the program's own commands.
+    /// </summary>
+    public sealed class GameSession : IDisposable
+    {
+        public readonly WebApplication Server = global::Server.Program.Start(0);
+        public readonly StringWriter Output = new StringWriter();
+        private readonly string dataFolder = Directory.CreateTempSubdirectory("constellation").FullName;
+
+        public GameSession(string deepLink = null)
+        {
+            EngineLoop.DataRoot = dataFolder;
+            Program.Start(deepLink, Server.Urls.First() + "/");
+        }
+
+        public global::Server.Store Store => global::Server.Program.Store(Server);
+
+        public T Resolve<T>() => (UnityEngine.Object.FindObjectOfType<SceneContext>()?.Container ?? ProjectContext.Instance.Container).Resolve<T>();
+
+        public void Frames(int count)
+        {
+            for (var i = 0; i < count; i++) EngineLoop.RunFrame();
+        }
+
+        /// <summary>Runs frames until the condition holds, the web answers arriving meanwhile; fails after 20 s.</summary>
+        public void Until(Func<bool> condition, string what)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(20), "timed out waiting for " + what + "\n" + Show());
+                EngineLoop.RunFrame();
+                Thread.Sleep(1);
+            }
+        }
+
+        public void Do(string command) => Frames(Program.Execute(command, Output));
+
+        public bool Shows(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.name == name);
+
+        public string Show()
+        {
+            var text = new StringWriter();
+            Program.Execute("show", text);
+            return text.ToString();
+        }
+
+        public string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+        /// <summary>Types the user's name and password on the login screen and confirms.</summary>
+        public void LogIn(string username, string password)
+        {
+            Until(() => Shows("usernameInput"), "the login fields");
+            Frames(60);
+            Do("type usernameInput " + username);
+            Do("type passwordInput " + password);
+            Do("click confirmButton");
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            ProjectContext.Reset();
+            Server.StopAsync().Wait();
+            Directory.Delete(dataFolder, true);
+        }
+    }
+}
