@@ -4,6 +4,7 @@
 // mouse and keyboard, one command a line: click NAME, type NAME TEXT, frames N, show, quit.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -13,6 +14,7 @@ using Guest.Installer;
 using Installers;
 using Installers.ScriptableObjectInstallers;
 using Installers.ScriptableObjects;
+using Isometric.Cameras;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -55,7 +57,8 @@ namespace Constellation
             Scene("MainMenu", new[] { typeof(MainInstaller), typeof(MainMenuInstaller), typeof(ChallengeInstaller), typeof(TutorialInstaller) },
                 main, Asset<MainMenuTutorialSettingsInstaller>(), Asset<MainMenuDemoSettingsInstaller>());
             Scene("WorldEditor", new[] { typeof(MainInstaller), typeof(ChallengeInstaller), typeof(TutorialInstaller), typeof(WorldEditingInstaller) },
-                main, gameScene, subWorldAssets, Asset<WorldEditSettingsInstaller>(), Asset<WorldEditTutorialSettingsInstaller>(), Asset<WEDemoTutorialSettingsInstaller>());
+                main, gameScene, subWorldAssets, Asset<WorldEditSettingsInstaller>(), Asset<WorldEditTutorialSettingsInstaller>(), Asset<WEDemoTutorialSettingsInstaller>(),
+                Asset<CharacterSettingsInstaller>());
             Scene("PlayMode", new[] { typeof(MainInstaller), typeof(ChallengeInstaller), typeof(PlayModeInstaller) },
                 main, gameScene, subWorldAssets, Asset<PlayModeSettingsInstaller>(), Asset<CharacterSettingsInstaller>());
 
@@ -145,8 +148,25 @@ namespace Constellation
             ZenjectSceneLoader.RegisterScene(name, context =>
             {
                 foreach (var installer in installers) context.gameObject.AddComponent(installer);
+                if (SceneObjects.TryGetValue(name, out var make)) make();
                 context.ScriptableObjectInstallers.AddRange(settings);
             });
+        }
+
+        /// <summary>The objects that a scene holds and binds itself (ZenjectBinding), made when it loads.</summary>
+        private static readonly Dictionary<string, Action> SceneObjects = new Dictionary<string, Action>
+        {
+            ["WorldEditor"] = () => SceneCamera<WECamera>(),
+        };
+
+        private static void SceneCamera<T>() where T : Component
+        {
+            var camera = (GameObject)Object.Instantiate(GameObject.Placeholder("Main Camera"));
+            camera.name = "Main Camera";
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            camera.AddComponent<ZenjectBinding>().Components = new Component[] { camera.AddComponent<T>() };
+            camera.GetComponent<ZenjectBinding>().BindType = ZenjectBinding.BindTypes.AllInterfacesAndSelf;
         }
 
         private static T Asset<T>() where T : ScriptableObject => ScriptableObject.Placeholder<T>(typeof(T).Name);

@@ -139,6 +139,10 @@ namespace Zenject
                 Container.Inject(so);
                 so.InstallBindings();
             }
+            foreach (var binding in roots.SelectMany(r => r.GetComponentsInChildren<ZenjectBinding>(true)))
+            {
+                binding.Install(Container);
+            }
             var monos = (this is GameObjectContext ? new List<MonoInstaller>() : Installers.Where(x => x != null)).Concat(GetComponents<MonoInstaller>()).Distinct().ToList();
             if (installerType != null && typeof(MonoInstaller).IsAssignableFrom(installerType) && !monos.Any(installerType.IsInstanceOfType))
             {

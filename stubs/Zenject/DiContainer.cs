@@ -343,7 +343,7 @@ namespace Zenject
 
         internal object Produce(Binding b, Type contract, InjectContext ctx, List<Arg> args)
         {
-            var target = b.Concrete ?? contract;
+            var target = b.Concrete ?? (contract.IsInterface ? b.Contracts.FirstOrDefault(t => !t.IsAbstract && contract.IsAssignableFrom(t)) : null) ?? contract;
             if (!b.Shared)
             {
                 return Create(b, target, ctx, args, null);
@@ -669,6 +669,14 @@ namespace Zenject
             var go = CopyPrefab(prefab, ParentFor(b), b.Name, out var active);
             var context = go.GetComponents<GameObjectContext>().FirstOrDefault() ?? go.AddComponent<GameObjectContext>();
             context.Install(this, installerType, args);
+            // A blank prefab holds the component it is resolved for, bound in its context as the asset's ZenjectBinding does.
+            var sub = context.Container;
+            sub.Flush();
+            if (b.Contracts.Count == 1 && !sub.bindings.ContainsKey(b.Contracts[0]) && go.IsPlaceholder && typeof(Component).IsAssignableFrom(b.Contracts[0]) && go.GetComponent(b.Contracts[0]) is Component own)
+            {
+                sub.Inject(own);
+                sub.Bind(own.GetType()).FromInstance(own);
+            }
             return (context.Container, active ? () => go.SetActive(true) : null);
         }
 
