@@ -156,7 +156,7 @@ namespace Constellation
         /// <summary>The objects that a scene holds and binds itself (ZenjectBinding), made when it loads.</summary>
         private static readonly Dictionary<string, Action> SceneObjects = new Dictionary<string, Action>
         {
-            ["WorldEditor"] = () => SceneCamera<WECamera>(),
+            ["WorldEditor"] = () => { SceneCamera<WECamera>(); SceneCanvas("WorldEditor"); },
         };
 
         private static void SceneCamera<T>() where T : Component
@@ -168,6 +168,8 @@ namespace Constellation
             camera.AddComponent<ZenjectBinding>().Components = new Component[] { camera.AddComponent<T>() };
             camera.GetComponent<ZenjectBinding>().BindType = ZenjectBinding.BindTypes.AllInterfacesAndSelf;
         }
+
+        private static void SceneCanvas(string scene) => Object.Instantiate(Resources.Load<GameObject>("Scenes/" + scene)).name = scene + "Canvas";
 
         private static T Asset<T>() where T : ScriptableObject => ScriptableObject.Placeholder<T>(typeof(T).Name);
 
