@@ -72,5 +72,7 @@ namespace Zenject
         public object ObjectInstance { get; set; }
         public bool Optional { get; set; }
         public InjectSources SourceType { get; set; }
+        // A shared binding's new component is cached as soon as it is added, before it is injected (circular member injection).
+        internal Action<object> Constructed;
     }
 }

@@ -117,7 +117,7 @@ namespace Zenject
 
         public ConcreteBinder FromComponentInHierarchy() => From((t, c, a) => C.Existing(C.FindInContext(t), t));
 
-        public ConcreteBinder FromNewComponentOn(GameObject gameObject) => From((t, c, a) => C.NewComponent(t, gameObject, a));
+        public ConcreteBinder FromNewComponentOn(GameObject gameObject) => From((t, c, a) => C.NewComponent(t, gameObject, a, c.Constructed));
 
         public ConcreteBinder FromNewComponentSibling() => From((t, c, a) => C.NewComponent(t, (c.ObjectInstance as Component)?.gameObject ?? C.ContextRoot(), a));
 

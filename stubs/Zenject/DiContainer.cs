@@ -251,16 +251,23 @@ namespace Zenject
 
         // Scenes are not written: a behaviour that no installer binds is one the scene would have held, so it stands
         // there as a blank placeholder object, made once and bound in the scene's container.
-        private object SceneObject(Type type)
+        // It is bound (under the identifier asked for, as its ZenjectBinding would) before it is injected, as a scene's
+        // objects are bound before any is injected.
+        private object SceneObject(Type type, object id)
         {
             var scene = Sources(InjectSources.Any).FirstOrDefault(c => c.Context is SceneContext);
             if (scene == null || !typeof(Behaviour).IsAssignableFrom(type) || type.IsAbstract)
             {
                 return null;
             }
-            var component = (Component)scene.PrefabComponent(GameObject.Placeholder(type.Name), type, null, new Binding(scene, new Type[0]));
-            component.gameObject.name = type.Name;
-            scene.Bind(type).FromInstance(component);
+            var go = CopyPrefab(GameObject.Placeholder(type.Name), scene.ParentFor(null), type.Name, out var active);
+            var component = go.GetComponent(type);
+            scene.Bind(type).WithId(id).FromInstance(component);
+            scene.InjectGameObject(go, component, null);
+            if (active)
+            {
+                go.SetActive(true);
+            }
             return component;
         }
 
@@ -292,7 +299,7 @@ namespace Zenject
             var element = ElementType(type);
             if (element == null)
             {
-                return ctx.Optional ? NotFound : SceneObject(type) ?? NotFound;
+                return ctx.Optional ? NotFound : SceneObject(type, ctx.Identifier) ?? NotFound;
             }
             var items = ResolveAllCtx(ctx, element);
             if (type.IsArray)
@@ -367,7 +374,20 @@ namespace Zenject
             try
             {
                 var all = b.Args.Count == 0 ? args : (args ?? new List<Arg>()).Concat(b.Args).ToList();
-                return b.Create != null ? b.Create(target, ctx, all) : InstantiateInternal(target, all, constructed);
+                if (b.Create == null)
+                {
+                    return InstantiateInternal(target, all, constructed);
+                }
+                var outer = ctx.Constructed;
+                ctx.Constructed = constructed;
+                try
+                {
+                    return b.Create(target, ctx, all);
+                }
+                finally
+                {
+                    ctx.Constructed = outer;
+                }
             }
             finally
             {
@@ -528,7 +548,7 @@ namespace Zenject
             }
         }
 
-        internal Component NewComponent(Type type, GameObject go, List<Arg> args)
+        internal Component NewComponent(Type type, GameObject go, List<Arg> args, Action<object> constructed = null)
         {
             var wasActive = go.activeSelf;
             if (wasActive)
@@ -538,6 +558,7 @@ namespace Zenject
             try
             {
                 var c = go.AddComponent(type);
+                constructed?.Invoke(c);
                 Injected.AddOrUpdate(c, null);
                 InjectMembers(c, type, args);
                 return c;

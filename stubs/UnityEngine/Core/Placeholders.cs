@@ -41,6 +41,10 @@ namespace UnityEngine
             {
                 FillObject(c, c.gameObject, depth, typeof(MonoBehaviour));
             }
+            else if (c is SpriteRenderer renderer)
+            {
+                renderer.sprite = Sprite.Create(new Texture2D(1, 1) { name = c.name }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+            }
         }
 
         internal static void FillAsset(ScriptableObject so) => FillObject(so, null, 0, typeof(ScriptableObject));
