@@ -31,14 +31,16 @@ namespace UnityEngine
             }
             foreach (var component in (spec["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
             {
-                var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(component.Name)).FirstOrDefault(t => t != null)
-                    ?? throw new InvalidOperationException("No component type " + component.Name);
+                var type = FindType(component.Name);
                 if (go.GetComponent(type) == null)
                 {
                     go.AddComponent(type);
                 }
             }
         }
+
+        private static Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+            ?? throw new InvalidOperationException("No component type " + name);
 
         private static void Assign(GameObject go, JObject spec, GameObject root)
         {
@@ -54,13 +56,31 @@ namespace UnityEngine
                     var field = Placeholders.SerializedFields(target.GetType(), typeof(object)).First(f => f.Name == value.Name);
                     field.SetValue(target, value.Value.Type == JTokenType.String && ((string)value.Value).StartsWith("@")
                         ? Refer(root, ((string)value.Value).Substring(1), field.FieldType)
+                        : value.Value is JArray refs && field.FieldType.IsArray && refs.All(r => ((string)r)?.StartsWith("@") == true)
+                        ? Refers(root, refs, field.FieldType.GetElementType())
                         : value.Value.ToObject(field.FieldType));
                 }
             }
         }
 
+        private static Array Refers(GameObject root, JArray refs, Type type)
+        {
+            var array = Array.CreateInstance(type, refs.Count);
+            for (var i = 0; i < refs.Count; i++)
+            {
+                array.SetValue(Refer(root, ((string)refs[i]).Substring(1), type), i);
+            }
+            return array;
+        }
+
+        // "@path:Full.Type.Name" names a component of the object at that path.
         private static object Refer(GameObject root, string path, Type type)
         {
+            if (path.IndexOf(':') is var colon and >= 0)
+            {
+                type = FindType(path.Substring(colon + 1));
+                path = path.Substring(0, colon);
+            }
             var go = path.Length == 0 ? root : root.transform.Find(path).gameObject;
             return type == typeof(GameObject) ? go : type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.GetComponent(type);
         }
