@@ -41,7 +41,7 @@ namespace DG.Tweening.Core
                 catch (Exception ex)
                 {
                     Debug.LogException(ex);
-                    tween.Kill();
+                    tween.KillTween();
                 }
             }
             tweens.RemoveAll(t => t.killed || t.inSequence);
@@ -70,6 +70,12 @@ namespace DG.Tweening
         {
             return new Tweener(null, duration, () => p => onVirtualUpdate(from + (to - from) * p));
         }
+    }
+
+    public static class TweenExtensions
+    {
+        // As DOTween does, a null tween is ignored.
+        public static void Kill(this Tween t, bool complete = false) => t?.KillTween(complete);
     }
 
     public static class TweenSettingsExtensions

@@ -1,13 +1,19 @@
 using System.Linq;
+using Database.Rules;
+using Database.Rules.Prerequisites;
+using Newtonsoft.Json.Linq;
 using TextManagement;
+using WorldEditing.Models;
+using WorldEditing.UIElements;
+using WorldObject.DecorationObject;
 using Worlds.Interfaces;
 using Xunit;
 
 namespace Constellation.Tests.WorldEditor
 {
+    /// <summary>Léa opens her challenge to revise (L'île mystérieuse, user challenge 32, world 42) from her challenges list.</summary>
     public class WorldEditorTests
     {
-        /// <summary>Léa logs in, opens her challenges and plays the first one (L'île mystérieuse, to revise, world 42).</summary>
         internal static GameSession OpenChallenge()
         {
             var game = new GameSession();
@@ -23,6 +29,18 @@ namespace Constellation.Tests.WorldEditor
             return game;
         }
 
+        private static JObject UserChallenge(GameSession game) => game.Store.UserChallenges.First(x => (int)x["id"] == 32);
+
+        private static IDecorationObject PlaceTree(GameSession game)
+        {
+            game.Do("click openWorldObjectPanelButton");
+            game.Until(() => game.Shows("Sapin_AddObjectButton"), "the objects panel");
+            game.Do("click Sapin_AddObjectButton");
+            var state = game.Resolve<WEStateModel>();
+            game.Until(() => state.SelectedObject != null, "the tree placed");
+            return (IDecorationObject)state.SelectedObject;
+        }
+
         [Fact]
         public void OpeningAChallengeLoadsTheWorldItsTextsAndCreatesTheChapterSubworlds()
         {
@@ -34,6 +52,107 @@ namespace Constellation.Tests.WorldEditor
             Assert.Equal(2, game.Store.SubWorlds.Count(x => (int)x["world"] == 42));
             Assert.Equal(7, game.Resolve<ITextEntryManager>().WordCount);
             Assert.Contains("Ajoute une conclusion", game.Show());
+        }
+
+        private static int Trees() => UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>().Count(t => t.name == "tree_pine(Clone)");
+
+        [Fact]
+        public void PlacingADecorationFromThePanelLeavesItSelectedAndUnsaved()
+        {
+            using var game = OpenChallenge();
+            var tree = PlaceTree(game);
+            Assert.Equal(103, tree.PrefabId);
+            Assert.False(tree.IsSaved);
+            Assert.Equal(1, Trees());
+            Assert.True(game.Shows("rotateBtn"));
+        }
+
+        [Fact]
+        public void TheRadialMenuRefusesAPositionOffTheGroundRotatesDuplicatesCancelsAndTrashes()
+        {
+            using var game = OpenChallenge();
+            var tree = PlaceTree(game);
+            var menu = UnityEngine.Object.FindObjectOfType<MobileDragControl>();
+            var state = game.Resolve<WEStateModel>();
+            menu.Confirm();
+            Assert.Same(tree, state.SelectedObject);
+            Assert.False(tree.IsSaved);
+            var orientation = ((WorldObject.Base.BaseObjectFacade)tree).Orientation;
+            menu.Rotate();
+            Assert.NotEqual(orientation, ((WorldObject.Base.BaseObjectFacade)tree).Orientation);
+            menu.Duplicate();
+            game.Until(() => state.SelectedObject != tree && state.SelectedObject != null, "the copy selected");
+            var copies = Trees();
+            menu.Trash();
+            game.Frames(2);
+            Assert.Equal(copies - 1, Trees());
+            PlaceTree(game);
+            menu.Cancel();
+            game.Frames(2);
+            Assert.Null(state.SelectedObject);
+            Assert.Equal(copies - 1, Trees());
+        }
+
+        [Fact]
+        public void TheIntroTextWrittenInTheTextEditorIsSavedToTheServer()
+        {
+            using var game = OpenChallenge();
+            game.Do("click openAllTriggersPanel");
+            game.Until(() => game.Shows("IntroTriggerBlockPrefab(Clone)"), "the triggers panel");
+            game.Do("click IntroTriggerBlockPrefab(Clone)");
+            game.Until(() => game.Shows("confirmTextEditorBtn"), "the text editor");
+            Assert.Contains("Notre bateau arrive sur une île inconnue.", game.Show());
+            game.Do("type InputField Notre bateau arrive sur une île inconnue et mystérieuse.");
+            game.Do("click confirmTextEditorBtn");
+            var entry = game.Store.TextEntries.First(x => (int)x["id"] == 63);
+            game.Until(() => entry["revisions"].Count() == 3, "the revision saved");
+            Assert.Contains(entry["revisions"], r => (string)r["studentText"] == "Notre bateau arrive sur une île inconnue et mystérieuse.");
+            Assert.Equal(9, game.Resolve<ITextEntryManager>().WordCount);
+        }
+
+        [Fact]
+        public void TheSaveButtonPostsTheWorldAndTheChallengeStillToRevise()
+        {
+            using var game = OpenChallenge();
+            game.Do("click saveButton");
+            game.Until(() => UserChallenge(game)["updated_at"].ToString() != "1726200000", "the challenge saved");
+            Assert.Equal("NEED_REVISION", (string)UserChallenge(game)["status"]);
+        }
+
+        [Fact]
+        public void HandingInWithTooFewWordsShowsTheFeedbackThenSendsToTheTeacher()
+        {
+            using var game = OpenChallenge();
+            game.Resolve<IChallengeProvider>().CurrentChallenge.Rules.MinWordCount = 50;
+            game.Do("click handInChallengeBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the revision warning");
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Shows("ValidationFeedbackWindow(Clone)"), "the validation feedback");
+            game.Resolve<IChallengeProvider>().CurrentChallenge.Rules.MinWordCount = 5;
+            game.Do("click handInChallengeBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the revision warning");
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Show().Contains("Envoyer ton travail"), "the hand-in question");
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Shows("CongratsBearPopUp(Clone)"), "the congratulations");
+            Assert.Equal("WAITING_FOR_VALIDATION", (string)UserChallenge(game)["status"]);
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Scene == "MainMenu" && game.Shows("myChallengesBtn"), "the main menu");
+        }
+
+        [Fact]
+        public void TheValidatorReportsEachUnmetRule()
+        {
+            using var game = OpenChallenge();
+            var rules = game.Resolve<IChallengeProvider>().CurrentChallenge.Rules;
+            var validator = game.Resolve<ChallengeValidator>();
+            Assert.Empty(validator.Validate(rules));
+            rules.MinWordCount = 8;
+            rules.MaxWordCount = 3;
+            rules.MandatoryConclusion = true;
+            rules.MinIntroWordCount = 10;
+            Assert.Equal(new[] { ValidationResult.DoesNotMeetMinimumWords, ValidationResult.ExceedsMaximumWords,
+                ValidationResult.IntroTextDoesNotMeetMinimumWords, ValidationResult.ConclusionTextDoesNotExist }, validator.Validate(rules));
         }
     }
 }
