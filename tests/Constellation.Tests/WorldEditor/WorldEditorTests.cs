@@ -154,5 +154,27 @@ namespace Constellation.Tests.WorldEditor
             Assert.Equal(new[] { ValidationResult.DoesNotMeetMinimumWords, ValidationResult.ExceedsMaximumWords,
                 ValidationResult.IntroTextDoesNotMeetMinimumWords, ValidationResult.ConclusionTextDoesNotExist }, validator.Validate(rules));
         }
+
+        [Fact]
+        public void TheTeacherOpensHerWorldGetsAFirstSubworldAndRenamesItInTheSettingsWindow()
+        {
+            using var game = new GameSession();
+            game.LogIn("prof", "prof123");
+            game.Until(() => game.Shows("doneBtn"), "the news after login");
+            game.Do("click doneBtn");
+            game.Until(() => game.Shows("myChallengesBtn"), "the main menu");
+            game.Do("click myChallengesBtn");
+            game.Until(() => game.Shows("playButton"), "her worlds");
+            game.Frames(30);
+            game.Do("click playButton");
+            game.Until(() => game.Scene == "WorldEditor" && game.Resolve<IWorld>().ActiveSubWorld != null, "the editor");
+            Assert.Equal(46, game.Resolve<IWorld>().ID);
+            Assert.Single(game.Store.SubWorlds, x => (int)x["world"] == 46);
+            game.Do("click showTeacherMenuBtn");
+            game.Until(() => game.Shows("TeacherWorldSettingsWindow(Clone)"), "the settings window");
+            game.Do("type nameField Mon monde");
+            game.Do("click acceptButton");
+            game.Until(() => (string)game.Store.Worlds.First(x => (int)x["id"] == 46)["name"] == "Mon monde", "the world saved");
+        }
     }
 }
