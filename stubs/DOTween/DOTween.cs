@@ -72,6 +72,12 @@ namespace DG.Tweening
         }
     }
 
+    /// <summary>As DOTween's: killing a null tween does nothing.</summary>
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t, bool complete = false) => t?.KillTween(complete);
+    }
+
     public static class TweenSettingsExtensions
     {
         public static T SetDelay<T>(this T t, float delay) where T : Tween

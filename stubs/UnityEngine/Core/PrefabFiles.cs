@@ -23,12 +23,6 @@ namespace UnityEngine
 
         private static void Build(GameObject go, JObject spec)
         {
-            foreach (var child in (spec["children"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
-            {
-                var c = go.transform.Find(child.Name)?.gameObject ?? new GameObject(child.Name, (SceneManagement.SceneData)null) { placeholderDepth = go.placeholderDepth + 1 };
-                c.transform.AttachRaw(go.transform);
-                Build(c, (JObject)child.Value);
-            }
             foreach (var component in (spec["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
             {
                 var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(component.Name)).FirstOrDefault(t => t != null)
@@ -37,6 +31,16 @@ namespace UnityEngine
                 {
                     go.AddComponent(type);
                 }
+            }
+            foreach (var child in (spec["children"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+            {
+                var c = go.transform.Find(child.Name)?.gameObject;
+                if (c == null)
+                {
+                    c = new GameObject(child.Name, (SceneManagement.SceneData)null) { placeholderDepth = go.placeholderDepth + 1 };
+                    c.transform.AttachRaw(go.transform);
+                }
+                Build(c, (JObject)child.Value);
             }
         }
 
