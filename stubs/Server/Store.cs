@@ -143,7 +143,7 @@ namespace Server
             {
                 throw ApiError.Web(401, "UNAUTHORIZED", "The access token is invalid or has expired");
             }
-            if (checkLoginToken && (string.IsNullOrEmpty(loginToken) || !loginTokens.ContainsKey(loginToken)))
+            if (checkLoginToken && !string.IsNullOrEmpty(loginToken) && !loginTokens.ContainsKey(loginToken))
             {
                 throw ApiError.Web(401, "UNAUTHORIZED", "The loginToken is missing or has been revoked");
             }

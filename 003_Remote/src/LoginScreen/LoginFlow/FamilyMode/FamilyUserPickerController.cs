@@ -58,7 +58,7 @@ namespace LoginScreen.LoginFlow.FamilyMode
                 view.LoginUserEvent += OnLoginUser;
                 view.ForgotCredentialsEvent += OnForgotCredentials;
                 view.CreateAccountEvent += OnCreateAccount;
-                view.ShowUserPicker();
+                view.ShowUserPicker(true);
             });
         }
 
@@ -141,7 +141,7 @@ namespace LoginScreen.LoginFlow.FamilyMode
             uiShield.BlockUi();
             this.familyModeController.AddUser(args[0], args[1]).Then((() =>
             {
-                this.view.ShowUserPicker();
+                this.view.ShowUserPicker(true);
                 uiShield.UnblockUi();
             })).Catch((exception =>
             {
@@ -155,7 +155,7 @@ namespace LoginScreen.LoginFlow.FamilyMode
             uiShield.BlockUi();
             this.familyModeController.RemoveUser(viewSelectedUser.Username, password).Then((() =>
             {
-                this.view.ShowUserPicker();
+                this.view.ShowUserPicker(true);
                 uiShield.UnblockUi();
             })).Catch((exception =>
             {
