@@ -72,6 +72,12 @@ namespace DG.Tweening
         }
     }
 
+    public static class TweenExtensions
+    {
+        /// <summary>As DOTween's, a null tween is only ignored.</summary>
+        public static void Kill(this Tween t, bool complete = false) => t?.KillTween(complete);
+    }
+
     public static class TweenSettingsExtensions
     {
         public static T SetDelay<T>(this T t, float delay) where T : Tween

@@ -105,12 +105,12 @@ namespace DG.Tweening
                 onComplete?.Invoke();
                 if (!inSequence)
                 {
-                    Kill();
+                    KillTween();
                 }
             }
         }
 
-        public void Kill(bool complete = false)
+        internal void KillTween(bool complete = false)
         {
             if (killed)
             {
@@ -205,7 +205,7 @@ namespace DG.Tweening
         {
             if (TargetLost())
             {
-                Kill();
+                KillTween();
                 return;
             }
             apply?.Invoke(duration > 0f ? time / duration : 1f);
