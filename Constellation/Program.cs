@@ -53,7 +53,7 @@ namespace Constellation
             var subWorldAssets = Asset<SubWorldAssetInstaller>();
             Scene("LoginScreen", new[] { typeof(LoginScreenInstaller) }, main, Asset<LoginPopupSettingsInstaller>());
             Scene("MainMenu", new[] { typeof(MainInstaller), typeof(MainMenuInstaller), typeof(ChallengeInstaller), typeof(TutorialInstaller) },
-                main, Asset<MainMenuTutorialSettingsInstaller>(), Asset<MainMenuDemoSettingsInstaller>());
+                main, Asset<MainMenuTutorialSettingsInstaller>(), Asset<MainMenuDemoSettingsInstaller>(), Asset<CharacterSettingsInstaller>());
             Scene("WorldEditor", new[] { typeof(MainInstaller), typeof(ChallengeInstaller), typeof(TutorialInstaller), typeof(WorldEditingInstaller) },
                 main, gameScene, subWorldAssets, Asset<WorldEditSettingsInstaller>(), Asset<WorldEditTutorialSettingsInstaller>(), Asset<WEDemoTutorialSettingsInstaller>());
             Scene("PlayMode", new[] { typeof(MainInstaller), typeof(ChallengeInstaller), typeof(PlayModeInstaller) },
