@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Text;
+using App;
 using FenriRio.UniversalDeepLinking;
 using MainMenu;
+using Newtonsoft.Json;
 using Remote.WebServices.Responses.MixedEntities;
+using SceneChange;
 using Users.Interfaces;
 using Xunit;
 
@@ -113,6 +116,19 @@ namespace Constellation.Tests.DeepLinks
             game.Until(() => game.Scene == "PlayMode" && Try(() => game.Resolve<ChallengeCombo>().UserChallenge.ID) == 30, "play mode on Léa's challenge");
             DeepLinkManager.Instance.ManuallyTriggerDeepLink(Link("{\"user_id\":2,\"scene\":\"WorldEditor\",\"userchallenge_id\":30}"));
             game.Until(() => game.Scene == "WorldEditor" && Try(() => game.Resolve<ChallengeCombo>().Challenge.ID) == 20, "the world editor on Léa's challenge");
+        }
+
+        [Fact]
+        public void FactoryReadsTheStateOfALink()
+        {
+            DeepLink Create(string uri) => new DeepLink.Factory().Create(new LinkActivation(uri));
+            var link = Create(Link("{\"user_id\":2,\"scene\":\"PlayMode\",\"userchallenge_id\":30,\"screen\":\"Portfolio\"}").Replace("login?", "login/?"));
+            Assert.Equal("code-lea", link.AuthCode);
+            Assert.Equal("constellation://login", link.RedirectURI);
+            Assert.Equal((2, GameScene.PlayMode, 30, "Portfolio"), (link.UserID.Value, link.Scene.Value, link.UserChallengeID.Value, link.MainMenuScreen));
+            Assert.True(Create("constellation://login").HasConsumedLink);
+            Assert.Null(Create(Link("{\"user_id\":2,\"scene\":\"Nowhere\"}")).Scene);
+            Assert.Throws<JsonSerializationException>(() => Create(Link("{\"scene\":\"MainMenu\"}")));
         }
     }
 }
