@@ -18,7 +18,7 @@ namespace Constellation.Tests.DeepLinks
     {
         private static bool ShowsBadDeeplink(GameSession game) => game.Show().Contains(I2.Loc.LocalizationManager.GetTranslation("error_bad_deeplink"));
 
-        public static string Link(string state, string code = "code-lea") =>
+        private static string Link(string state, string code = "code-lea") =>
             "constellation://login?code=" + code + "&state=" + Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(state)));
 
         private static T Try<T>(Func<T> value)
