@@ -122,7 +122,7 @@ namespace Utils
                     onRejected.Invoke(ex).Then(val =>
                     {
                         resultPromise.Resolve(val);
-                    });
+                    }).Catch(resultPromise.Reject);
                 }
                 catch (Exception e)
                 {
