@@ -1,13 +1,19 @@
+using System;
+using System.Linq;
 using MainMenu;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Constellation.Tests.MainMenu
 {
     /// <summary>The game run from the start up to the main menu's home, logged in as the given seeded user.</summary>
     internal static class MainMenuGame
     {
-        public static GameSession Open(string user, string password)
+        public static GameSession Open(string user, string password, Action<Server.Store> seed = null)
         {
             var game = new GameSession();
+            seed?.Invoke(game.Store);
             game.LogIn(user, password);
             game.Until(() => game.Shows("doneBtn"), "the news after login");
             game.Do("click doneBtn");
@@ -22,6 +28,20 @@ namespace Constellation.Tests.MainMenu
         {
             game.Do("click " + click);
             game.Until(() => game.Shows(shows), shows);
+        }
+
+        /// <summary>The texts shown under the first active object of that name, by the name of their holder.</summary>
+        public static string[] Texts(this GameSession game, string under, string holder) =>
+            UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == under).GetComponentsInChildren<TMP_Text>()
+                .Where(t => t.name == holder).Select(t => t.text).ToArray();
+
+        /// <summary>Clicks the named button of the block that shows the given text (as the program's click does).</summary>
+        public static void ClickIn(this GameSession game, string text, string button)
+        {
+            var block = UnityEngine.Object.FindObjectsOfType<TMP_Text>().First(t => t.text == text).transform.parent;
+            var target = block.GetComponentsInChildren<Transform>().First(t => t.name == button).gameObject;
+            ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            game.Frames(1);
         }
     }
 }
