@@ -57,5 +57,13 @@ namespace Constellation.Tests.MainMenu
             game.ClickIn("Le monde modèle", "playButton");
             game.Until(() => game.Scene == "WorldEditor", "the world editor");
         }
+
+        [Fact]
+        public void HelpExplainsTheSectionShown()
+        {
+            using var game = TeacherWorlds();
+            game.Open("MainMenuTutorialButton", "SimpleTutorialPrefab(Clone)");
+            Assert.Contains("MainTextField: Lisez et corrigez ici les textes de vos élèves.", game.Show());
+        }
     }
 }
