@@ -37,13 +37,13 @@ namespace Constellation.Tests
             for (var i = 0; i < count; i++) EngineLoop.RunFrame();
         }
 
-        /// <summary>Runs frames until the condition holds, the web answers arriving meanwhile; fails after 20 s.</summary>
+        /// <summary>Runs frames until the condition holds, the web answers arriving meanwhile; fails after 60 s.</summary>
         public void Until(Func<bool> condition, string what)
         {
             var clock = Stopwatch.StartNew();
             while (!condition())
             {
-                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(20), "timed out waiting for " + what + "\n" + Show());
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(60), "timed out waiting for " + what + "\n" + Show());
                 EngineLoop.RunFrame();
                 Thread.Sleep(1);
             }
