@@ -249,11 +249,16 @@ namespace Zenject
                 : new List<Binding>();
         }
 
-        // Scenes are not written: a behaviour that no installer binds is one the scene would have held, so it stands
-        // there as a blank placeholder object, made once and bound in the scene's container.
+        // Scenes are not written: a behaviour that no installer binds is one the scene (or the context prefab asking
+        // for it) would have held, so it stands there as a blank placeholder object, made once and bound in its container.
         private object SceneObject(Type type)
         {
-            var scene = Sources(InjectSources.Any).FirstOrDefault(c => c.Context is SceneContext);
+            var scene = Sources(InjectSources.Any).FirstOrDefault(c => c.Context is SceneContext || c.Context is GameObjectContext);
+            if (scene != null && type.IsInterface)
+            {
+                // an interface nothing binds is one that a scene object's ZenjectBinding binds: the object implementing it
+                return Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType);
+            }
             if (scene == null || !typeof(Behaviour).IsAssignableFrom(type) || type.IsAbstract)
             {
                 return null;

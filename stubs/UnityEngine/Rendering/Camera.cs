@@ -37,7 +37,7 @@ namespace UnityEngine
                 cached = Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
                 if (cached == null)
                 {
-                    var go = new GameObject("Main Camera") { tag = "MainCamera" };
+                    var go = new GameObject("Main Camera") { tag = "MainCamera", placeholder = true };
                     cached = go.AddComponent<Camera>();
                 }
                 return cached;
