@@ -1,9 +1,11 @@
 // The start: plays the Unity player's part for the game scripts, and no more. It sets the engine's folders, makes the
 // project context (its installers with their settings, prefabs as blank placeholders), registers each scene's
 // installers, loads LoginScreen, hands a deep link to the deep-link manager and runs frames. Standard input plays the
-// mouse and keyboard, one command a line: click NAME, type NAME TEXT, frames N, show, quit.
+// mouse and keyboard, one command a line: click NAME, type NAME TEXT, key KEYCODE down|up, mouse X Y (screen position),
+// frames N, show, quit.
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -115,6 +117,13 @@ namespace Constellation
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
                     return 1;
+                case "key" when words.Length > 2 && Enum.TryParse<KeyCode>(words[1], out var key):
+                    Input.SetKey(key, words[2] == "down");
+                    return 1;
+                case "mouse" when words.Length > 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
+                                  && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var y):
+                    Input.SetMousePosition(new Vector3(x, y));
+                    return 0;
                 case "type" when words.Length > 1 && Find(words[1])?.GetComponentInParent<TMP_InputField>() is TMP_InputField field:
                     field.Select();
                     field.text = words.Length > 2 ? words[2] : "";

@@ -1,4 +1,4 @@
-// IsoTools stand-in (replaces the IsoTools asset): iso colliders and rigidbodies hold their settings; the physics does nothing.
+// IsoTools stand-in (replaces the IsoTools asset): iso colliders and rigidbodies hold their settings; a rigidbody moves by its velocity, no other physics (no collisions).
 using UnityEngine;
 
 namespace IsoTools.Physics
@@ -19,6 +19,14 @@ namespace IsoTools.Physics
         public Vector3 velocity;
         public bool useGravity = true;
         public bool isKinematic;
+
+        private void FixedUpdate()
+        {
+            if (!isKinematic && velocity != Vector3.zero && GetComponent<IsoObject>() is IsoObject iso)
+            {
+                iso.position += velocity * Time.deltaTime;
+            }
+        }
     }
 
     public struct IsoRaycastHit

@@ -251,9 +251,14 @@ namespace Zenject
 
         // Scenes are not written: a behaviour that no installer binds is one the scene (or the context prefab asking
         // for it) would have held, so it stands there as a blank placeholder object, made once and bound in its container.
-        private object SceneObject(Type type)
+        private object SceneObject(Type type, object id)
         {
             var scene = Sources(InjectSources.Any).FirstOrDefault(c => c.Context is SceneContext || c.Context is GameObjectContext);
+            if (scene?.Context is GameObjectContext && id is string name && scene.Context.transform.Find(name) is Transform held)
+            {
+                // a prefab object bound under an identifier (its ZenjectBinding) is the prefab's child of that name
+                return held.GetComponent(type);
+            }
             if (scene != null && type.IsInterface)
             {
                 // an interface nothing binds is one that a scene object's ZenjectBinding binds: the object implementing it
@@ -297,7 +302,7 @@ namespace Zenject
             var element = ElementType(type);
             if (element == null)
             {
-                return ctx.Optional ? NotFound : SceneObject(type) ?? NotFound;
+                return ctx.Optional ? NotFound : SceneObject(type, ctx.Identifier) ?? NotFound;
             }
             var items = ResolveAllCtx(ctx, element);
             if (type.IsArray)
