@@ -268,8 +268,18 @@ namespace Zenject
             {
                 return null;
             }
-            var component = (Component)scene.PrefabComponent(GameObject.Placeholder(type.Name), type, null, new Binding(scene, new Type[0]));
-            component.gameObject.name = type.Name;
+            Component component;
+            if (scene.Context is GameObjectContext)
+            {
+                // on the context prefab's root, as a ZenjectBinding there would bind it
+                component = scene.Context.gameObject.GetComponent(type);
+                scene.InjectWith(component, null);
+            }
+            else
+            {
+                component = (Component)scene.PrefabComponent(GameObject.Placeholder(type.Name), type, null, new Binding(scene, new Type[0]));
+                component.gameObject.name = type.Name;
+            }
             scene.Bind(type).FromInstance(component);
             return component;
         }
