@@ -141,6 +141,7 @@ namespace App {
                 return PromiseUtil.Resolve(false);
             }
 
+            deeplink.Scene = null;
             if (deeplink.MainMenuScreen == null) {
                 return PromiseUtil.Resolve(true);
             }

@@ -1,0 +1,142 @@
+using System;
+using System.Linq;
+using System.Text;
+using FenriRio.UniversalDeepLinking;
+using Newtonsoft.Json;
+using TriggerSystem.BarkBubbles.IntroductionBubble;
+using UnityEngine;
+using Worlds.Interfaces;
+using Xunit;
+
+namespace Constellation.Tests.PlayMode
+{
+    // Play mode's jobs as a user runs them: the game on its login screen is handed the PlayMode deep link of a user
+    // challenge (as the launcher hands it to the running game), or the player goes there from the main menu.
+    public class PlayModeTests
+    {
+        /// <summary>The game on its login screen, handed the deep link of the user's challenge (or main menu screen).</summary>
+        internal static GameSession Linked(int user, string code, int userChallenge, string scene = "PlayMode", string screen = null)
+        {
+            var game = new GameSession();
+            game.Until(() => game.Shows("usernameInput"), "the login screen");
+            var state = "{\"user_id\":" + user + ",\"scene\":\"" + scene + "\"" +
+                (screen == null ? ",\"userchallenge_id\":" + userChallenge : ",\"screen\":\"" + screen + "\"") + "}";
+            DeepLinkManager.Instance.ManuallyTriggerDeepLink("constellation://open?code=" + code + "&state=" + Convert.ToBase64String(Encoding.UTF8.GetBytes(state)));
+            game.Until(() => game.Scene == scene, scene);
+            return game;
+        }
+
+        /// <summary>Léa in her world Nordhavn (two islands, COMPLETED), its introduction closed.</summary>
+        private static GameSession InNordhavn()
+        {
+            var game = Linked(2, "code-lea", 31);
+            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
+            game.Do("click closeButton");
+            game.Until(() => game.Shows("nameField"), "the title");
+            return game;
+        }
+
+        private static T Bubble<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+        private static ISubWorld Island(GameSession game) => game.Resolve<IWorld>().ActiveSubWorld;
+
+        private static Vector3 At(GameSession game) => Island(game).PlayerCharacter.Position;
+
+        private static string Text(string name) => GameObject.Find(name).GetComponent<TMPro.TMP_Text>().text;
+
+        private static void ClickTile(GameSession game, float x, float y)
+        {
+            var screen = UnityEngine.Object.FindObjectOfType<IsoTools.IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0));
+            game.Do(FormattableString.Invariant($"mouse {screen.x} {screen.y}"));
+            game.Do("click Ground");
+        }
+
+        [Fact]
+        public void X0_ExploringShowsTheIntroductionThenTheTitleWithThePlayerAtTheStartPassageWritingNothing()
+        {
+            string Saved(GameSession g) => JsonConvert.SerializeObject(new object[] { g.Store.Worlds, g.Store.SubWorlds, g.Store.TextEntries, g.Store.UserChallenges });
+            using var game = Linked(2, "code-lea", 31);
+            var before = Saved(game);
+            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
+            Assert.Equal("Le port", Text("chapterText"));
+            Assert.StartsWith("Nordhavn est un petit port", Bubble<IntroductionBubbleView>().Text);
+            Assert.Equal(new Vector2(0, 15), (Vector2)At(game));
+            Assert.Equal(Island(game).IntroPassage.SpawnPoint, (Vector2)At(game));
+            game.Do("click closeButton");
+            game.Until(() => game.Shows("nameField"), "the title");
+            Assert.Equal(("Léa", "Nordhavn"), (Text("nameField"), Text("worldNameField")));
+            Assert.Equal(before, Saved(game));
+        }
+
+        [Fact]
+        public void X1_AClickedTileIsReachedByAPathAndArrowKeysWalkTurningTheBody()
+        {
+            using var game = InNordhavn();
+            ClickTile(game, 4, 15);
+            game.Until(() => (Vector2)At(game) == new Vector2(4, 15), "the player on the clicked tile");
+            var body = Island(game).PlayerCharacter.Transform.GetChild(0);
+            game.Do("key UpArrow down");
+            game.Frames(5);
+            game.Do("key UpArrow up");
+            Assert.True(At(game).y > 15 && Mathf.Approximately(At(game).x, 4));
+            Assert.Equal((1f, -0.2f), (body.localScale.x, body.localPosition.x));
+            game.Do("key RightArrow down");
+            game.Frames(5);
+            game.Do("key RightArrow up");
+            Assert.True(At(game).x > 4);
+            Assert.Equal((-1f, 0.2f), (body.localScale.x, body.localPosition.x));
+        }
+
+        [Fact]
+        public void X2_X4_ThePassageLoadsTheNextIslandWhoseEndTellsTheConclusionThenAsksToLeaveToTheMainMenu()
+        {
+            using var game = InNordhavn();
+            game.Do("key RightArrow down");
+            game.Until(() => Island(game).ID == 52, "the next island");
+            game.Until(() => Bubble<TriggerSystem.BarkBubbles.ConclusionBubble.ConclusionBubbleView>()?.IsOpen == true, "the conclusion");
+            game.Do("key RightArrow up");
+            Assert.StartsWith("Le soir, tout le village", Bubble<TriggerSystem.BarkBubbles.ConclusionBubble.ConclusionBubbleView>().Text);
+            game.Do("click closeButton");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the question to leave");
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Scene == "MainMenu" && game.Shows("WorldsAndChallenges(Clone)"), "the main menu's worlds and challenges");
+        }
+
+        [Fact]
+        public void X4_TheMainMenuButtonAsksThenLeavesToTheWorldsAndChallenges()
+        {
+            using var game = InNordhavn();
+            Assert.False(game.Shows("goToWorldEditBtn") && GameObject.Find("goToWorldEditBtn") != null, "a completed world is not editable");
+            game.Do("click goToMainMenuBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the question to leave");
+            game.Do("click DenyButton");
+            Assert.False(game.Resolve<global::PlayMode.PlayModeStateModel>().Paused);
+            game.Do("click goToMainMenuBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the question to leave");
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Scene == "MainMenu" && game.Shows("WorldsAndChallenges(Clone)"), "the main menu's worlds and challenges");
+        }
+
+        [Fact]
+        public void X5_ExploringOnesCorrectedWorldShowsTheTeachersCommentAndLeavingUpdatesTheUserChallenge()
+        {
+            using var game = Linked(2, "code-lea", 0, "MainMenu", "WorldsAndChallenges");
+            game.Until(() => game.Shows("exploreButton"), "the corrected world's explore button");
+            // what the explore button's StudentChallengeBlockController does
+            game.Resolve<global::Database.Rules.Command.GetChallengeComboCommand.Factory>().Create(31).Execute().Then(combo =>
+                game.Resolve<SceneChange.SceneChangeManager>().ChangeScene(SceneChange.GameScene.PlayMode, combo, global::PlayMode.PlayModeState.Revision));
+            game.Until(() => game.Scene == "PlayMode" && game.Shows("TeacherCommentPopup(Clone)"), "the teacher's comment");
+            Assert.Equal("Très beau village, bravo !", Text("commentText"));
+            Assert.Contains("Mme Tremblay", Text("teacherLabel"));
+            var updated = (long)game.Store.UserChallenges.First(x => (int)x["id"] == 31)["updated_at"];
+            game.Do("click closeCommentBtn");
+            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
+            game.Do("click closeButton");
+            game.Do("click goToMainMenuBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the question to leave");
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Scene == "MainMenu", "the main menu");
+            Assert.NotEqual(updated, (long)game.Store.UserChallenges.First(x => (int)x["id"] == 31)["updated_at"]);
+        }
+    }
+}
