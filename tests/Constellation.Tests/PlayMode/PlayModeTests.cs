@@ -138,5 +138,36 @@ namespace Constellation.Tests.PlayMode
             game.Until(() => game.Scene == "MainMenu", "the main menu");
             Assert.NotEqual(updated, (long)game.Store.UserChallenges.First(x => (int)x["id"] == 31)["updated_at"]);
         }
+
+        [Fact]
+        public void X6_TheTeacherCorrectingAClassmatesWorldSendsStateAndCommentAndOpensThePlatformOnTheReview()
+        {
+            var console = Console.Out;
+            var printed = new System.IO.StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                using var game = Linked(1, "code-prof", 33);
+                game.Until(() => game.Shows("WorldTitleStart(Clone)") && game.Shows("finishWorkBtn"), "the owner's title and the finish panel");
+                Assert.Equal(("Tom", "Le village de Tom"), (Text("nameField"), Text("worldNameField")));
+                game.Do("click finishWorkBtn");
+                game.Until(() => game.Shows("FinishWorkPopup(Clone)"), "the finish popup");
+                game.Do("click needRevisionStateBtn");
+                game.Do("type commentTextArea Ajoute des personnages.");
+                game.Do("click ConfirmButton");
+                var userChallenge = game.Store.UserChallenges.First(x => (int)x["id"] == 33);
+                game.Until(() => (string)userChallenge["status"] == "NEED_REVISION", "the sent state");
+                Assert.Equal("Ajoute des personnages.", (string)userChallenge["comments"].Last["comment"]);
+                game.Do("click goTeacherPlatformBtn");
+                game.Until(() => game.Shows("ConfirmButton"), "the platform question");
+                game.Do("click ConfirmButton");
+                game.Until(() => printed.ToString().Contains("OpenURL: "), "the browser");
+                Assert.Matches("OpenURL: .*user-challenges/list\\?.*review=33", printed.ToString());
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+        }
     }
 }
