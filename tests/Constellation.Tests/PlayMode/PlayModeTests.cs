@@ -44,6 +44,8 @@ namespace Constellation.Tests.PlayMode
 
         private static string Text(string name) => GameObject.Find(name).GetComponent<TMPro.TMP_Text>().text;
 
+        private static string Field(string name) => GameObject.Find(name).transform.Find("textField").GetComponent<TMPro.TMP_Text>().text;
+
         private static void ClickTile(GameSession game, float x, float y)
         {
             var screen = UnityEngine.Object.FindObjectOfType<IsoTools.IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0));
@@ -168,6 +170,22 @@ namespace Constellation.Tests.PlayMode
             {
                 Console.SetOut(console);
             }
+        }
+
+        [Fact]
+        public void X3_X7_TheIslandJumperSwitchesIslandAndTheInfoPanelsNameChallengePlayerIslandAndUserChallenge()
+        {
+            using var game = InNordhavn();
+            Assert.Equal(("Le village du nord", "Léa", "Le port", "#31"), (Field("challengeInfo"), Field("playerInfo"), Field("subWorldInfo"), Field("userChallengeIdPanel")));
+            game.Do("click openBtn");
+            game.Frames(20);
+            var islands = UnityEngine.Object.FindObjectsOfType<global::PlayMode.IslandJumper.IslandJumperBtn>();
+            Assert.Equal(new[] { "Le port", "La colline" }, islands.Select(x => x.Subworld.Name));
+            UnityEngine.EventSystems.ExecuteEvents.Execute(islands[1].gameObject, new UnityEngine.EventSystems.PointerEventData(null),
+                UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+            game.Until(() => Island(game).ID == 52 && Island(game).IntroPassage != null && Island(game).PlayerCharacter != null
+                && (Vector2)At(game) == Island(game).IntroPassage.SpawnPoint, "the player at the jumped-to island's start passage");
+            Assert.Equal("La colline", Field("subWorldInfo"));
         }
     }
 }
