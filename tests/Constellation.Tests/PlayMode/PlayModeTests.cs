@@ -187,5 +187,43 @@ namespace Constellation.Tests.PlayMode
                 && (Vector2)At(game) == Island(game).IntroPassage.SpawnPoint, "the player at the jumped-to island's start passage");
             Assert.Equal("La colline", Field("subWorldInfo"));
         }
+
+        [Fact]
+        public void PathfindingGoesAroundBlockedTilesAndRefusesAnUnreachableTile()
+        {
+            using var game = InNordhavn();
+            var grid = UnityEngine.Object.FindObjectOfType<AStar_2D.AStarGrid>();
+            for (var y = 10; y <= 20; y++) ((Isometric.Pathfinding.IsoPathNode)grid[3, y]).IsWalkable = false;
+            ClickTile(game, 6, 15);
+            var detour = 0f;
+            game.Until(() =>
+            {
+                detour = Math.Max(detour, Math.Abs(At(game).y - 15));
+                return (Vector2)At(game) == new Vector2(6, 15);
+            }, "the player behind the wall");
+            Assert.True(detour >= 6, "the path goes round the wall's end");
+            ((Isometric.Pathfinding.IsoPathNode)grid[8, 15]).IsWalkable = false;
+            ClickTile(game, 8, 15);
+            game.Frames(30);
+            Assert.Equal(new Vector2(6, 15), (Vector2)At(game));
+        }
+
+        [Fact]
+        public void TriggerResultsLinedUpTogetherRunInTheirExecutionOrder()
+        {
+            using var game = InNordhavn();
+            var passages = UnityEngine.Object.FindObjectsOfType<TriggerSystem.Triggers.ProximityTrigger>().Select(t => t.Result).ToList();
+            var load = passages.OfType<TriggerSystem.Results.LoadSubWorldResult>().Single();
+            var intro = passages.OfType<TriggerSystem.Results.BarkResult>().Single();
+            Assert.True(intro.ExecutionOrder < load.ExecutionOrder);
+            var lineUp = game.Resolve<global::PlayMode.PlayModeStateModel>().LineUpResults;
+            lineUp.AddLast(load);
+            lineUp.AddLast(intro);
+            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction first");
+            game.Frames(10);
+            Assert.Equal(51, Island(game).ID);
+            game.Do("click closeButton");
+            game.Until(() => Island(game).ID == 52, "the next island then");
+        }
     }
 }
