@@ -249,17 +249,37 @@ namespace Zenject
                 : new List<Binding>();
         }
 
-        // Scenes are not written: a behaviour that no installer binds is one the scene would have held, so it stands
-        // there as a blank placeholder object, made once and bound in the scene's container.
-        private object SceneObject(Type type)
+        // Scenes are not written: a behaviour that no installer binds is one the scene (or the context prefab asking
+        // for it) would have held, so it stands there as a blank placeholder object, made once and bound in its container.
+        private object SceneObject(Type type, object id)
         {
-            var scene = Sources(InjectSources.Any).FirstOrDefault(c => c.Context is SceneContext);
+            var scene = Sources(InjectSources.Any).FirstOrDefault(c => c.Context is SceneContext || c.Context is GameObjectContext);
+            if (scene?.Context is GameObjectContext && id is string name && scene.Context.transform.Find(name) is Transform held)
+            {
+                // a prefab object bound under an identifier (its ZenjectBinding) is the prefab's child of that name
+                return held.GetComponent(type);
+            }
+            if (scene != null && type.IsInterface)
+            {
+                // an interface nothing binds is one that a scene object's ZenjectBinding binds: the object implementing it
+                return Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType);
+            }
             if (scene == null || !typeof(Behaviour).IsAssignableFrom(type) || type.IsAbstract)
             {
                 return null;
             }
-            var component = (Component)scene.PrefabComponent(GameObject.Placeholder(type.Name), type, null, new Binding(scene, new Type[0]));
-            component.gameObject.name = type.Name;
+            Component component;
+            if (scene.Context is GameObjectContext)
+            {
+                // on the context prefab's root, as a ZenjectBinding there would bind it
+                component = scene.Context.gameObject.GetComponent(type);
+                scene.InjectWith(component, null);
+            }
+            else
+            {
+                component = (Component)scene.PrefabComponent(GameObject.Placeholder(type.Name), type, null, new Binding(scene, new Type[0]));
+                component.gameObject.name = type.Name;
+            }
             scene.Bind(type).FromInstance(component);
             return component;
         }
@@ -292,7 +312,7 @@ namespace Zenject
             var element = ElementType(type);
             if (element == null)
             {
-                return ctx.Optional ? NotFound : SceneObject(type) ?? NotFound;
+                return ctx.Optional ? NotFound : SceneObject(type, ctx.Identifier) ?? NotFound;
             }
             var items = ResolveAllCtx(ctx, element);
             if (type.IsArray)

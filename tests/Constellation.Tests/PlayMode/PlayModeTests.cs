@@ -1,0 +1,229 @@
+using System;
+using System.Linq;
+using System.Text;
+using FenriRio.UniversalDeepLinking;
+using Newtonsoft.Json;
+using TriggerSystem.BarkBubbles.IntroductionBubble;
+using UnityEngine;
+using Worlds.Interfaces;
+using Xunit;
+
+namespace Constellation.Tests.PlayMode
+{
+    // Play mode's jobs as a user runs them: the game on its login screen is handed the PlayMode deep link of a user
+    // challenge (as the launcher hands it to the running game), or the player goes there from the main menu.
+    public class PlayModeTests
+    {
+        /// <summary>The game on its login screen, handed the deep link of the user's challenge (or main menu screen).</summary>
+        internal static GameSession Linked(int user, string code, int userChallenge, string scene = "PlayMode", string screen = null)
+        {
+            var game = new GameSession();
+            game.Until(() => game.Shows("usernameInput"), "the login screen");
+            var state = "{\"user_id\":" + user + ",\"scene\":\"" + scene + "\"" +
+                (screen == null ? ",\"userchallenge_id\":" + userChallenge : ",\"screen\":\"" + screen + "\"") + "}";
+            DeepLinkManager.Instance.ManuallyTriggerDeepLink("constellation://open?code=" + code + "&state=" + Convert.ToBase64String(Encoding.UTF8.GetBytes(state)));
+            game.Until(() => game.Scene == scene, scene);
+            return game;
+        }
+
+        /// <summary>Léa in her world Nordhavn (two islands, COMPLETED), its introduction closed.</summary>
+        private static GameSession InNordhavn()
+        {
+            var game = Linked(2, "code-lea", 31);
+            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
+            game.Do("click closeButton");
+            game.Until(() => game.Shows("nameField"), "the title");
+            return game;
+        }
+
+        private static T Bubble<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+        private static ISubWorld Island(GameSession game) => game.Resolve<IWorld>().ActiveSubWorld;
+
+        private static Vector3 At(GameSession game) => Island(game).PlayerCharacter.Position;
+
+        private static string Text(string name) => GameObject.Find(name).GetComponent<TMPro.TMP_Text>().text;
+
+        private static string Field(string name) => GameObject.Find(name).transform.Find("textField").GetComponent<TMPro.TMP_Text>().text;
+
+        private static void ClickTile(GameSession game, float x, float y)
+        {
+            var screen = UnityEngine.Object.FindObjectOfType<IsoTools.IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0));
+            game.Do(FormattableString.Invariant($"mouse {screen.x} {screen.y}"));
+            game.Do("click Ground");
+        }
+
+        [Fact]
+        public void X0_ExploringShowsTheIntroductionThenTheTitleWithThePlayerAtTheStartPassageWritingNothing()
+        {
+            string Saved(GameSession g) => JsonConvert.SerializeObject(new object[] { g.Store.Worlds, g.Store.SubWorlds, g.Store.TextEntries, g.Store.UserChallenges });
+            using var game = Linked(2, "code-lea", 31);
+            var before = Saved(game);
+            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
+            Assert.Equal("Le port", Text("chapterText"));
+            Assert.StartsWith("Nordhavn est un petit port", Bubble<IntroductionBubbleView>().Text);
+            Assert.Equal(new Vector2(0, 15), (Vector2)At(game));
+            Assert.Equal(Island(game).IntroPassage.SpawnPoint, (Vector2)At(game));
+            game.Do("click closeButton");
+            game.Until(() => game.Shows("nameField"), "the title");
+            Assert.Equal(("Léa", "Nordhavn"), (Text("nameField"), Text("worldNameField")));
+            Assert.Equal(before, Saved(game));
+        }
+
+        [Fact]
+        public void X1_AClickedTileIsReachedByAPathAndArrowKeysWalkTurningTheBody()
+        {
+            using var game = InNordhavn();
+            ClickTile(game, 4, 15);
+            game.Until(() => (Vector2)At(game) == new Vector2(4, 15), "the player on the clicked tile");
+            var body = Island(game).PlayerCharacter.Transform.GetChild(0);
+            game.Do("key UpArrow down");
+            game.Frames(5);
+            game.Do("key UpArrow up");
+            Assert.True(At(game).y > 15 && Mathf.Approximately(At(game).x, 4));
+            Assert.Equal((1f, -0.2f), (body.localScale.x, body.localPosition.x));
+            game.Do("key RightArrow down");
+            game.Frames(5);
+            game.Do("key RightArrow up");
+            Assert.True(At(game).x > 4);
+            Assert.Equal((-1f, 0.2f), (body.localScale.x, body.localPosition.x));
+        }
+
+        [Fact]
+        public void X2_X4_ThePassageLoadsTheNextIslandWhoseEndTellsTheConclusionThenAsksToLeaveToTheMainMenu()
+        {
+            using var game = InNordhavn();
+            game.Do("key RightArrow down");
+            game.Until(() => Island(game).ID == 52, "the next island");
+            game.Until(() => Bubble<TriggerSystem.BarkBubbles.ConclusionBubble.ConclusionBubbleView>()?.IsOpen == true, "the conclusion");
+            game.Do("key RightArrow up");
+            Assert.StartsWith("Le soir, tout le village", Bubble<TriggerSystem.BarkBubbles.ConclusionBubble.ConclusionBubbleView>().Text);
+            game.Do("click closeButton");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the question to leave");
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Scene == "MainMenu" && game.Shows("WorldsAndChallenges(Clone)"), "the main menu's worlds and challenges");
+        }
+
+        [Fact]
+        public void X4_TheMainMenuButtonAsksThenLeavesToTheWorldsAndChallenges()
+        {
+            using var game = InNordhavn();
+            Assert.False(game.Shows("goToWorldEditBtn") && GameObject.Find("goToWorldEditBtn") != null, "a completed world is not editable");
+            game.Do("click goToMainMenuBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the question to leave");
+            game.Do("click DenyButton");
+            Assert.False(game.Resolve<global::PlayMode.PlayModeStateModel>().Paused);
+            game.Do("click goToMainMenuBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the question to leave");
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Scene == "MainMenu" && game.Shows("WorldsAndChallenges(Clone)"), "the main menu's worlds and challenges");
+        }
+
+        [Fact]
+        public void X5_ExploringOnesCorrectedWorldShowsTheTeachersCommentAndLeavingUpdatesTheUserChallenge()
+        {
+            using var game = Linked(2, "code-lea", 0, "MainMenu", "WorldsAndChallenges");
+            game.Until(() => game.Shows("exploreButton"), "the corrected world's explore button");
+            // what the explore button's StudentChallengeBlockController does
+            game.Resolve<global::Database.Rules.Command.GetChallengeComboCommand.Factory>().Create(31).Execute().Then(combo =>
+                game.Resolve<SceneChange.SceneChangeManager>().ChangeScene(SceneChange.GameScene.PlayMode, combo, global::PlayMode.PlayModeState.Revision));
+            game.Until(() => game.Scene == "PlayMode" && game.Shows("TeacherCommentPopup(Clone)"), "the teacher's comment");
+            Assert.Equal("Très beau village, bravo !", Text("commentText"));
+            Assert.Contains("Mme Tremblay", Text("teacherLabel"));
+            var updated = (long)game.Store.UserChallenges.First(x => (int)x["id"] == 31)["updated_at"];
+            game.Do("click closeCommentBtn");
+            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
+            game.Do("click closeButton");
+            game.Do("click goToMainMenuBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the question to leave");
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Scene == "MainMenu", "the main menu");
+            Assert.NotEqual(updated, (long)game.Store.UserChallenges.First(x => (int)x["id"] == 31)["updated_at"]);
+        }
+
+        [Fact]
+        public void X6_TheTeacherCorrectingAClassmatesWorldSendsStateAndCommentAndOpensThePlatformOnTheReview()
+        {
+            var console = Console.Out;
+            var printed = new System.IO.StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                using var game = Linked(1, "code-prof", 33);
+                game.Until(() => game.Shows("WorldTitleStart(Clone)") && game.Shows("finishWorkBtn"), "the owner's title and the finish panel");
+                Assert.Equal(("Tom", "Le village de Tom"), (Text("nameField"), Text("worldNameField")));
+                game.Do("click finishWorkBtn");
+                game.Until(() => game.Shows("FinishWorkPopup(Clone)"), "the finish popup");
+                game.Do("click needRevisionStateBtn");
+                game.Do("type commentTextArea Ajoute des personnages.");
+                game.Do("click ConfirmButton");
+                var userChallenge = game.Store.UserChallenges.First(x => (int)x["id"] == 33);
+                game.Until(() => (string)userChallenge["status"] == "NEED_REVISION", "the sent state");
+                Assert.Equal("Ajoute des personnages.", (string)userChallenge["comments"].Last["comment"]);
+                game.Do("click goTeacherPlatformBtn");
+                game.Until(() => game.Shows("ConfirmButton"), "the platform question");
+                game.Do("click ConfirmButton");
+                game.Until(() => printed.ToString().Contains("OpenURL: "), "the browser");
+                Assert.Matches("OpenURL: .*user-challenges/list\\?.*review=33", printed.ToString());
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+        }
+
+        [Fact]
+        public void X3_X7_TheIslandJumperSwitchesIslandAndTheInfoPanelsNameChallengePlayerIslandAndUserChallenge()
+        {
+            using var game = InNordhavn();
+            Assert.Equal(("Le village du nord", "Léa", "Le port", "#31"), (Field("challengeInfo"), Field("playerInfo"), Field("subWorldInfo"), Field("userChallengeIdPanel")));
+            game.Do("click openBtn");
+            game.Frames(20);
+            var islands = UnityEngine.Object.FindObjectsOfType<global::PlayMode.IslandJumper.IslandJumperBtn>();
+            Assert.Equal(new[] { "Le port", "La colline" }, islands.Select(x => x.Subworld.Name));
+            UnityEngine.EventSystems.ExecuteEvents.Execute(islands[1].gameObject, new UnityEngine.EventSystems.PointerEventData(null),
+                UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+            game.Until(() => Island(game).ID == 52 && Island(game).IntroPassage != null && Island(game).PlayerCharacter != null
+                && (Vector2)At(game) == Island(game).IntroPassage.SpawnPoint, "the player at the jumped-to island's start passage");
+            Assert.Equal("La colline", Field("subWorldInfo"));
+        }
+
+        [Fact]
+        public void PathfindingGoesAroundBlockedTilesAndRefusesAnUnreachableTile()
+        {
+            using var game = InNordhavn();
+            var grid = UnityEngine.Object.FindObjectOfType<AStar_2D.AStarGrid>();
+            for (var y = 10; y <= 20; y++) ((Isometric.Pathfinding.IsoPathNode)grid[3, y]).IsWalkable = false;
+            ClickTile(game, 6, 15);
+            var detour = 0f;
+            game.Until(() =>
+            {
+                detour = Math.Max(detour, Math.Abs(At(game).y - 15));
+                return (Vector2)At(game) == new Vector2(6, 15);
+            }, "the player behind the wall");
+            Assert.True(detour >= 6, "the path goes round the wall's end");
+            ((Isometric.Pathfinding.IsoPathNode)grid[8, 15]).IsWalkable = false;
+            ClickTile(game, 8, 15);
+            game.Frames(30);
+            Assert.Equal(new Vector2(6, 15), (Vector2)At(game));
+        }
+
+        [Fact]
+        public void TriggerResultsLinedUpTogetherRunInTheirExecutionOrder()
+        {
+            using var game = InNordhavn();
+            var passages = UnityEngine.Object.FindObjectsOfType<TriggerSystem.Triggers.ProximityTrigger>().Select(t => t.Result).ToList();
+            var load = passages.OfType<TriggerSystem.Results.LoadSubWorldResult>().Single();
+            var intro = passages.OfType<TriggerSystem.Results.BarkResult>().Single();
+            Assert.True(intro.ExecutionOrder < load.ExecutionOrder);
+            var lineUp = game.Resolve<global::PlayMode.PlayModeStateModel>().LineUpResults;
+            lineUp.AddLast(load);
+            lineUp.AddLast(intro);
+            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction first");
+            game.Frames(10);
+            Assert.Equal(51, Island(game).ID);
+            game.Do("click closeButton");
+            game.Until(() => Island(game).ID == 52, "the next island then");
+        }
+    }
+}
