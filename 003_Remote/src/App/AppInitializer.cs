@@ -56,7 +56,6 @@ namespace App {
             }
         }
 
-        [Conditional("UNITY_STANDALONE_WIN")]
         private static void UpdateWindowName() {
             SetWindowText(FindWindow(null, "La Constellation de l'Ours"),
                 I2.Loc.LocalizationManager.GetTranslation("Game_Name"));
