@@ -150,6 +150,7 @@ namespace Constellation.Tests.LoginScreen
             game.Frames(30);
             game.Do("click confirmBtn");
             Open(game, "generatePasswordButton", "passwordField");
+            game.Until(() => Object.FindObjectsOfType<TMP_InputField>().Any(f => f.name == "passwordField" && f.text != ""), "the generated password");
             Open(game, "confirmBtn", "createStudentSaveCredentialsPrefab(Clone)");
             game.Do("click doneBtn");
             game.Until(() => game.Shows("loginBtn"), "the finish step");
