@@ -72,9 +72,9 @@ namespace DG.Tweening
         }
     }
 
+    /// <summary>As DOTween's: killing a null tween does nothing.</summary>
     public static class TweenExtensions
     {
-        // As DOTween does, a null tween is ignored.
         public static void Kill(this Tween t, bool complete = false) => t?.KillTween(complete);
     }
 

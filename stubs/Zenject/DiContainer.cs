@@ -249,21 +249,40 @@ namespace Zenject
                 : new List<Binding>();
         }
 
-        // Scenes are not written: a behaviour that no installer binds is one the scene would have held, so it stands
-        // there as a blank placeholder object, made once and bound in the scene's container.
-        // It is bound (under the identifier asked for, as its ZenjectBinding would) before it is injected, as a scene's
-        // objects are bound before any is injected.
+        // Scenes are not written: a behaviour that no installer binds is one the scene (or the context prefab asking
+        // for it) would have held, so it stands there as a blank placeholder object, made once and bound in its container,
+        // under the identifier asked for (as its ZenjectBinding would) and before it is injected (as a scene's objects are).
         private object SceneObject(Type type, object id)
         {
-            var scene = Sources(InjectSources.Any).FirstOrDefault(c => c.Context is SceneContext);
+            var scene = Sources(InjectSources.Any).FirstOrDefault(c => c.Context is SceneContext || c.Context is GameObjectContext);
+            if (scene?.Context is GameObjectContext && id is string name && scene.Context.transform.Find(name) is Transform held)
+            {
+                // a prefab object bound under an identifier (its ZenjectBinding) is the prefab's child of that name
+                return held.GetComponent(type);
+            }
+            if (scene != null && type.IsInterface)
+            {
+                // an interface nothing binds is one that a scene object's ZenjectBinding binds: the object implementing it
+                return Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType);
+            }
             if (scene == null || !typeof(Behaviour).IsAssignableFrom(type) || type.IsAbstract)
             {
                 return null;
             }
-            var go = CopyPrefab(GameObject.Placeholder(type.Name), scene.ParentFor(null), type.Name, out var active);
+            var onPrefab = scene.Context is GameObjectContext;
+            var active = false;
+            // on the context prefab's root, as a ZenjectBinding there would bind it
+            var go = onPrefab ? scene.Context.gameObject : CopyPrefab(GameObject.Placeholder(type.Name), scene.ParentFor(null), type.Name, out active);
             var component = go.GetComponent(type);
             scene.Bind(type).WithId(id).FromInstance(component);
-            scene.InjectGameObject(go, component, null);
+            if (onPrefab)
+            {
+                scene.InjectWith(component, null);
+            }
+            else
+            {
+                scene.InjectGameObject(go, component, null);
+            }
             if (active)
             {
                 go.SetActive(true);

@@ -104,9 +104,9 @@ namespace Constellation.Tests.WorldEditor
             Assert.Contains("Notre bateau arrive sur une île inconnue.", game.Show());
             game.Do("type InputField Notre bateau arrive sur une île inconnue et mystérieuse.");
             game.Do("click confirmTextEditorBtn");
-            var entry = game.Store.TextEntries.First(x => (int)x["id"] == 63);
-            game.Until(() => entry["revisions"].Count() == 3, "the revision saved");
-            Assert.Contains(entry["revisions"], r => (string)r["studentText"] == "Notre bateau arrive sur une île inconnue et mystérieuse.");
+            JObject Entry() => game.Store.TextEntries.First(x => (int)x["id"] == 63);
+            game.Until(() => Entry()["revisions"].Count() == 3, "the revision saved");
+            Assert.Contains(Entry()["revisions"], r => (string)r["studentText"] == "Notre bateau arrive sur une île inconnue et mystérieuse.");
             Assert.Equal(9, game.Resolve<ITextEntryManager>().WordCount);
         }
 
