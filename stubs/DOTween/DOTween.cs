@@ -41,7 +41,7 @@ namespace DG.Tweening.Core
                 catch (Exception ex)
                 {
                     Debug.LogException(ex);
-                    tween.KillTween();
+                    tween.Kill();
                 }
             }
             tweens.RemoveAll(t => t.killed || t.inSequence);

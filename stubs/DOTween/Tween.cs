@@ -290,7 +290,7 @@ namespace DG.Tweening
         {
             foreach (var item in items)
             {
-                item.tween?.KillTween();
+                item.tween?.Kill();
             }
         }
     }
