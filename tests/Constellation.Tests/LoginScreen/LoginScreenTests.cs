@@ -243,6 +243,26 @@ namespace Constellation.Tests.LoginScreen
         }
 
         [Fact]
+        public void NewsShowTheRemoteTextThenTheNewsBundlePopupAndRememberBoth()
+        {
+            using var game = new GameSession();
+            File.WriteAllText(Path.Combine(EngineLoop.DataRoot, "RemoteSettings.json"), "{\"newspopup.content-EN\": \"Hello\", \"newspopup.content-FR\": \"Salut\"}");
+            RemoteSettings.ForceUpdate();
+            game.Store.Settings["initial_asset_bundle_versions"] = Newtonsoft.Json.Linq.JArray.Parse("[{\"name\": \"news\", \"version\": 2}]");
+            game.LogIn("lea", "lea123");
+            game.Until(() => game.Shows("doneBtn"), "the news");
+            var content = game.Resolve<App.ILanguageManager>().Language == "English" ? "Hello" : "Salut";
+            Assert.Equal(content, Text("contentTextField"));
+            var data = game.Store.UserNamed("lea")["data"];
+            game.Until(() => (int)data["GenericNewsContentHash"] == content.GetHashCode(), "the news hash saved");
+            game.Do("click doneBtn");
+            game.Until(() => game.Shows("closeNewsBtn"), "the news bundle popup");
+            game.Until(() => (int)game.Store.UserNamed("lea")["data"]["LastSeenPopupVersion"] == 2, "the news version saved");
+            game.Do("click closeNewsBtn");
+            game.Until(() => game.Scene == "MainMenu", "the main menu");
+        }
+
+        [Fact]
         public void LanguageDropdownSwitchesTheTextsAndRemembersTheChoice()
         {
             using var game = new GameSession();
