@@ -2,14 +2,16 @@
 // project context (its installers with their settings, prefabs as blank placeholders), registers each scene's
 // installers, loads LoginScreen, hands a deep link to the deep-link manager and runs frames. Standard input plays the
 // mouse and keyboard, one command a line: click NAME, type NAME TEXT, key KEYCODE down|up, mouse X Y (screen position),
-// frames N, show, quit.
+// console COMMAND ARGS (a command of the scene's debug console), frames N, show, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using DebugSpecific;
 using Demo.Installer;
 using FenriRio.UniversalDeepLinking;
 using Guest.Installer;
@@ -132,6 +134,13 @@ namespace Constellation
                     field.text = words.Length > 2 ? words[2] : "";
                     field.DeactivateInputField();
                     return 1;
+                case "console" when words.Length > 1 && Object.FindObjectOfType<ConsoleCommandReceiver>() is ConsoleCommandReceiver console:
+                    var args = words.Length > 2 ? words[2].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                    var command = console.ConsoleCommands.Select(c => (c, m: c.GetType().GetMethod(words[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)))
+                        .FirstOrDefault(x => x.m?.GetParameters().Length == args.Length);
+                    if (command.m == null) goto default;
+                    command.m.Invoke(command.c, command.m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+                    return 1;
                 default:
                     output.WriteLine("? " + line);
                     return 0;
@@ -166,7 +175,17 @@ namespace Constellation
         private static readonly Dictionary<string, Action> SceneObjects = new Dictionary<string, Action>
         {
             ["WorldEditor"] = () => { SceneCamera<WECamera>(); SceneCanvas("WorldEditor"); },
+            ["LoginScreen"] = SceneConsole,
         };
+
+        /// <summary>The debug console: its command receiver, and the login screen's commands bound as console commands.</summary>
+        private static void SceneConsole()
+        {
+            var console = new GameObject("DevConsole");
+            console.AddComponent<ConsoleCommandReceiver>();
+            console.AddComponent<ZenjectBinding>().Components = new Component[] { console.AddComponent<DebugConsoleCommands>() };
+            console.GetComponent<ZenjectBinding>().BindType = ZenjectBinding.BindTypes.AllInterfaces;
+        }
 
         private static void SceneCamera<T>() where T : Component
         {

@@ -16,7 +16,7 @@ using Object = UnityEngine.Object;
 
 namespace Constellation.Tests.LoginScreen
 {
-    /// <summary>The login screen's jobs (L0-L13 of jobs.md section 3), typed as a player types them.</summary>
+    /// <summary>The login screen's jobs (L0-L14 of jobs.md section 3), typed as a player types them.</summary>
     public class LoginScreenTests
     {
         private static string Text(string name) =>
@@ -259,6 +259,27 @@ namespace Constellation.Tests.LoginScreen
             game.Until(() => game.Shows("closeNewsBtn"), "the news bundle popup");
             game.Until(() => (int)game.Store.UserNamed("lea")["data"]["LastSeenPopupVersion"] == 2, "the news version saved");
             game.Do("click closeNewsBtn");
+            game.Until(() => game.Scene == "MainMenu", "the main menu");
+        }
+
+        [Fact]
+        public void DebugConsoleCommandsRunOnTheLoginScreenButSupportLoginIsRejected()
+        {
+            using var game = new GameSession();
+            game.Until(() => game.Shows("usernameInput"), "the login fields");
+            game.Do("console SupportUserLogin prof prof123 lea");
+            game.Frames(30);
+            Assert.Null(game.Resolve<LoginScreenModel>().LoggedInUser);
+            game.Do("console SetHttpDebugLevel Verbose");
+            Assert.Equal(hg.ApiWebKit.LogSeverity.Verbose, game.Resolve<Remote.WebServices.WebServiceInitializer>().HttpLogLevel);
+            var language = game.Resolve<App.ILanguageManager>();
+            var other = language.LanguageCode == "fr" ? "en" : "fr";
+            game.Do("console ChangeLanguage " + other);
+            Assert.Equal(other, language.LanguageCode);
+            PlayerPrefs.SetString("player_lang", "x");
+            game.Do("console ClearLocalData");
+            Assert.False(PlayerPrefs.HasKey("player_lang"));
+            game.Do("console Login lea lea123");
             game.Until(() => game.Scene == "MainMenu", "the main menu");
         }
 
