@@ -71,6 +71,7 @@ namespace Constellation.Tests.DeepLinks
         {
             using var game = new GameSession();
             game.Until(() => game.Shows("usernameInput"), "the login screen");
+            game.Frames(60);
             var state = Link("{\"user_id\":2,\"scene\":\"MainMenu\"}").Split("&state=")[1];
             foreach (var link in new[] { "constellation://login?state=" + state, "constellation://login?code=code-lea", "constellation://login?code=code-lea&state=%%%" })
             {
