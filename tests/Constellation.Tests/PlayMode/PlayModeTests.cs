@@ -225,5 +225,41 @@ namespace Constellation.Tests.PlayMode
             game.Do("click closeButton");
             game.Until(() => Island(game).ID == 52, "the next island then");
         }
+
+        /// <summary>Léa exploring her forest, whose knight stands 6 tiles right of the start passage, its introduction closed.</summary>
+        private static GameSession InTheForest()
+        {
+            var game = Linked(2, "code-lea", 30);
+            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
+            // its own close button: the knight's closed bubble has one too
+            UnityEngine.EventSystems.ExecuteEvents.Execute(Bubble<IntroductionBubbleView>().transform.Find("closeButton").gameObject,
+                new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+            game.Until(() => game.Shows("nameField"), "the title");
+            return game;
+        }
+
+        private static WorldObject.NPCObject.INPCObject Knight(GameSession game) => Island(game).WorldObjects.Values.OfType<WorldObject.NPCObject.INPCObject>().Single();
+
+        [Fact]
+        public void X2_WalkingNearTheNpcOpensItsBarkBubbleWithItsText()
+        {
+            using var game = InTheForest();
+            var bubble = Bubble<TriggerSystem.BarkBubbles.PlayBarkBubble.PlayBarkBubbleView>();
+            Assert.False(bubble.IsOpen);
+            game.Do("key RightArrow down");
+            game.Until(() => bubble.IsOpen, "the knight's bark");
+            game.Do("key RightArrow up");
+            Assert.True(Vector2.Distance(At(game), Knight(game).Position) < 3.5f);
+            Assert.Equal("Halte ! Je garde la clairière du renard.", bubble.Text);
+        }
+
+        [Fact]
+        public void TheNpcsDecisionMakingWalksItAroundOnItsTicker()
+        {
+            using var game = InTheForest();
+            var start = Knight(game).Position;
+            Assert.Equal(new Vector3(6, 15, 0), start);
+            game.Until(() => Knight(game).Position != start, "the knight walking");
+        }
     }
 }
