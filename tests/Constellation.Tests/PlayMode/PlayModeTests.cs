@@ -189,6 +189,19 @@ namespace Constellation.Tests.PlayMode
         }
 
         [Fact]
+        public void X7_ClickingTheInfoBoxExpandsItsFieldsAndClickingAgainFoldsThem()
+        {
+            using var game = InNordhavn();
+            var box = Bubble<global::PlayMode.UI.ExpandableInfo.ExpandableInfoBox>();
+            string[] Open() => new[] { "challengeInfo", "playerInfo", "subWorldInfo" }.Where(x => GameObject.Find(x).transform.Find("textField").gameObject.activeSelf).ToArray();
+            Assert.Empty(Open());
+            game.Do("click infoBox");
+            Assert.Equal((true, 3, 180f), (box.IsOpened, Open().Length, box.transform.Find("rectTransform").GetComponent<RectTransform>().sizeDelta.x));
+            game.Do("click infoBox");
+            Assert.Empty(Open());
+        }
+
+        [Fact]
         public void PathfindingGoesAroundBlockedTilesAndRefusesAnUnreachableTile()
         {
             using var game = InNordhavn();
