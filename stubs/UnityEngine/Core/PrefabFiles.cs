@@ -1,6 +1,7 @@
 // Engine stand-in (replaces Unity's UnityEngine): a prefab that a job needs, in its plainest form: a JSON file (.prefab)
 // naming each object's components with their serialized values, and its children; "@a/b" refers to an object of the
-// prefab by its path ("@" alone: the root), as the asset's references would. What it does not name stays blank.
+// prefab by its path ("@" alone: the root), as the asset's references would; "active": false stores an object inactive.
+// What it does not name stays blank.
 using System;
 using System.IO;
 using System.Linq;
@@ -40,6 +41,7 @@ namespace UnityEngine
                     c.transform.AttachRaw(go.transform);
                 }
                 Build(c, (JObject)child.Value);
+                if (child.Value["active"]?.Value<bool>() == false) c.SetActive(false);
             }
         }
 

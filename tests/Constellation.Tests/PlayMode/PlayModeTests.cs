@@ -244,9 +244,7 @@ namespace Constellation.Tests.PlayMode
         {
             var game = Linked(2, "code-lea", 30);
             game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
-            // its own close button: the knight's closed bubble has one too
-            UnityEngine.EventSystems.ExecuteEvents.Execute(Bubble<IntroductionBubbleView>().transform.Find("closeButton").gameObject,
-                new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+            game.Do("click closeButton");
             game.Until(() => game.Shows("nameField"), "the title");
             return game;
         }
