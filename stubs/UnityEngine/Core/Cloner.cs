@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.Events;
 
@@ -102,7 +103,9 @@ namespace UnityEngine
                 case Delegate _:
                     return null;
                 case UnityEventBase e:
-                    return Activator.CreateInstance(e.GetType(), true);
+                    var ev = (UnityEventBase)Activator.CreateInstance(e.GetType(), true);
+                    ev.persistent.AddRange(e.persistent.Select(c => ((Object)CopyValue(c.target, map, depth), c.method, c.arg is Object o2 ? CopyValue(o2, map, depth) : c.arg)));
+                    return ev;
                 case Array a:
                     var arr = (Array)a.Clone();
                     for (var i = 0; i < arr.Length; i++)

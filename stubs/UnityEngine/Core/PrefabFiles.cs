@@ -1,6 +1,9 @@
 // Engine stand-in (replaces Unity's UnityEngine): a prefab that a job needs, in its plainest form: a JSON file (.prefab)
 // naming each object's components with their serialized values, and its children; "@a/b" refers to an object of the
 // prefab by its path ("@" alone: the root), as the asset's references would. What it does not name stays blank.
+// A UnityEvent field (e.g. a Button's "m_OnClick") takes its persistent calls, as set in the inspector:
+// [{"target": "@path:Full.Type.Name", "method": "MethodName", "arg": 3}] ("arg" optional: a value or an "@path[:Type]"
+// reference; without it the method gets the event's arguments if it takes them).
 using System;
 using System.IO;
 using System.Linq;
@@ -58,6 +61,12 @@ namespace UnityEngine
                 foreach (var value in ((JObject)component.Value).Properties())
                 {
                     var field = Placeholders.SerializedFields(target.GetType(), typeof(object)).First(f => f.Name == value.Name);
+                    if (field.GetValue(target) is Events.UnityEventBase e && value.Value is JArray calls)
+                    {
+                        e.persistent.AddRange(calls.Select(c => (Refer(root, ((string)c["target"]).Substring(1), typeof(GameObject)) as Object, (string)c["method"],
+                            c["arg"] is JValue { Type: JTokenType.String } a && ((string)a).StartsWith("@") ? Refer(root, ((string)a).Substring(1), typeof(GameObject)) : (c["arg"] as JValue)?.Value)));
+                        continue;
+                    }
                     field.SetValue(target, value.Value.Type == JTokenType.String && ((string)value.Value).StartsWith("@")
                         ? Refer(root, ((string)value.Value).Substring(1), field.FieldType)
                         : value.Value is JArray refs && field.FieldType.IsArray && refs.All(r => ((string)r)?.StartsWith("@") == true)
