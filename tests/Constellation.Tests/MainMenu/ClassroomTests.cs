@@ -1,0 +1,32 @@
+using global::MainMenu;
+using Xunit;
+
+namespace Constellation.Tests.MainMenu
+{
+    public class ClassroomTests
+    {
+        [Fact]
+        public void ClassmateButtonOpensTheTeachersWorlds()
+        {
+            using var game = MainMenuGame.Open("lea", "lea123");
+            game.Open("myClassroomBtn", "ClassmateBtn(Clone)");
+            game.Until(() => game.Show().Contains("text: 2"), "the teacher's world count");
+            game.ClickIn("Mme Tremblay", "button");
+            game.Until(() => game.Shows("ManagerWorldBlockPrefab(Clone)"), "the teacher's worlds");
+            Assert.Equal(MainMenuSections.ClassmateChallenge, game.Section());
+            Assert.Contains("title: Les défis de Mme Tremblay", game.Show());
+        }
+
+        [Fact]
+        public void TeacherOpensAStudentsStartedChallenges()
+        {
+            using var game = MainMenuGame.Open("prof", "prof123");
+            game.Open("myClassroomBtn", "ClassmateBtn(Clone)");
+            game.Until(() => game.Show().Contains("nameField: Léa"), "Léa's button");
+            game.ClickIn("Léa", "button");
+            game.Until(() => game.Show().Contains("titleField: La forêt enchantée"), "Léa's started challenge");
+            game.Do("click playButton");
+            game.Until(() => game.Scene == "PlayMode", "play mode");
+        }
+    }
+}
