@@ -18,7 +18,7 @@ namespace Constellation.Tests.MainMenu
         }
 
         [Fact]
-        public void TeacherOpensAStudentsStartedChallenges()
+        public void TeacherOpensAStudentsStartedChallengeInPlayMode()
         {
             using var game = MainMenuGame.Open("prof", "prof123");
             game.Open("myClassroomBtn", "ClassmateBtn(Clone)");
@@ -27,6 +27,19 @@ namespace Constellation.Tests.MainMenu
             game.Until(() => game.Show().Contains("titleField: La forêt enchantée"), "Léa's started challenge");
             game.Do("click playButton");
             game.Until(() => game.Scene == "PlayMode", "play mode");
+        }
+
+        [Fact]
+        public void StudentSeesAClassmatesCompletedWorkAndGoesBackToHerChallenges()
+        {
+            using var game = MainMenuGame.Open("tom", "tom123");
+            game.Open("myClassroomBtn", "ClassmateBtn(Clone)");
+            game.Until(() => game.Show().Contains("nameField: Léa"), "Léa's button");
+            game.ClickIn("Léa", "button");
+            game.Until(() => game.Shows("GoToMyChallengesBtn"), "Léa's work");
+            Assert.Equal(new[] { "Le village du nord" }, game.Texts("classmateChallengesGroup", "titleField"));
+            game.Open("GoToMyChallengesBtn", "WorldsAndChallenges(Clone)");
+            Assert.Equal(MainMenuSections.MyChallenges, game.Section());
         }
     }
 }
