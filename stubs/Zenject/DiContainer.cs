@@ -714,7 +714,10 @@ namespace Zenject
             sub.Flush();
             if (b.Contracts.Count == 1 && !sub.bindings.ContainsKey(b.Contracts[0]) && go.IsPlaceholder && typeof(Component).IsAssignableFrom(b.Contracts[0]) && go.GetComponent(b.Contracts[0]) is Component own)
             {
-                sub.Inject(own);
+                if (!IsInjected(own))
+                {
+                    sub.Inject(own);
+                }
                 sub.Bind(own.GetType()).FromInstance(own);
             }
             return (context.Container, active ? () => go.SetActive(true) : null);

@@ -1,4 +1,6 @@
+using System.Linq;
 using global::MainMenu;
+using Users.Interfaces;
 using Xunit;
 
 namespace Constellation.Tests.MainMenu
@@ -40,6 +42,31 @@ namespace Constellation.Tests.MainMenu
             Assert.Equal(new[] { "Le village du nord" }, game.Texts("classmateChallengesGroup", "titleField"));
             game.Open("GoToMyChallengesBtn", "WorldsAndChallenges(Clone)");
             Assert.Equal(MainMenuSections.MyChallenges, game.Section());
+        }
+    
+        [Fact]
+        public void StudentChoosesHisOtherClass()
+        {
+            using var game = MainMenuGame.Open("tom", "tom123");
+            game.Do("click ChangeClassroomBtn");
+            game.Until(() => game.Show().Contains("title: Atelier privé"), "his classes");
+            game.ClickIn("Atelier privé", "ClassroomButtonPrefab(Clone) - Atelier privé");
+            game.Do("click confirmButton");
+            game.Until(() => game.Resolve<IClassroomManager>().CurrentClassroom?.ID == 11, "the chosen class");
+            game.Until(() => !game.Shows("ChooseClassroomPopup(Clone)"), "the popup closed");
+        }
+
+        [Fact]
+        public void StudentJoinsAClassByItsCode()
+        {
+            using var game = MainMenuGame.Open("lea", "lea123");
+            game.Open("ChangeClassroomBtn", "addClassroomButton");
+            game.Open("addClassroomButton", "codeInput");
+            game.Do("type textInput PRIVE7");
+            game.Frames(30);
+            game.Do("click confirmBtn");
+            game.Until(() => game.Store.StatusIn(game.Store.Classrooms.Single(c => (int)c["id"] == 11), 2) != null, "Léa in class 11");
+            game.Until(() => game.Show().Contains("title: Atelier privé"), "her classes with the new one");
         }
     }
 }

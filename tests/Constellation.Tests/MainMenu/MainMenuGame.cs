@@ -40,7 +40,10 @@ namespace Constellation.Tests.MainMenu
         {
             var block = UnityEngine.Object.FindObjectsOfType<TMP_Text>().First(t => t.text == text).transform.parent;
             var target = block.GetComponentsInChildren<Transform>().First(t => t.name == button).gameObject;
-            ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            var pointer = new PointerEventData(EventSystem.current);
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
             game.Frames(1);
         }
     }
