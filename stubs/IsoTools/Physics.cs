@@ -1,4 +1,5 @@
-// IsoTools stand-in (replaces the IsoTools asset): iso colliders and rigidbodies hold their settings; a rigidbody moves by its velocity, no other physics (no collisions).
+// IsoTools stand-in (replaces the IsoTools asset): iso colliders and rigidbodies hold their settings; a rigidbody moves by its velocity; a ray hits the iso boxes it crosses, no other physics (no collisions).
+using System.Linq;
 using UnityEngine;
 
 namespace IsoTools.Physics
@@ -12,6 +13,27 @@ namespace IsoTools.Physics
     {
         public Vector3 size = Vector3.one;
         public Vector3 offset;
+
+        // the box is centred on the iso object's position plus the offset
+        internal bool Crosses(Ray ray)
+        {
+            var c = GetComponent<IsoObject>().position + offset;
+            float[] centre = { c.x, c.y, c.z }, extent = { size.x, size.y, size.z }, origin = { ray.origin.x, ray.origin.y, ray.origin.z }, direction = { ray.direction.x, ray.direction.y, ray.direction.z };
+            float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+            for (var i = 0; i < 3; i++)
+            {
+                float lo = centre[i] - extent[i] / 2 - 1e-4f, hi = centre[i] + extent[i] / 2 + 1e-4f, o = origin[i], d = direction[i];
+                if (Mathf.Approximately(d, 0f))
+                {
+                    if (o < lo || o > hi) return false;
+                    continue;
+                }
+                float a = (lo - o) / d, b = (hi - o) / d;
+                enter = Mathf.Max(enter, Mathf.Min(a, b));
+                exit = Mathf.Min(exit, Mathf.Max(a, b));
+            }
+            return enter <= exit && exit >= 0;
+        }
     }
 
     public class IsoRigidbody : MonoBehaviour
@@ -38,7 +60,12 @@ namespace IsoTools.Physics
     {
         public static int RaycastNonAlloc(Ray ray, IsoRaycastHit[] results)
         {
-            return 0;
+            var n = 0;
+            foreach (var c in Object.FindObjectsOfType<IsoBoxCollider>().Where(c => c.enabled && c.Crosses(ray)).Take(results.Length))
+            {
+                results[n++] = new IsoRaycastHit { collider = c };
+            }
+            return n;
         }
     }
 }

@@ -1,4 +1,4 @@
-// ProCamera2D stand-in (replaces Luis Pedro Fonseca's ProCamera2D asset): the camera and its extensions hold their settings; nothing follows or renders.
+// ProCamera2D stand-in (replaces Luis Pedro Fonseca's ProCamera2D asset): the camera and its extensions hold their settings (pan and zoom, while enabled, adds its pan target); nothing follows or renders.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,6 +30,11 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             return target;
         }
 
+        public void RemoveCameraTarget(Transform targetTransform, float duration = 0f)
+        {
+            CameraTargets.RemoveAll(t => t.TargetTransform == targetTransform);
+        }
+
         public void RemoveAllCameraTargets(float duration = 0f)
         {
             CameraTargets.Clear();
@@ -44,6 +49,18 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     public class ProCamera2DPanAndZoom : MonoBehaviour
     {
         public Vector2 DragPanSpeedMultiplier = Vector2.one;
+        private Transform panTarget;
+
+        private void OnEnable()
+        {
+            panTarget = panTarget != null ? panTarget : new GameObject("PC2DPanTarget").transform;
+            GetComponent<ProCamera2D>().AddCameraTarget(panTarget);
+        }
+
+        private void OnDisable()
+        {
+            GetComponent<ProCamera2D>().RemoveCameraTarget(panTarget);
+        }
     }
 
     public class ProCamera2DPixelPerfect : MonoBehaviour

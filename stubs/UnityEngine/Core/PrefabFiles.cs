@@ -1,5 +1,5 @@
 // Engine stand-in (replaces Unity's UnityEngine): a prefab that a job needs, in its plainest form: a JSON file (.prefab)
-// naming each object's components with their serialized values, and its children; "@a/b" refers to an object of the
+// naming each object's components with their serialized values, its tag, and its children; "@a/b" refers to an object of the
 // prefab by its path ("@" alone: the root), as the asset's references would. What it does not name stays blank.
 using System;
 using System.IO;
@@ -23,6 +23,7 @@ namespace UnityEngine
 
         private static void Build(GameObject go, JObject spec)
         {
+            go.tag = (string)spec["tag"] ?? go.tag;
             foreach (var component in (spec["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
             {
                 var type = FindType(component.Name);

@@ -1,10 +1,14 @@
+using System;
 using System.Linq;
 using Database.Rules;
 using Database.Rules.Prerequisites;
 using Newtonsoft.Json.Linq;
 using TextManagement;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using WorldEditing.Models;
 using WorldEditing.UIElements;
+using WorldObject;
 using WorldObject.DecorationObject;
 using Worlds.Interfaces;
 using Xunit;
@@ -91,6 +95,38 @@ namespace Constellation.Tests.WorldEditor
             game.Frames(2);
             Assert.Null(state.SelectedObject);
             Assert.Equal(copies - 1, Trees());
+        }
+
+        /// <summary>Presses the object, moves the mouse onto iso tile (x, y) and releases it, as a drag does.</summary>
+        private static void Drag(GameSession game, IWorldObject obj, float x, float y)
+        {
+            var go = obj.Transform.gameObject;
+            game.Do(FormattableString.Invariant($"mouse {go.transform.position.x} {go.transform.position.y}"));
+            var pointer = new PointerEventData(EventSystem.current);
+            ExecuteEvents.ExecuteHierarchy(go, pointer, ExecuteEvents.pointerDownHandler);
+            game.Frames(2);
+            var to = go.GetComponentInParent<IsoTools.IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0));
+            game.Do(FormattableString.Invariant($"mouse {to.x} {to.y}"));
+            game.Frames(3);
+            ExecuteEvents.ExecuteHierarchy(go, pointer, ExecuteEvents.pointerUpHandler);
+            game.Frames(2);
+        }
+
+        [Fact]
+        public void AnObjectOffTheIslandIsRefusedThenDraggedOntoItAndConfirmed()
+        {
+            using var game = OpenChallenge();
+            var tree = PlaceTree(game);
+            var menu = UnityEngine.Object.FindObjectOfType<MobileDragControl>();
+            var state = game.Resolve<WEStateModel>();
+            menu.Confirm();
+            game.Frames(2);
+            Assert.Same(tree, state.SelectedObject);
+            Drag(game, tree, 5, 5);
+            Assert.Equal(new Vector3(5, 5), tree.Position);
+            menu.Confirm();
+            Assert.True(tree.IsSaved);
+            Assert.Null(state.SelectedObject);
         }
 
         [Fact]
