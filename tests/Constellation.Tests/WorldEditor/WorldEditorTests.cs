@@ -130,6 +130,28 @@ namespace Constellation.Tests.WorldEditor
         }
 
         [Fact]
+        public void WhenTheTimeOfATimedChallengeRunsOutTheWorkIsHandedIn()
+        {
+            using var game = new GameSession();
+            var zoe = game.Store.UserChallenges.First(x => (int)x["id"] == 34);
+            zoe["status"] = "NEED_REVISION";
+            zoe["data"]["TimePassed"] = 599;
+            game.LogIn("zoe", "zoe123");
+            game.Until(() => game.Shows("doneBtn"), "the news after login");
+            game.Do("click doneBtn");
+            game.Until(() => game.Shows("myChallengesBtn"), "the main menu");
+            game.Do("click myChallengesBtn");
+            game.Until(() => game.Shows("playButton"), "the challenges");
+            game.Frames(30);
+            game.Do("click playButton");
+            game.Until(() => game.Show().Contains("Le temps est écoulé"), "the time out");
+            game.Do("click ConfirmButton");
+            game.Until(() => (string)zoe["status"] == "WAITING_FOR_VALIDATION", "the work handed in");
+            Assert.Equal(600, (int)zoe["data"]["TimePassed"]);
+            System.Console.Error.WriteLine(game.Show());
+        }
+
+        [Fact]
         public void TheIntroTextWrittenInTheTextEditorIsSavedToTheServer()
         {
             using var game = OpenChallenge();
