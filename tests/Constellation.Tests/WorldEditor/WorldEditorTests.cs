@@ -18,9 +18,9 @@ namespace Constellation.Tests.WorldEditor
     /// <summary>Léa opens her challenge to revise (L'île mystérieuse, user challenge 32, world 42) from her challenges list.</summary>
     public class WorldEditorTests
     {
-        internal static GameSession OpenChallenge()
+        internal static GameSession OpenChallenge(GameSession game = null)
         {
-            var game = new GameSession();
+            game ??= new GameSession();
             game.LogIn("lea", "lea123");
             game.Until(() => game.Shows("doneBtn"), "the news after login");
             game.Do("click doneBtn");
@@ -149,6 +149,35 @@ namespace Constellation.Tests.WorldEditor
             game.Until(() => (string)zoe["status"] == "WAITING_FOR_VALIDATION", "the work handed in");
             Assert.Equal(600, (int)zoe["data"]["TimePassed"]);
             System.Console.Error.WriteLine(game.Show());
+        }
+
+        [Fact]
+        public void WritingEarnsBuildPointsThatPayForObjectsAndAreSaved()
+        {
+            var session = new GameSession();
+            var rules = session.Store.Challenges.First(x => (int)x["id"] == 22)["rules"];
+            rules["UseWriteAsYouBuild"] = true;
+            rules["WriteAsYouBuildLevel"] = 0;
+            rules["InitialBuildPointCount"] = 3;
+            using var game = OpenChallenge(session);
+            var points = game.Resolve<WorldEditing.WriteAsYouBuild.WriteAsYouBuildModel>();
+            Assert.Equal(3, points.BpCount);
+            var tree = PlaceTree(game);
+            game.Do("click addTriggerBtn");
+            game.Until(() => game.Shows("confirmTextEditorBtn"), "the text editor");
+            game.Do("type InputField Un grand sapin vert");
+            game.Do("click confirmTextEditorBtn");
+            Assert.Equal(7, points.BpCount);
+            Drag(game, tree, 5, 5);
+            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            Assert.Equal(5, points.BpCount);
+            game.Do("click openWorldObjectPanelButton");
+            game.Until(() => game.Shows("Château_AddObjectButton"), "the objects panel");
+            game.Do("click Château_AddObjectButton");
+            game.Until(() => game.Show().Contains("Écris encore un peu"), "the price refused");
+            game.Do("click ConfirmButton");
+            game.Do("click saveButton");
+            game.Until(() => (int?)UserChallenge(game)["data"]["BuildPointCount"] == 5, "the points saved");
         }
 
         [Fact]
