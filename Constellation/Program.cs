@@ -115,7 +115,7 @@ namespace Constellation
                     Application.Quit();
                     return 0;
                 case "click" when words.Length > 1 && Find(words[1]) is GameObject target:
-                    var pointer = new PointerEventData(EventSystem.current);
+                    var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);

@@ -553,17 +553,18 @@ namespace Zenject
                     return;
                 }
             }
+            // children first, bottom up, as Zenject does
+            var t = go.transform;
+            foreach (var child in Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray())
+            {
+                InjectGameObject(child.gameObject, target, args);
+            }
             foreach (var mb in go.GetComponents<MonoBehaviour>())
             {
                 if (!(mb is Context) && !(mb is MonoInstaller))
                 {
                     InjectBehaviour(mb, mb == target ? args : null);
                 }
-            }
-            var t = go.transform;
-            foreach (var child in Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray())
-            {
-                InjectGameObject(child.gameObject, target, args);
             }
         }
 

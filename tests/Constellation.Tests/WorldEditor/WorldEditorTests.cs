@@ -100,9 +100,10 @@ namespace Constellation.Tests.WorldEditor
         /// <summary>Presses the object, moves the mouse onto iso tile (x, y) and releases it, as a drag does.</summary>
         private static void Drag(GameSession game, IWorldObject obj, float x, float y)
         {
+            game.Frames(2);
             var go = obj.Transform.gameObject;
             game.Do(FormattableString.Invariant($"mouse {go.transform.position.x} {go.transform.position.y}"));
-            var pointer = new PointerEventData(EventSystem.current);
+            var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
             ExecuteEvents.ExecuteHierarchy(go, pointer, ExecuteEvents.pointerDownHandler);
             game.Frames(2);
             var to = go.GetComponentInParent<IsoTools.IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0));
@@ -120,7 +121,6 @@ namespace Constellation.Tests.WorldEditor
             var menu = UnityEngine.Object.FindObjectOfType<MobileDragControl>();
             var state = game.Resolve<WEStateModel>();
             menu.Confirm();
-            game.Frames(2);
             Assert.Same(tree, state.SelectedObject);
             Drag(game, tree, 5, 5);
             Assert.Equal(new Vector3(5, 5), tree.Position);
@@ -163,13 +163,16 @@ namespace Constellation.Tests.WorldEditor
             var points = game.Resolve<WorldEditing.WriteAsYouBuild.WriteAsYouBuildModel>();
             Assert.Equal(3, points.BpCount);
             var tree = PlaceTree(game);
+            Drag(game, tree, 20, 20);
+            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            Assert.Equal(1, points.BpCount);
+            game.Do(FormattableString.Invariant($"mouse {tree.Transform.position.x} {tree.Transform.position.y}"));
+            game.Do("click tree_pine(Clone)");
+            game.Until(() => game.Shows("addTriggerBtn"), "the tree selected");
             game.Do("click addTriggerBtn");
             game.Until(() => game.Shows("confirmTextEditorBtn"), "the text editor");
             game.Do("type InputField Un grand sapin vert");
             game.Do("click confirmTextEditorBtn");
-            Assert.Equal(7, points.BpCount);
-            Drag(game, tree, 5, 5);
-            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
             Assert.Equal(5, points.BpCount);
             game.Do("click openWorldObjectPanelButton");
             game.Until(() => game.Shows("Château_AddObjectButton"), "the objects panel");
