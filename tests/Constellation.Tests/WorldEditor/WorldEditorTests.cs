@@ -183,6 +183,41 @@ namespace Constellation.Tests.WorldEditor
             game.Until(() => (int?)UserChallenge(game)["data"]["BuildPointCount"] == 5, "the points saved");
         }
 
+        /// <summary>Clicks the named button of the island of the subworld panel named so.</summary>
+        private static void ClickIsland(GameSession game, string name, string button)
+        {
+            var island = UnityEngine.Object.FindObjectsOfType<WorldEditing.UIElements.Subworld.SelectSubWorldBtn>().First(x => x.Subworld.Name == name).transform;
+            var target = button == null ? island.gameObject : island.Find(button).gameObject;
+            var pointer = new PointerEventData(EventSystem.current);
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
+            game.Frames(2);
+        }
+
+        [Fact]
+        public void IslandsAreAddedDuplicatedDeletedAndVisited()
+        {
+            using var game = OpenChallenge();
+            int Islands() => game.Store.SubWorlds.Count(x => (int?)x["world"] == 42);
+            game.Do("click openSubworldPanelBtn");
+            game.Until(() => game.Shows("AddSubworldBtnPrefab(Clone)"), "the islands");
+            game.Do("click AddSubworldBtnPrefab(Clone)");
+            game.Until(() => Islands() == 3, "the island added");
+            game.Frames(10);
+            ClickIsland(game, "Nouvelle île", "duplicateBtn");
+            game.Until(() => Islands() == 4, "the island duplicated");
+            game.Until(() => UnityEngine.Object.FindObjectsOfType<WorldEditing.UIElements.Subworld.SelectSubWorldBtn>().Any(x => x.Subworld.Name == "Nouvelle île (1)"), "the copy listed");
+            ClickIsland(game, "Nouvelle île (1)", null);
+            ClickIsland(game, "Nouvelle île (1)", "deleteBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the deletion question");
+            game.Do("click ConfirmButton");
+            game.Until(() => Islands() == 3, "the island deleted");
+            var world = game.Resolve<IWorld>();
+            var panel = game.Resolve<WorldEditing.UIElements.Subworld.SubWorldPanelModel>();
+            panel.SelectedSubWorld = world.SubWorlds.First(x => x.Name == "Le secret");
+            panel.AccessCurrentSubworld();
+            game.Until(() => world.ActiveSubWorld?.Name == "Le secret", "the second island");
+        }
+
         [Fact]
         public void TheIntroTextWrittenInTheTextEditorIsSavedToTheServer()
         {
