@@ -219,6 +219,24 @@ namespace Constellation.Tests.WorldEditor
         }
 
         [Fact]
+        public void APositionIsValidOnlyWhollyOnTheGroundAndFreeOfObjectsOfTheSameKind()
+        {
+            using var game = OpenChallenge();
+            bool ValidAt(IWorldObject obj, float x, float y)
+            {
+                Drag(game, obj, x, y);
+                return obj.TryConfirmPosition();
+            }
+            var first = PlaceTree(game);
+            Assert.False(ValidAt(first, 24, 5));
+            Assert.True(ValidAt(first, 23, 23));
+            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            var second = PlaceTree(game);
+            Assert.False(ValidAt(second, 23, 23));
+            Assert.True(ValidAt(second, 0, 0));
+        }
+
+        [Fact]
         public void TheIntroTextWrittenInTheTextEditorIsSavedToTheServer()
         {
             using var game = OpenChallenge();
