@@ -1,7 +1,7 @@
 // Engine stand-in (replaces Unity's UnityEngine): a prefab that a job needs, in its plainest form: a JSON file (.prefab)
-// naming each object's components with their serialized values, and its children; "@a/b" refers to an object of the
-// prefab by its path ("@" alone: the root), as the asset's references would; "active": false stores an object inactive.
-// What it does not name stays blank.
+// naming each object's components with their serialized values, its tag, and its children; "@a/b" refers to an object
+// of the prefab by its path ("@" alone: the root), as the asset's references would; "active": false stores an object
+// inactive. What it does not name stays blank.
 // A UnityEvent field (e.g. a Button's "m_OnClick") takes its persistent calls, as set in the inspector:
 // [{"target": "@path:Full.Type.Name", "method": "MethodName", "arg": 3}] ("arg" optional: a value or an "@path[:Type]"
 // reference; without it the method gets the event's arguments if it takes them).
@@ -27,6 +27,7 @@ namespace UnityEngine
 
         private static void Build(GameObject go, JObject spec)
         {
+            go.tag = (string)spec["tag"] ?? go.tag;
             foreach (var component in (spec["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
             {
                 var type = FindType(component.Name);

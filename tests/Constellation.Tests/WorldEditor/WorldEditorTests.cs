@@ -1,10 +1,14 @@
+using System;
 using System.Linq;
 using Database.Rules;
 using Database.Rules.Prerequisites;
 using Newtonsoft.Json.Linq;
 using TextManagement;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using WorldEditing.Models;
 using WorldEditing.UIElements;
+using WorldObject;
 using WorldObject.DecorationObject;
 using Worlds.Interfaces;
 using Xunit;
@@ -14,9 +18,9 @@ namespace Constellation.Tests.WorldEditor
     /// <summary>Léa opens her challenge to revise (L'île mystérieuse, user challenge 32, world 42) from her challenges list.</summary>
     public class WorldEditorTests
     {
-        internal static GameSession OpenChallenge()
+        internal static GameSession OpenChallenge(GameSession game = null)
         {
-            var game = new GameSession();
+            game ??= new GameSession();
             game.LogIn("lea", "lea123");
             game.Until(() => game.Shows("doneBtn"), "the news after login");
             game.Do("click doneBtn");
@@ -91,6 +95,145 @@ namespace Constellation.Tests.WorldEditor
             game.Frames(2);
             Assert.Null(state.SelectedObject);
             Assert.Equal(copies - 1, Trees());
+        }
+
+        /// <summary>Presses the object, moves the mouse onto iso tile (x, y) and releases it, as a drag does.</summary>
+        private static void Drag(GameSession game, IWorldObject obj, float x, float y)
+        {
+            game.Frames(2);
+            var go = obj.Transform.gameObject;
+            game.Do(FormattableString.Invariant($"mouse {go.transform.position.x} {go.transform.position.y}"));
+            var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+            ExecuteEvents.ExecuteHierarchy(go, pointer, ExecuteEvents.pointerDownHandler);
+            game.Frames(2);
+            var to = go.GetComponentInParent<IsoTools.IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0));
+            game.Do(FormattableString.Invariant($"mouse {to.x} {to.y}"));
+            game.Frames(3);
+            ExecuteEvents.ExecuteHierarchy(go, pointer, ExecuteEvents.pointerUpHandler);
+            game.Frames(2);
+        }
+
+        [Fact]
+        public void AnObjectOffTheIslandIsRefusedThenDraggedOntoItAndConfirmed()
+        {
+            using var game = OpenChallenge();
+            var tree = PlaceTree(game);
+            var menu = UnityEngine.Object.FindObjectOfType<MobileDragControl>();
+            var state = game.Resolve<WEStateModel>();
+            menu.Confirm();
+            Assert.Same(tree, state.SelectedObject);
+            Drag(game, tree, 5, 5);
+            Assert.Equal(new Vector3(5, 5), tree.Position);
+            menu.Confirm();
+            Assert.True(tree.IsSaved);
+            Assert.Null(state.SelectedObject);
+        }
+
+        [Fact]
+        public void WhenTheTimeOfATimedChallengeRunsOutTheWorkIsHandedIn()
+        {
+            using var game = new GameSession();
+            var zoe = game.Store.UserChallenges.First(x => (int)x["id"] == 34);
+            zoe["status"] = "NEED_REVISION";
+            zoe["data"]["TimePassed"] = 599;
+            game.LogIn("zoe", "zoe123");
+            game.Until(() => game.Shows("doneBtn"), "the news after login");
+            game.Do("click doneBtn");
+            game.Until(() => game.Shows("myChallengesBtn"), "the main menu");
+            game.Do("click myChallengesBtn");
+            game.Until(() => game.Shows("playButton"), "the challenges");
+            game.Frames(30);
+            game.Do("click playButton");
+            game.Until(() => game.Show().Contains("Le temps est écoulé"), "the time out");
+            game.Do("click ConfirmButton");
+            game.Until(() => (string)zoe["status"] == "WAITING_FOR_VALIDATION", "the work handed in");
+            Assert.Equal(600, (int)zoe["data"]["TimePassed"]);
+            System.Console.Error.WriteLine(game.Show());
+        }
+
+        [Fact]
+        public void WritingEarnsBuildPointsThatPayForObjectsAndAreSaved()
+        {
+            var session = new GameSession();
+            var rules = session.Store.Challenges.First(x => (int)x["id"] == 22)["rules"];
+            rules["UseWriteAsYouBuild"] = true;
+            rules["WriteAsYouBuildLevel"] = 0;
+            rules["InitialBuildPointCount"] = 3;
+            using var game = OpenChallenge(session);
+            var points = game.Resolve<WorldEditing.WriteAsYouBuild.WriteAsYouBuildModel>();
+            Assert.Equal(3, points.BpCount);
+            var tree = PlaceTree(game);
+            Drag(game, tree, 20, 20);
+            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            Assert.Equal(1, points.BpCount);
+            game.Do(FormattableString.Invariant($"mouse {tree.Transform.position.x} {tree.Transform.position.y}"));
+            game.Do("click tree_pine(Clone)");
+            game.Until(() => game.Shows("addTriggerBtn"), "the tree selected");
+            game.Do("click addTriggerBtn");
+            game.Until(() => game.Shows("confirmTextEditorBtn"), "the text editor");
+            game.Do("type InputField Un grand sapin vert");
+            game.Do("click confirmTextEditorBtn");
+            Assert.Equal(5, points.BpCount);
+            game.Do("click openWorldObjectPanelButton");
+            game.Until(() => game.Shows("Château_AddObjectButton"), "the objects panel");
+            game.Do("click Château_AddObjectButton");
+            game.Until(() => game.Show().Contains("Écris encore un peu"), "the price refused");
+            game.Do("click ConfirmButton");
+            game.Do("click saveButton");
+            game.Until(() => (int?)UserChallenge(game)["data"]["BuildPointCount"] == 5, "the points saved");
+        }
+
+        /// <summary>Clicks the named button of the island of the subworld panel named so.</summary>
+        private static void ClickIsland(GameSession game, string name, string button)
+        {
+            var island = UnityEngine.Object.FindObjectsOfType<WorldEditing.UIElements.Subworld.SelectSubWorldBtn>().First(x => x.Subworld.Name == name).transform;
+            var target = button == null ? island.gameObject : island.Find(button).gameObject;
+            var pointer = new PointerEventData(EventSystem.current);
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
+            game.Frames(2);
+        }
+
+        [Fact]
+        public void IslandsAreAddedDuplicatedDeletedAndVisited()
+        {
+            using var game = OpenChallenge();
+            int Islands() => game.Store.SubWorlds.Count(x => (int?)x["world"] == 42);
+            game.Do("click openSubworldPanelBtn");
+            game.Until(() => game.Shows("AddSubworldBtnPrefab(Clone)"), "the islands");
+            game.Do("click AddSubworldBtnPrefab(Clone)");
+            game.Until(() => Islands() == 3, "the island added");
+            game.Frames(10);
+            ClickIsland(game, "Nouvelle île", "duplicateBtn");
+            game.Until(() => Islands() == 4, "the island duplicated");
+            game.Until(() => UnityEngine.Object.FindObjectsOfType<WorldEditing.UIElements.Subworld.SelectSubWorldBtn>().Any(x => x.Subworld.Name == "Nouvelle île (1)"), "the copy listed");
+            ClickIsland(game, "Nouvelle île (1)", null);
+            ClickIsland(game, "Nouvelle île (1)", "deleteBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the deletion question");
+            game.Do("click ConfirmButton");
+            game.Until(() => Islands() == 3, "the island deleted");
+            var world = game.Resolve<IWorld>();
+            var panel = game.Resolve<WorldEditing.UIElements.Subworld.SubWorldPanelModel>();
+            panel.SelectedSubWorld = world.SubWorlds.First(x => x.Name == "Le secret");
+            panel.AccessCurrentSubworld();
+            game.Until(() => world.ActiveSubWorld?.Name == "Le secret", "the second island");
+        }
+
+        [Fact]
+        public void APositionIsValidOnlyWhollyOnTheGroundAndFreeOfObjectsOfTheSameKind()
+        {
+            using var game = OpenChallenge();
+            bool ValidAt(IWorldObject obj, float x, float y)
+            {
+                Drag(game, obj, x, y);
+                return obj.TryConfirmPosition();
+            }
+            var first = PlaceTree(game);
+            Assert.False(ValidAt(first, 24, 5));
+            Assert.True(ValidAt(first, 23, 23));
+            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            var second = PlaceTree(game);
+            Assert.False(ValidAt(second, 23, 23));
+            Assert.True(ValidAt(second, 0, 0));
         }
 
         [Fact]
