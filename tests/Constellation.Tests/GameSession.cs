@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
@@ -76,6 +77,9 @@ namespace Constellation.Tests
         {
             EngineLoop.Reset();
             ProjectContext.Reset();
+            // a link the game keeps for its next scene (one process, one game) must not reach the next test's game
+            typeof(App.DeepLinkHandler).GetField("deeplink", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(FenriRio.UniversalDeepLinking.DeepLinkManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Server.StopAsync().Wait();
             Directory.Delete(dataFolder, true);
         }

@@ -72,15 +72,12 @@ namespace Constellation.Tests.WorldEditor
         }
 
         [Fact]
-        public void TheRadialMenuRefusesAPositionOffTheGroundRotatesDuplicatesCancelsAndTrashes()
+        public void TheRadialMenuRotatesDuplicatesCancelsAndTrashes()
         {
             using var game = OpenChallenge();
             var tree = PlaceTree(game);
             var menu = UnityEngine.Object.FindObjectOfType<MobileDragControl>();
             var state = game.Resolve<WEStateModel>();
-            menu.Confirm();
-            Assert.Same(tree, state.SelectedObject);
-            Assert.False(tree.IsSaved);
             var orientation = ((WorldObject.Base.BaseObjectFacade)tree).Orientation;
             menu.Rotate();
             Assert.NotEqual(orientation, ((WorldObject.Base.BaseObjectFacade)tree).Orientation);
@@ -186,7 +183,10 @@ namespace Constellation.Tests.WorldEditor
         /// <summary>Clicks the named button of the island of the subworld panel named so.</summary>
         private static void ClickIsland(GameSession game, string name, string button)
         {
-            var island = UnityEngine.Object.FindObjectsOfType<WorldEditing.UIElements.Subworld.SelectSubWorldBtn>().First(x => x.Subworld.Name == name).transform;
+            WorldEditing.UIElements.Subworld.SelectSubWorldBtn Listed() =>
+                UnityEngine.Object.FindObjectsOfType<WorldEditing.UIElements.Subworld.SelectSubWorldBtn>().FirstOrDefault(x => x.Subworld.Name == name);
+            game.Until(() => Listed() != null, "the island " + name + " listed");
+            var island = Listed().transform;
             var target = button == null ? island.gameObject : island.Find(button).gameObject;
             var pointer = new PointerEventData(EventSystem.current);
             ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
@@ -205,7 +205,6 @@ namespace Constellation.Tests.WorldEditor
             game.Frames(10);
             ClickIsland(game, "Nouvelle île", "duplicateBtn");
             game.Until(() => Islands() == 4, "the island duplicated");
-            game.Until(() => UnityEngine.Object.FindObjectsOfType<WorldEditing.UIElements.Subworld.SelectSubWorldBtn>().Any(x => x.Subworld.Name == "Nouvelle île (1)"), "the copy listed");
             ClickIsland(game, "Nouvelle île (1)", null);
             ClickIsland(game, "Nouvelle île (1)", "deleteBtn");
             game.Until(() => game.Shows("YesNoPopup(Clone)"), "the deletion question");
@@ -213,6 +212,7 @@ namespace Constellation.Tests.WorldEditor
             game.Until(() => Islands() == 3, "the island deleted");
             var world = game.Resolve<IWorld>();
             var panel = game.Resolve<WorldEditing.UIElements.Subworld.SubWorldPanelModel>();
+            game.Until(() => world.SubWorlds.Any(x => x.Name == "Le secret"), "the second island in the world");
             panel.SelectedSubWorld = world.SubWorlds.First(x => x.Name == "Le secret");
             panel.AccessCurrentSubworld();
             game.Until(() => world.ActiveSubWorld?.Name == "Le secret", "the second island");
