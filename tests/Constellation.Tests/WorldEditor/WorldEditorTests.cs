@@ -18,10 +18,10 @@ namespace Constellation.Tests.WorldEditor
     /// <summary>Léa opens her challenge to revise (L'île mystérieuse, user challenge 32, world 42) from her challenges list.</summary>
     public class WorldEditorTests
     {
-        internal static GameSession OpenChallenge(GameSession game = null)
+        /// <summary>Logs the user in and clicks the play button of her first challenge (a teacher's: her first world).</summary>
+        private static void PlayFirstChallenge(GameSession game, string user, string password)
         {
-            game ??= new GameSession();
-            game.LogIn("lea", "lea123");
+            game.LogIn(user, password);
             game.Until(() => game.Shows("doneBtn"), "the news after login");
             game.Do("click doneBtn");
             game.Until(() => game.Shows("myChallengesBtn"), "the main menu");
@@ -29,6 +29,12 @@ namespace Constellation.Tests.WorldEditor
             game.Until(() => game.Shows("playButton"), "the challenges");
             game.Frames(30);
             game.Do("click playButton");
+        }
+
+        internal static GameSession OpenChallenge(GameSession game = null)
+        {
+            game ??= new GameSession();
+            PlayFirstChallenge(game, "lea", "lea123");
             game.Until(() => game.Scene == "WorldEditor" && game.Shows("TitleMultipleTextsPopup"), "the editor and the teacher's comment");
             return game;
         }
@@ -133,14 +139,7 @@ namespace Constellation.Tests.WorldEditor
             var zoe = game.Store.UserChallenges.First(x => (int)x["id"] == 34);
             zoe["status"] = "NEED_REVISION";
             zoe["data"]["TimePassed"] = 599;
-            game.LogIn("zoe", "zoe123");
-            game.Until(() => game.Shows("doneBtn"), "the news after login");
-            game.Do("click doneBtn");
-            game.Until(() => game.Shows("myChallengesBtn"), "the main menu");
-            game.Do("click myChallengesBtn");
-            game.Until(() => game.Shows("playButton"), "the challenges");
-            game.Frames(30);
-            game.Do("click playButton");
+            PlayFirstChallenge(game, "zoe", "zoe123");
             game.Until(() => game.Show().Contains("Le temps est écoulé"), "the time out");
             game.Do("click ConfirmButton");
             game.Until(() => (string)zoe["status"] == "WAITING_FOR_VALIDATION", "the work handed in");
@@ -302,14 +301,7 @@ namespace Constellation.Tests.WorldEditor
         public void TheTeacherOpensHerWorldGetsAFirstSubworldAndRenamesItInTheSettingsWindow()
         {
             using var game = new GameSession();
-            game.LogIn("prof", "prof123");
-            game.Until(() => game.Shows("doneBtn"), "the news after login");
-            game.Do("click doneBtn");
-            game.Until(() => game.Shows("myChallengesBtn"), "the main menu");
-            game.Do("click myChallengesBtn");
-            game.Until(() => game.Shows("playButton"), "her worlds");
-            game.Frames(30);
-            game.Do("click playButton");
+            PlayFirstChallenge(game, "prof", "prof123");
             game.Until(() => game.Scene == "WorldEditor" && game.Resolve<IWorld>().ActiveSubWorld != null, "the editor");
             Assert.Equal(46, game.Resolve<IWorld>().ID);
             Assert.Single(game.Store.SubWorlds, x => (int)x["world"] == 46);
