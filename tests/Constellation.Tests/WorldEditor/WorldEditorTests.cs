@@ -78,6 +78,19 @@ namespace Constellation.Tests.WorldEditor
         }
 
         [Fact]
+        public void PlacingAnNPCFromItsPanelLeavesItSelectedAndListsItAsRecentlyUsed()
+        {
+            using var game = OpenChallenge();
+            game.Do("click openNPCPanelButton");
+            game.Until(() => game.Shows("Chevalier_AddObjectButton"), "the characters panel");
+            game.Do("click Chevalier_AddObjectButton");
+            var state = game.Resolve<WEStateModel>();
+            game.Until(() => state.SelectedObject != null, "the knight placed");
+            Assert.Equal(362653873, state.SelectedObject.PrefabId);
+            Assert.Contains("RecentlyUsedNPCPanel\n  Chevalier_AddObjectButton", game.Show());
+        }
+
+        [Fact]
         public void TheRadialMenuRotatesDuplicatesCancelsAndTrashes()
         {
             using var game = OpenChallenge();
@@ -144,7 +157,18 @@ namespace Constellation.Tests.WorldEditor
             game.Do("click ConfirmButton");
             game.Until(() => (string)zoe["status"] == "WAITING_FOR_VALIDATION", "the work handed in");
             Assert.Equal(600, (int)zoe["data"]["TimePassed"]);
-            System.Console.Error.WriteLine(game.Show());
+        }
+
+        [Fact]
+        public void ATimedChallengeWarnsWhenFiveMinutesAreLeft()
+        {
+            using var game = new GameSession();
+            var zoe = game.Store.UserChallenges.First(x => (int)x["id"] == 34);
+            zoe["status"] = "NEED_REVISION";
+            zoe["data"]["TimePassed"] = 299;
+            PlayFirstChallenge(game, "zoe", "zoe123");
+            game.Until(() => game.Show().Contains("Il reste 5 minutes!"), "the warning");
+            Assert.DoesNotContain("Il reste 10 minutes!", game.Show());
         }
 
         [Fact]
