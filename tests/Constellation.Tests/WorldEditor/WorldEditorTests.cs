@@ -286,6 +286,15 @@ namespace Constellation.Tests.WorldEditor
         }
 
         [Fact]
+        public void SavingAndLoggingOutPostsTheWorldThenShowsTheLoginScreen()
+        {
+            using var game = OpenChallenge();
+            game.Do("click saveAndLogoutButton");
+            game.Until(() => game.Scene == "LoginScreen" && game.Shows("usernameInput"), "the login screen");
+            Assert.NotEqual("1726200000", UserChallenge(game)["updated_at"].ToString());
+        }
+
+        [Fact]
         public void HandingInWithTooFewWordsShowsTheFeedbackThenSendsToTheTeacher()
         {
             using var game = OpenChallenge();
