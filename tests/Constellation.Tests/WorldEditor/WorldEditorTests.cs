@@ -277,6 +277,24 @@ namespace Constellation.Tests.WorldEditor
         }
 
         [Fact]
+        public void TheTextEditorShowsTheTeachersCommentAndCancellingKeepsTheText()
+        {
+            using var game = OpenChallenge();
+            game.Do("click openAllTriggersPanel");
+            game.Until(() => game.Shows("IntroTriggerBlockPrefab(Clone)"), "the triggers panel");
+            game.Do("click IntroTriggerBlockPrefab(Clone)");
+            game.Until(() => game.Shows("commentTextEditorBtn"), "the text editor");
+            game.Do("click commentTextEditorBtn");
+            Assert.Contains("teacherCommentTxtField: Attention à l'orthographe.", game.Show());
+            game.Do("click revisionTextEditorBtn");
+            game.Do("type InputField Bonjour");
+            game.Do("click cancelTextEditorBtn");
+            game.Until(() => !game.Shows("TextEditorWindow(Clone)"), "the editor closed");
+            Assert.Equal(2, game.Store.TextEntries.First(x => (int)x["id"] == 63)["revisions"].Count());
+            Assert.Equal(7, game.Resolve<ITextEntryManager>().WordCount);
+        }
+
+        [Fact]
         public void TheSaveButtonPostsTheWorldAndTheChallengeStillToRevise()
         {
             using var game = OpenChallenge();
