@@ -295,6 +295,33 @@ namespace Constellation.Tests.WorldEditor
         }
 
         [Fact]
+        public void AnNPCsTextEditorMakesItWalkOrStandUntilItHasAText()
+        {
+            using var game = OpenChallenge();
+            game.Do("click openNPCPanelButton");
+            game.Until(() => game.Shows("Chevalier_AddObjectButton"), "the characters panel");
+            game.Do("click Chevalier_AddObjectButton");
+            var state = game.Resolve<WEStateModel>();
+            game.Until(() => state.SelectedObject != null, "the knight placed");
+            var knight = (AI.IAiController)state.SelectedObject;
+            var npc = state.SelectedObject;
+            Drag(game, npc, 20, 20);
+            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            game.Do(FormattableString.Invariant($"mouse {npc.Transform.position.x} {npc.Transform.position.y}"));
+            game.Do("click " + npc.Transform.name);
+            game.Until(() => game.Shows("addTriggerBtn"), "the knight selected");
+            game.Do("click addTriggerBtn");
+            game.Until(() => game.Shows("WalkBtn"), "the walk and idle buttons");
+            game.Do("click WalkBtn");
+            Assert.True(knight.AIEnabled);
+            game.Do("click IdleBtn");
+            Assert.False(knight.AIEnabled);
+            game.Do("click WalkBtn");
+            game.Do("type InputField Halte");
+            Assert.False(knight.AIEnabled);
+        }
+
+        [Fact]
         public void TheSaveButtonPostsTheWorldAndTheChallengeStillToRevise()
         {
             using var game = OpenChallenge();

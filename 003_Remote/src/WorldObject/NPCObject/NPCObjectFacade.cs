@@ -17,7 +17,7 @@ using Zenject;
 
 namespace WorldObject.NPCObject
 {
-	public class NPCObjectFacade : BaseObjectFacade, INPCObject
+	public class NPCObjectFacade : BaseObjectFacade, INPCObject, AI.IAiController
 	{
 		private readonly AIController aiController;
 		private readonly Collider2D collider2D;
