@@ -19,7 +19,7 @@ namespace Constellation.Tests.WorldEditor
     public class WorldEditorTests
     {
         /// <summary>Logs the user in and clicks the play button of her first challenge (a teacher's: her first world).</summary>
-        private static void PlayFirstChallenge(GameSession game, string user, string password)
+        internal static void PlayFirstChallenge(GameSession game, string user, string password)
         {
             game.LogIn(user, password);
             game.Until(() => game.Shows("doneBtn"), "the news after login");
@@ -41,7 +41,7 @@ namespace Constellation.Tests.WorldEditor
 
         private static JObject UserChallenge(GameSession game) => game.Store.UserChallenges.First(x => (int)x["id"] == 32);
 
-        private static IDecorationObject PlaceTree(GameSession game)
+        internal static IDecorationObject PlaceTree(GameSession game)
         {
             game.Do("click openWorldObjectPanelButton");
             game.Until(() => game.Shows("Sapin_AddObjectButton"), "the objects panel");
@@ -101,7 +101,7 @@ namespace Constellation.Tests.WorldEditor
         }
 
         /// <summary>Presses the object, moves the mouse onto iso tile (x, y) and releases it, as a drag does.</summary>
-        private static void Drag(GameSession game, IWorldObject obj, float x, float y)
+        internal static void Drag(GameSession game, IWorldObject obj, float x, float y)
         {
             game.Frames(2);
             var go = obj.Transform.gameObject;

@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using IsoTools;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using WorldEditing.Models;
+using WorldEditing.UIElements;
+using WorldEditing.UIElements.Chainable;
+using WorldObject;
+using Worlds.Interfaces;
+using Xunit;
+using static Constellation.Tests.WorldEditor.WorldEditorTests;
+using IsoType = Isometric.IsoOrientation.IsoOrientationType;
+
+namespace Constellation.Tests.WorldEditor
+{
+    /// <summary>Léa builds a fence on the first island of her challenge, extends it by dragging its arrows and bulldozes it.</summary>
+    public class ChainableTests
+    {
+        /// <summary>Places a fence on iso tile (x, 18), confirms it, clicks it and drags its north-east arrow to iso x toX.</summary>
+        private static List<IWorldObject> BuildFence(GameSession game, float x, float toX)
+        {
+            game.Do("click openWorldObjectPanelButton");
+            game.Until(() => game.Shows("Clôture_AddObjectButton"), "the objects panel");
+            game.Do("click Clôture_AddObjectButton");
+            var state = game.Resolve<WEStateModel>();
+            game.Until(() => state.SelectedObject != null, "the fence placed");
+            var fence = state.SelectedObject;
+            Drag(game, fence, x, 18);
+            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            MouseOnTile(game, x, 18);
+            game.Do("click fence_wood(Clone)");
+            Assert.Same(fence, state.SelectedObject);
+            var arrow = UnityEngine.Object.FindObjectsOfType<ChainDragButton>().Single(b => b.IsoType == IsoType.NorthEast);
+            game.Do("key Mouse0 down");
+            ExecuteEvents.ExecuteHierarchy(arrow.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+            for (var at = x + 1.5f; at <= toX; at += 0.5f)
+            {
+                MouseOnTile(game, at, 18);
+                game.Frames(2);
+            }
+            game.Do("key Mouse0 up");
+            return Pieces();
+        }
+
+        private static void MouseOnTile(GameSession game, float x, float y)
+        {
+            var to = UnityEngine.Object.FindObjectOfType<IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0));
+            game.Do(FormattableString.Invariant($"mouse {to.x} {to.y}"));
+        }
+
+        private static List<IWorldObject> Pieces() => UnityEngine.Object.FindObjectsOfType<IsoMetadata>()
+            .Where(m => m.name == "fence_wood(Clone)").Select(m => m.WorldObject).OrderBy(o => o.Position.x).ToList();
+
+        [Fact]
+        public void DraggingAnArrowExtendsTheFenceWithConfirmedPiecesUntilTheMouseIsReleased()
+        {
+            using var game = OpenChallenge();
+            var pieces = BuildFence(game, 6, 12);
+            Assert.Equal(new[] { 6f, 7f, 8f, 9f, 10f, 11f }, pieces.Select(p => p.Position.x));
+            Assert.All(pieces, p => Assert.True(p.IsSaved && p.Position.y == 18));
+            Assert.Subset(game.Resolve<IWorld>().ActiveSubWorld.WorldObjects.Values.ToHashSet(), pieces.ToHashSet());
+            MouseOnTile(game, 14, 18);
+            game.Frames(3);
+            Assert.Equal(6, Pieces().Count);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<ChainDragButton>(), b => b.gameObject.activeSelf);
+        }
+    }
+}
