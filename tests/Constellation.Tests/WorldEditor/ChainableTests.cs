@@ -66,5 +66,37 @@ namespace Constellation.Tests.WorldEditor
             Assert.Equal(6, Pieces().Count);
             Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<ChainDragButton>(), b => b.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void BulldozingTrashesThePiecesTheMouseIsDraggedOver()
+        {
+            using var game = OpenChallenge();
+            var pieces = BuildFence(game, 6, 12);
+            MouseOnTile(game, 9, 18);
+            game.Do("click fence_wood(Clone)");
+            game.Do("click bulldozeBtn");
+            Assert.All(pieces, p => Assert.True(p.IsBulldozing));
+            MouseOnTile(game, 6, 18);
+            game.Do("key Mouse0 down");
+            ExecuteEvents.ExecuteHierarchy(pieces[0].Transform.gameObject, new PointerEventData(EventSystem.current) { position = Input.mousePosition }, ExecuteEvents.pointerDownHandler);
+            for (var at = 6.5f; at <= 8; at += 0.5f)
+            {
+                MouseOnTile(game, at, 18);
+                game.Frames(2);
+            }
+            game.Do("key Mouse0 up");
+            Assert.Equal(pieces.Skip(4), Pieces());
+            Assert.Empty(game.Resolve<IWorld>().ActiveSubWorld.WorldObjects.Values.Intersect(pieces.Take(4)));
+        }
+
+        [Fact]
+        public void ChainingStopsBeforeATileThatCannotTakeAPiece()
+        {
+            using var game = OpenChallenge();
+            var tree = PlaceTree(game);
+            Drag(game, tree, 9, 18);
+            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            Assert.Equal(new[] { 6f, 7f, 8f }, BuildFence(game, 6, 12).Select(p => p.Position.x));
+        }
     }
 }
