@@ -70,6 +70,12 @@ namespace UnityEngine
                             c["arg"] is JValue { Type: JTokenType.String } a && ((string)a).StartsWith("@") ? Refer(root, ((string)a).Substring(1), typeof(GameObject)) : (c["arg"] as JValue)?.Value)));
                         continue;
                     }
+                    // the blank placeholder made for a field the file refers elsewhere is not part of the prefab
+                    if (field.GetValue(target) is Component stray && stray.transform.parent == go.transform && stray.name == field.Name && ((string)value.Value)?.StartsWith("@") == true
+                        && Refer(root, ((string)value.Value).Substring(1), field.FieldType) is Component referred && referred.gameObject != stray.gameObject)
+                    {
+                        Object.DestroyImmediate(stray.gameObject);
+                    }
                     field.SetValue(target, value.Value.Type == JTokenType.String && ((string)value.Value).StartsWith("@")
                         ? Refer(root, ((string)value.Value).Substring(1), field.FieldType)
                         : value.Value is JArray refs && field.FieldType.IsArray && refs.All(r => ((string)r)?.StartsWith("@") == true)

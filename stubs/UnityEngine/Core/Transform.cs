@@ -117,6 +117,8 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => Children[index];
 
+        public int GetSiblingIndex() => parentT != null ? parentT.Children.IndexOf(this) : 0;
+
         public void SetSiblingIndex(int index)
         {
             if (parentT != null)

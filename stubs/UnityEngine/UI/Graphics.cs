@@ -57,6 +57,14 @@ namespace UnityEngine.UI
         public FitMode verticalFit { get; set; }
     }
 
+    public abstract class LayoutGroup : UIBehaviour
+    {
+    }
+
+    public class HorizontalLayoutGroup : LayoutGroup
+    {
+    }
+
     public static class LayoutRebuilder
     {
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)

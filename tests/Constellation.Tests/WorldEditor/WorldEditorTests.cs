@@ -180,7 +180,7 @@ namespace Constellation.Tests.WorldEditor
         }
 
         /// <summary>Clicks the named button of the island of the subworld panel named so.</summary>
-        private static void ClickIsland(GameSession game, string name, string button)
+        internal static void ClickIsland(GameSession game, string name, string button)
         {
             WorldEditing.UIElements.Subworld.SelectSubWorldBtn Listed() =>
                 UnityEngine.Object.FindObjectsOfType<WorldEditing.UIElements.Subworld.SelectSubWorldBtn>().FirstOrDefault(x => x.Subworld.Name == name);

@@ -32,7 +32,7 @@ namespace WorldEditing.Commands
                 return;
             }
 
-            uiManager.ShowYesNoPopup(LocalizationManager.GetTranslation("Confirm_SubWorld_Deletion"), BearPopUp.BearType.Writer)
+            uiManager.ShowYesNoPopup(LocalizationManager.GetTranslation("Confirm_SubWorld_Deletion"), BearPopUp.BearType.Writer, true)
                 .Then(() => model.DeleteSubworld(ToDeleteId));
         }
     }
