@@ -20,6 +20,7 @@ using Installers.ScriptableObjectInstallers;
 using Installers.ScriptableObjects;
 using Isometric.Cameras;
 using TMPro;
+using UI.Slides.Structs;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -61,7 +62,7 @@ namespace Constellation
             Scene("MainMenu", new[] { typeof(MainInstaller), typeof(MainMenuInstaller), typeof(ChallengeInstaller), typeof(TutorialInstaller) },
                 main, Asset<MainMenuTutorialSettingsInstaller>(), Asset<MainMenuDemoSettingsInstaller>(), Asset<CharacterSettingsInstaller>());
             Scene("WorldEditor", new[] { typeof(MainInstaller), typeof(ChallengeInstaller), typeof(TutorialInstaller), typeof(WorldEditingInstaller) },
-                main, gameScene, subWorldAssets, Asset<WorldEditSettingsInstaller>(), Asset<WorldEditTutorialSettingsInstaller>(), Asset<WEDemoTutorialSettingsInstaller>(),
+                main, gameScene, subWorldAssets, Asset<WorldEditSettingsInstaller>(), WorldEditTutorials(), WorldEditDemoTutorials(),
                 Asset<CharacterSettingsInstaller>());
             Scene("PlayMode", new[] { typeof(MainInstaller), typeof(ChallengeInstaller), typeof(PlayModeInstaller) },
                 main, gameScene, subWorldAssets, Asset<PlayModeSettingsInstaller>(), Asset<CharacterSettingsInstaller>());
@@ -174,7 +175,7 @@ namespace Constellation
         /// <summary>The objects that a scene holds and binds itself (ZenjectBinding), made when it loads.</summary>
         private static readonly Dictionary<string, Action> SceneObjects = new Dictionary<string, Action>
         {
-            ["WorldEditor"] = () => { SceneCamera<WECamera>(); SceneCanvas("WorldEditor"); },
+            ["WorldEditor"] = () => { SceneCamera<WECamera>(); SceneCanvas("WorldEditor"); new GameObject("DevConsole").AddComponent<ConsoleCommandReceiver>(); },
             ["LoginScreen"] = SceneConsole,
         };
 
@@ -200,6 +201,22 @@ namespace Constellation
         private static void SceneCanvas(string scene) => Object.Instantiate(Resources.Load<GameObject>("Scenes/" + scene)).name = scene + "Canvas";
 
         private static T Asset<T>() where T : ScriptableObject => ScriptableObject.Placeholder<T>(typeof(T).Name);
+
+        /// <summary>The editor's tutorial slides (the assets' slide lists): the basic slide and the conclusion; the demo's slide.</summary>
+        private static WorldEditTutorialSettingsInstaller WorldEditTutorials()
+        {
+            var tutorials = Asset<WorldEditTutorialSettingsInstaller>();
+            tutorials.TutorialSettings.BasicWorldEditTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_basic" });
+            tutorials.TutorialSettings.WorldEditConclusionTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_conclusion" });
+            return tutorials;
+        }
+
+        private static WEDemoTutorialSettingsInstaller WorldEditDemoTutorials()
+        {
+            var tutorials = Asset<WEDemoTutorialSettingsInstaller>();
+            tutorials.DemoTutorialSettings.StartWeSlides.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_demo" });
+            return tutorials;
+        }
 
         private static WebSettingsInstaller WebSettings(string server)
         {
