@@ -19,7 +19,7 @@ namespace Constellation.Tests.WorldEditor
     public class WorldEditorTests
     {
         /// <summary>Logs the user in and clicks the play button of her first challenge (a teacher's: her first world).</summary>
-        private static void PlayFirstChallenge(GameSession game, string user, string password)
+        internal static void PlayFirstChallenge(GameSession game, string user, string password)
         {
             game.LogIn(user, password);
             game.Until(() => game.Shows("doneBtn"), "the news after login");
