@@ -101,7 +101,7 @@ namespace Constellation.Tests.WorldEditor
         }
 
         /// <summary>Presses the object, moves the mouse onto iso tile (x, y) and releases it, as a drag does.</summary>
-        private static void Drag(GameSession game, IWorldObject obj, float x, float y)
+        internal static void Drag(GameSession game, IWorldObject obj, float x, float y)
         {
             game.Frames(2);
             var go = obj.Transform.gameObject;
