@@ -40,7 +40,7 @@ namespace Constellation.Tests.WorldEditor
         {
             using var game = WorldEditorTests.OpenChallenge();
             var lamp = PlaceLamp(game);
-            Assert.False(game.Shows("lightButton"));
+            Assert.False(game.Shows("lightButton") || game.Shows("light"));
             WorldEditorTests.Drag(game, lamp, 5, 5);
             UnityEngine.Object.FindObjectOfType<WorldEditing.UIElements.MobileDragControl>().Confirm();
             game.Do("click openSubworldPanelBtn");
