@@ -22,6 +22,7 @@ namespace UnityEngine
             var spec = JObject.Parse(File.ReadAllText(file));
             Build(go, spec);
             Assign(go, spec, go);
+            if (spec["active"]?.Value<bool>() == false) go.SetActive(false);
             return go;
         }
 

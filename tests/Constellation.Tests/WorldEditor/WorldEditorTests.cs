@@ -95,22 +95,31 @@ namespace Constellation.Tests.WorldEditor
         {
             using var game = OpenChallenge();
             var tree = PlaceTree(game);
-            var menu = UnityEngine.Object.FindObjectOfType<MobileDragControl>();
             var state = game.Resolve<WEStateModel>();
             var orientation = ((WorldObject.Base.BaseObjectFacade)tree).Orientation;
-            menu.Rotate();
+            game.Do("click rotateBtn");
             Assert.NotEqual(orientation, ((WorldObject.Base.BaseObjectFacade)tree).Orientation);
-            menu.Duplicate();
+            Drag(game, tree, 20, 20);
+            game.Do("click confirmBtn");
+            Assert.True(tree.IsSaved);
+            void Select()
+            {
+                game.Do(FormattableString.Invariant($"mouse {tree.Transform.position.x} {tree.Transform.position.y}"));
+                game.Do("click tree_pine(Clone)");
+                game.Until(() => game.Shows("duplicateBtn"), "the tree selected");
+            }
+            Select();
+            game.Do("click duplicateBtn");
             game.Until(() => state.SelectedObject != tree && state.SelectedObject != null, "the copy selected");
-            var copies = Trees();
-            menu.Trash();
-            game.Frames(2);
-            Assert.Equal(copies - 1, Trees());
-            PlaceTree(game);
-            menu.Cancel();
+            Assert.Equal(2, Trees());
+            game.Do("click cancelBtn");
             game.Frames(2);
             Assert.Null(state.SelectedObject);
-            Assert.Equal(copies - 1, Trees());
+            Assert.Equal(1, Trees());
+            Select();
+            game.Do("click trashBtn");
+            game.Frames(2);
+            Assert.Equal(0, Trees());
         }
 
         /// <summary>Presses the object, moves the mouse onto iso tile (x, y) and releases it, as a drag does.</summary>
