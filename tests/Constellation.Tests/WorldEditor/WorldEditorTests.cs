@@ -243,11 +243,22 @@ namespace Constellation.Tests.WorldEditor
             game.Do("click ConfirmButton");
             game.Until(() => Islands() == 3, "the island deleted");
             var world = game.Resolve<IWorld>();
-            var panel = game.Resolve<WorldEditing.UIElements.Subworld.SubWorldPanelModel>();
-            game.Until(() => world.SubWorlds.Any(x => x.Name == "Le secret"), "the second island in the world");
-            panel.SelectedSubWorld = world.SubWorlds.First(x => x.Name == "Le secret");
-            panel.AccessCurrentSubworld();
+            ClickIsland(game, "Le secret", null);
+            game.Do("click goEditSubworldBtn");
             game.Until(() => world.ActiveSubWorld?.Name == "Le secret", "the second island");
+        }
+
+        [Fact]
+        public void APassagesRadialMenuGoesToTheIslandItLeadsTo()
+        {
+            using var game = OpenChallenge();
+            var passage = UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == "outroPassage").parent.gameObject;
+            game.Do("click closeBtn");
+            game.Do(FormattableString.Invariant($"mouse {passage.transform.position.x} {passage.transform.position.y}"));
+            game.Do("click " + passage.name);
+            game.Until(() => game.Shows("goToSubworldBtn"), "the passage selected");
+            game.Do("click goToSubworldBtn");
+            game.Until(() => game.Resolve<IWorld>().ActiveSubWorld?.Name == "Le secret", "the next island");
         }
 
         [Fact]
