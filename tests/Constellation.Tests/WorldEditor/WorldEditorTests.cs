@@ -160,7 +160,7 @@ namespace Constellation.Tests.WorldEditor
             using var game = new GameSession();
             var zoe = game.Store.UserChallenges.First(x => (int)x["id"] == 34);
             zoe["status"] = "NEED_REVISION";
-            zoe["data"]["TimePassed"] = 599;
+            zoe["data"]["TimePassed"] = 590;
             PlayFirstChallenge(game, "zoe", "zoe123");
             game.Until(() => game.Show().Contains("Le temps est écoulé"), "the time out");
             game.Do("click ConfirmButton");
@@ -174,7 +174,7 @@ namespace Constellation.Tests.WorldEditor
             using var game = new GameSession();
             var zoe = game.Store.UserChallenges.First(x => (int)x["id"] == 34);
             zoe["status"] = "NEED_REVISION";
-            zoe["data"]["TimePassed"] = 299;
+            zoe["data"]["TimePassed"] = 290;
             PlayFirstChallenge(game, "zoe", "zoe123");
             game.Until(() => game.Show().Contains("Il reste 5 minutes!"), "the warning");
             Assert.DoesNotContain("Il reste 10 minutes!", game.Show());
