@@ -67,6 +67,24 @@ namespace Constellation.Tests.WorldEditor
         private static int Trees() => UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>().Count(t => t.name == "tree_pine(Clone)");
 
         [Fact]
+        public void TheObjectPanelFiltersByThemeAndCategory()
+        {
+            using var game = OpenChallenge();
+            game.Do("click openWorldObjectPanelButton");
+            game.Until(() => game.Shows("Sapin_AddObjectButton"), "the objects panel");
+            var panel = GameObject.Find("ObjectPanel(Clone)").transform;
+            string Listed() => string.Join(" ", panel.GetComponentsInChildren<Transform>().Where(t => t.name.EndsWith("_AddObjectButton")).Select(t => t.name.Replace("_AddObjectButton", "")));
+            void Click(Transform button) => ExecuteEvents.ExecuteHierarchy(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Assert.Equal("Château Clôture Cône Lampadaire Maison Sapin Trottoir", Listed());
+            Click(panel.GetComponentsInChildren<TMPro.TMP_Text>().First(t => t.text == "Médiéval").transform.parent);
+            game.Frames(2);
+            Assert.Equal("Clôture Cône Lampadaire Maison Trottoir", Listed());
+            Click(panel.Find("FilterObjectBarColorizer").GetChild(1 + (int)global::Database.Metadata.Category.Chainables));
+            game.Frames(2);
+            Assert.Equal("Clôture Trottoir", Listed());
+        }
+
+        [Fact]
         public void PlacingADecorationFromThePanelLeavesItSelectedAndUnsaved()
         {
             using var game = OpenChallenge();
