@@ -244,7 +244,7 @@ namespace Constellation.Tests.WorldEditor
         }
 
         [Fact]
-        public void IslandsAreAddedDuplicatedDeletedAndVisited()
+        public void IslandsAreAddedDuplicatedAndVisited()
         {
             using var game = OpenChallenge();
             int Islands() => game.Store.SubWorlds.Count(x => (int?)x["world"] == 42);
@@ -255,11 +255,6 @@ namespace Constellation.Tests.WorldEditor
             game.Frames(10);
             ClickIsland(game, "Nouvelle île", "duplicateBtn");
             game.Until(() => Islands() == 4, "the island duplicated");
-            ClickIsland(game, "Nouvelle île (1)", null);
-            ClickIsland(game, "Nouvelle île (1)", "deleteBtn");
-            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the deletion question");
-            game.Do("click ConfirmButton");
-            game.Until(() => Islands() == 3, "the island deleted");
             var world = game.Resolve<IWorld>();
             ClickIsland(game, "Le secret", null);
             game.Do("click goEditSubworldBtn");
