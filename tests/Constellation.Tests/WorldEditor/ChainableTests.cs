@@ -21,12 +21,8 @@ namespace Constellation.Tests.WorldEditor
         /// <summary>Places a fence on iso tile (x, 18), confirms it, clicks it and drags its north-east arrow to iso x toX.</summary>
         private static List<IWorldObject> BuildFence(GameSession game, float x, float toX)
         {
-            game.Do("click openWorldObjectPanelButton");
-            game.Until(() => game.Shows("Clôture_AddObjectButton"), "the objects panel");
-            game.Do("click Clôture_AddObjectButton");
+            var fence = Place(game, "openWorldObjectPanelButton", "Clôture");
             var state = game.Resolve<WEStateModel>();
-            game.Until(() => state.SelectedObject != null, "the fence placed");
-            var fence = state.SelectedObject;
             Drag(game, fence, x, 18);
             UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
             MouseOnTile(game, x, 18);

@@ -1,6 +1,5 @@
 using System.Linq;
 using Lights;
-using WorldEditing.Models;
 using WorldObject.DecorationObject;
 using Worlds.Data;
 using Xunit;
@@ -10,15 +9,7 @@ namespace Constellation.Tests.WorldEditor
     /// <summary>Léa lights her island (L'île mystérieuse, world 42, island "Arrivée" 53): the night, and the street lamps.</summary>
     public class LightTests
     {
-        private static IDecorationObject PlaceLamp(GameSession game)
-        {
-            game.Do("click openWorldObjectPanelButton");
-            game.Until(() => game.Shows("Lampadaire_AddObjectButton"), "the objects panel");
-            game.Do("click Lampadaire_AddObjectButton");
-            var state = game.Resolve<WEStateModel>();
-            game.Until(() => state.SelectedObject != null, "the lamp placed");
-            return (IDecorationObject)state.SelectedObject;
-        }
+        private static IDecorationObject PlaceLamp(GameSession game) => (IDecorationObject)WorldEditorTests.Place(game, "openWorldObjectPanelButton", "Lampadaire");
 
         [Fact]
         public void ALampsLightIsToggledFromTheRadialMenuAtNight()

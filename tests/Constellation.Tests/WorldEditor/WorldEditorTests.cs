@@ -41,14 +41,24 @@ namespace Constellation.Tests.WorldEditor
 
         private static JObject UserChallenge(GameSession game) => game.Store.UserChallenges.First(x => (int)x["id"] == 32);
 
-        internal static IDecorationObject PlaceTree(GameSession game)
+        /// <summary>Opens the panel of the button named so and places the object named so; it stays selected.</summary>
+        internal static IWorldObject Place(GameSession game, string panelButton, string name)
         {
-            game.Do("click openWorldObjectPanelButton");
-            game.Until(() => game.Shows("Sapin_AddObjectButton"), "the objects panel");
-            game.Do("click Sapin_AddObjectButton");
+            game.Do("click " + panelButton);
+            game.Until(() => game.Shows(name + "_AddObjectButton"), "the panel of " + name);
+            game.Do("click " + name + "_AddObjectButton");
             var state = game.Resolve<WEStateModel>();
-            game.Until(() => state.SelectedObject != null, "the tree placed");
-            return (IDecorationObject)state.SelectedObject;
+            game.Until(() => state.SelectedObject != null, name + " placed");
+            return state.SelectedObject;
+        }
+
+        internal static IDecorationObject PlaceTree(GameSession game) => (IDecorationObject)Place(game, "openWorldObjectPanelButton", "Sapin");
+
+        /// <summary>Moves the mouse onto the object and clicks it, as a user selects it.</summary>
+        internal static void ClickObject(GameSession game, IWorldObject obj)
+        {
+            game.Do(FormattableString.Invariant($"mouse {obj.Transform.position.x} {obj.Transform.position.y}"));
+            game.Do("click " + obj.Transform.name);
         }
 
         [Fact]
@@ -99,12 +109,7 @@ namespace Constellation.Tests.WorldEditor
         public void PlacingAnNPCFromItsPanelLeavesItSelectedAndListsItAsRecentlyUsed()
         {
             using var game = OpenChallenge();
-            game.Do("click openNPCPanelButton");
-            game.Until(() => game.Shows("Chevalier_AddObjectButton"), "the characters panel");
-            game.Do("click Chevalier_AddObjectButton");
-            var state = game.Resolve<WEStateModel>();
-            game.Until(() => state.SelectedObject != null, "the knight placed");
-            Assert.Equal(362653873, state.SelectedObject.PrefabId);
+            Assert.Equal(362653873, Place(game, "openNPCPanelButton", "Chevalier").PrefabId);
             Assert.Contains("RecentlyUsedNPCPanel\n  Chevalier_AddObjectButton", game.Show());
         }
 
@@ -122,8 +127,7 @@ namespace Constellation.Tests.WorldEditor
             Assert.True(tree.IsSaved);
             void Select()
             {
-                game.Do(FormattableString.Invariant($"mouse {tree.Transform.position.x} {tree.Transform.position.y}"));
-                game.Do("click tree_pine(Clone)");
+                ClickObject(game, tree);
                 game.Until(() => game.Shows("duplicateBtn"), "the tree selected");
             }
             Select();
@@ -213,8 +217,7 @@ namespace Constellation.Tests.WorldEditor
             Drag(game, tree, 20, 20);
             UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
             Assert.Equal(1, points.BpCount);
-            game.Do(FormattableString.Invariant($"mouse {tree.Transform.position.x} {tree.Transform.position.y}"));
-            game.Do("click tree_pine(Clone)");
+            ClickObject(game, tree);
             game.Until(() => game.Shows("addTriggerBtn"), "the tree selected");
             game.Do("click addTriggerBtn");
             game.Until(() => game.Shows("confirmTextEditorBtn"), "the text editor");
@@ -292,13 +295,18 @@ namespace Constellation.Tests.WorldEditor
             Assert.True(ValidAt(second, 0, 0));
         }
 
+        private static void OpenIntroText(GameSession game)
+        {
+            game.Do("click openAllTriggersPanel");
+            game.Until(() => game.Shows("IntroTriggerBlockPrefab(Clone)"), "the triggers panel");
+            game.Do("click IntroTriggerBlockPrefab(Clone)");
+        }
+
         [Fact]
         public void TheIntroTextWrittenInTheTextEditorIsSavedToTheServer()
         {
             using var game = OpenChallenge();
-            game.Do("click openAllTriggersPanel");
-            game.Until(() => game.Shows("IntroTriggerBlockPrefab(Clone)"), "the triggers panel");
-            game.Do("click IntroTriggerBlockPrefab(Clone)");
+            OpenIntroText(game);
             game.Until(() => game.Shows("confirmTextEditorBtn"), "the text editor");
             Assert.Contains("Notre bateau arrive sur une île inconnue.", game.Show());
             game.Do("type InputField Notre bateau arrive sur une île inconnue et mystérieuse.");
@@ -313,9 +321,7 @@ namespace Constellation.Tests.WorldEditor
         public void TheTextEditorShowsTheTeachersCommentAndCancellingKeepsTheText()
         {
             using var game = OpenChallenge();
-            game.Do("click openAllTriggersPanel");
-            game.Until(() => game.Shows("IntroTriggerBlockPrefab(Clone)"), "the triggers panel");
-            game.Do("click IntroTriggerBlockPrefab(Clone)");
+            OpenIntroText(game);
             game.Until(() => game.Shows("commentTextEditorBtn"), "the text editor");
             game.Do("click commentTextEditorBtn");
             Assert.Contains("teacherCommentTxtField: Attention à l'orthographe.", game.Show());
@@ -331,17 +337,11 @@ namespace Constellation.Tests.WorldEditor
         public void AnNPCsTextEditorMakesItWalkOrStandUntilItHasAText()
         {
             using var game = OpenChallenge();
-            game.Do("click openNPCPanelButton");
-            game.Until(() => game.Shows("Chevalier_AddObjectButton"), "the characters panel");
-            game.Do("click Chevalier_AddObjectButton");
-            var state = game.Resolve<WEStateModel>();
-            game.Until(() => state.SelectedObject != null, "the knight placed");
-            var knight = (AI.IAiController)state.SelectedObject;
-            var npc = state.SelectedObject;
+            var npc = Place(game, "openNPCPanelButton", "Chevalier");
+            var knight = (AI.IAiController)npc;
             Drag(game, npc, 20, 20);
             UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
-            game.Do(FormattableString.Invariant($"mouse {npc.Transform.position.x} {npc.Transform.position.y}"));
-            game.Do("click " + npc.Transform.name);
+            ClickObject(game, npc);
             game.Until(() => game.Shows("addTriggerBtn"), "the knight selected");
             game.Do("click addTriggerBtn");
             game.Until(() => game.Shows("WalkBtn"), "the walk and idle buttons");
