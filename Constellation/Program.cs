@@ -1,8 +1,10 @@
 // The start: plays the Unity player's part for the game scripts, and no more. It sets the engine's folders, makes the
 // project context (its installers with their settings, prefabs as blank placeholders), registers each scene's
 // installers, loads LoginScreen, hands a deep link to the deep-link manager and runs frames. Standard input plays the
-// mouse and keyboard, one command a line: click NAME, type NAME TEXT, key KEYCODE down|up, mouse X Y (screen position),
-// console COMMAND ARGS (a command of the scene's debug console), frames N, show, quit.
+// mouse and keyboard, one command a line: click NAME, press NAME and release [NAME] (the mouse button held on an object, a
+// drag, and the object it is released over), type NAME TEXT (an input field's text, a dropdown's option), key KEYCODE
+// down|up, mouse X Y (screen position), console COMMAND ARGS (a command of the scene's debug console), frames N, show, quit.
+// NAME is an active object's name, in double quotes if it holds spaces, with #N for the n-th of that name in show's order.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -10,6 +12,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using DebugSpecific;
 using Demo.Installer;
@@ -117,11 +120,26 @@ namespace Constellation
                 case "quit":
                     Application.Quit();
                     return 0;
-                case "click" when words.Length > 1 && Find(words[1]) is GameObject target:
+                case "click" when Find(line, out _) is GameObject target:
                     var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
+                    return 1;
+                case "press" when Find(line, out _) is GameObject pressed:
+                    Input.SetMouseButton(0, true);
+                    EventSystem.current.pointerOver = pressed;
+                    held = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pressPosition = Input.mousePosition, rawPointerPress = pressed };
+                    held.pointerPress = ExecuteEvents.ExecuteHierarchy(pressed, held, ExecuteEvents.pointerDownHandler);
+                    return 1;
+                case "release":
+                    Input.SetMouseButton(0, false);
+                    if (held == null) return 1;
+                    held.pointerEnter = EventSystem.current.pointerOver = Find(line, out _);
+                    ExecuteEvents.ExecuteHierarchy(held.rawPointerPress, held, ExecuteEvents.pointerUpHandler);
+                    if (held.dragging) ExecuteEvents.ExecuteHierarchy(held.rawPointerPress, held, ExecuteEvents.endDragHandler);
+                    else ExecuteEvents.ExecuteHierarchy(held.rawPointerPress, held, ExecuteEvents.pointerClickHandler);
+                    held = null;
                     return 1;
                 case "key" when words.Length > 2 && Enum.TryParse<KeyCode>(words[1], out var key):
                     Input.SetKey(key, words[2] == "down");
@@ -129,10 +147,21 @@ namespace Constellation
                 case "mouse" when words.Length > 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
                                   && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var y):
                     Input.SetMousePosition(new Vector3(x, y));
+                    EventSystem.current.pointerOver = null;
+                    if (held != null)
+                    {
+                        held.delta = new Vector2(x, y) - held.position;
+                        held.position = new Vector2(x, y);
+                        if (!held.dragging) ExecuteEvents.ExecuteHierarchy(held.rawPointerPress, held, ExecuteEvents.beginDragHandler);
+                        held.dragging = true;
+                    }
                     return 0;
-                case "type" when words.Length > 1 && Find(words[1])?.GetComponentInParent<TMP_InputField>() is TMP_InputField field:
+                case "type" when Find(line, out var typed)?.GetComponentInParent<TMP_Dropdown>() is TMP_Dropdown dropdown:
+                    dropdown.value = int.TryParse(typed, out var index) ? index : dropdown.options.FindIndex(o => o.text == typed);
+                    return 1;
+                case "type" when Find(line, out var typed)?.GetComponentInParent<TMP_InputField>() is TMP_InputField field:
                     field.Select();
-                    field.text = words.Length > 2 ? words[2] : "";
+                    field.text = typed;
                     field.DeactivateInputField();
                     return 1;
                 case "console" when words.Length > 1 && Object.FindObjectOfType<ConsoleCommandReceiver>() is ConsoleCommandReceiver console:
@@ -150,15 +179,30 @@ namespace Constellation
 
         private static GameObject[] Roots() => Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct().ToArray();
 
-        private static GameObject Find(string name) =>
-            Roots().SelectMany(root => root.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
-                .FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+        /// <summary>The active object that the line names after its command: its name, in double quotes if it holds spaces, with
+        /// #N for the n-th active object of that name in show's order; rest is the text after it.</summary>
+        private static GameObject Find(string line, out string rest)
+        {
+            var named = Named.Match(line.Trim());
+            rest = named.Groups["rest"].Value;
+            var n = named.Groups["n"].Success ? int.Parse(named.Groups["n"].Value) : 1;
+            return !named.Success ? null : Roots().SelectMany(root => root.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+                .Where(go => go.name == named.Groups["name"].Value && go.activeInHierarchy).Skip(n - 1).FirstOrDefault();
+        }
+
+        private static readonly Regex Named = new Regex("^\\S+\\s+(?:\"(?<name>[^\"]*)\"|(?<name>[^\\s#]+))(?:#(?<n>\\d+))?(?:\\s+(?<rest>.*))?$");
+
+        /// <summary>The pointer held down by press, until release.</summary>
+        private static PointerEventData held;
 
         private static void Show(Transform transform, int depth, TextWriter output)
         {
             if (!transform.gameObject.activeInHierarchy) return;
             var text = transform.GetComponent<TMP_Text>()?.text ?? transform.GetComponent<Text>()?.text;
-            output.WriteLine(new string(' ', depth * 2) + transform.name + (string.IsNullOrEmpty(text) ? "" : ": " + text.Replace("\n", " ")));
+            // an object of the world that the mouse can reach shows where it is on the screen
+            var at = transform.GetComponents<Collider2D>().Length > 0 && Camera.main.WorldToScreenPoint(transform.position) is var p
+                ? FormattableString.Invariant($" @ {p.x:0} {p.y:0}") : "";
+            output.WriteLine(new string(' ', depth * 2) + transform.name + at + (string.IsNullOrEmpty(text) ? "" : ": " + text.Replace("\n", " ")));
             foreach (Transform child in transform) Show(child, depth + 1, output);
         }
 

@@ -1,5 +1,7 @@
-// ProCamera2D stand-in (replaces Luis Pedro Fonseca's ProCamera2D asset): the camera and its extensions hold their settings (pan and zoom, while enabled, adds its pan target); nothing follows or renders.
+// ProCamera2D stand-in (replaces Luis Pedro Fonseca's ProCamera2D asset): the camera and its extensions hold their settings; the camera
+// moves at once onto its targets (pan and zoom, while enabled, adds its pan target where the camera is); pixel perfect sizes it; nothing renders.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
@@ -23,11 +25,29 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public static ProCamera2D Instance => instance != null ? instance : instance = FindObjectOfType<ProCamera2D>();
 
+        // In a scene the asset sits on the main camera; a blank placeholder of it may stand apart from the camera it drives.
+        internal static Camera Driven(Component module) => module.GetComponents<Camera>().FirstOrDefault() ?? Camera.main;
+
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f, float duration = 0f)
         {
             var target = new CameraTarget { TargetTransform = targetTransform, TargetInfluenceH = targetInfluenceH, TargetInfluenceV = targetInfluenceV };
             CameraTargets.Add(target);
+            LateUpdate();
             return target;
+        }
+
+        private void LateUpdate()
+        {
+            CameraTargets.RemoveAll(t => t.TargetTransform == null);
+            if (CameraTargets.Count > 0)
+            {
+                var sum = Vector2.zero;
+                foreach (var target in CameraTargets)
+                {
+                    sum += (Vector2)target.TargetTransform.position;
+                }
+                MoveCameraInstantlyToPosition(sum / CameraTargets.Count);
+            }
         }
 
         public void RemoveCameraTarget(Transform targetTransform, float duration = 0f)
@@ -42,7 +62,8 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public void MoveCameraInstantlyToPosition(Vector2 cameraPos)
         {
-            transform.position = new Vector3(cameraPos.x, cameraPos.y, transform.position.z);
+            var camera = Driven(this).transform;
+            camera.position = new Vector3(cameraPos.x, cameraPos.y, camera.position.z);
         }
     }
 
@@ -54,6 +75,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         private void OnEnable()
         {
             panTarget = panTarget != null ? panTarget : new GameObject("PC2DPanTarget").transform;
+            panTarget.position = ProCamera2D.Driven(this).transform.position;
             GetComponent<ProCamera2D>().AddCameraTarget(panTarget);
         }
 
@@ -71,11 +93,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public void ResizeCameraToPixelPerfect()
         {
-            var camera = GetComponent<Camera>();
-            if (camera != null)
-            {
-                camera.orthographicSize = TargetViewportSizeInPixels.y / (2f * PixelsPerUnit * Mathf.Max(Zoom, 1f));
-            }
+            ProCamera2D.Driven(this).orthographicSize = TargetViewportSizeInPixels.y / (2f * PixelsPerUnit * Mathf.Max(Zoom, 1f));
         }
     }
 

@@ -52,6 +52,22 @@ namespace Constellation.Tests
 
         public void Do(string command) => Frames(Program.Execute(command, Output));
 
+        /// <summary>How the program's input names the object: its name, quoted if it holds spaces, and #N if it is the n-th
+        /// active object of that name in show's order.</summary>
+        public static string Named(GameObject go)
+        {
+            var n = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root).Distinct()
+                .SelectMany(root => root.GetComponentsInChildren<Transform>()).Where(t => t.name == go.name).ToList().IndexOf(go.transform) + 1;
+            return (go.name.Contains(' ') ? "\"" + go.name + "\"" : go.name) + (n > 1 ? "#" + n : "");
+        }
+
+        /// <summary>Moves the mouse onto the screen point where the camera shows that point of the world.</summary>
+        public void Mouse(Vector3 world)
+        {
+            var screen = Camera.main.WorldToScreenPoint(world);
+            Do(FormattableString.Invariant($"mouse {screen.x} {screen.y}"));
+        }
+
         public bool Shows(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.name == name);
 
         public string Show()

@@ -1,4 +1,4 @@
-// Engine stand-in (replaces Unity's UnityEngine): Camera, Canvas, CanvasGroup; screen and world coordinates are the same, nothing is drawn.
+// Engine stand-in (replaces Unity's UnityEngine): Camera (an orthographic camera maps the screen onto the world round its position), Canvas, CanvasGroup; nothing is drawn.
 using System.Linq;
 
 namespace UnityEngine
@@ -46,8 +46,13 @@ namespace UnityEngine
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
+        private float UnitsPerPixel => 2f * orthographicSize / Screen.height;
+
+        public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position
+            + new Vector3((position.x - Screen.width / 2f) * UnitsPerPixel, (position.y - Screen.height / 2f) * UnitsPerPixel, position.z);
+
+        public Vector3 WorldToScreenPoint(Vector3 position) => new Vector3((position.x - transform.position.x) / UnitsPerPixel + Screen.width / 2f,
+            (position.y - transform.position.y) / UnitsPerPixel + Screen.height / 2f, position.z - transform.position.z);
     }
 
     public sealed class Canvas : Behaviour

@@ -1,4 +1,5 @@
-// uGUI stand-in (replaces Unity's UnityEngine.EventSystems): EventSystem with the selection, input modules that dispatch pointer events; raycasts find nothing (no rendering).
+// uGUI stand-in (replaces Unity's UnityEngine.EventSystems): EventSystem with the selection, input modules that dispatch pointer events; nothing is
+// drawn, so raycasts meet only the object that the start's input names under the pointer.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -29,6 +30,7 @@ namespace UnityEngine.EventSystems
         public bool alreadySelecting => selecting;
         public GameObject currentSelectedGameObject => selected;
         public BaseInputModule currentInputModule { get; private set; }
+        public GameObject pointerOver { get; set; }
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 

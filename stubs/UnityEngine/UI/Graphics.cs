@@ -1,4 +1,4 @@
-// uGUI stand-in (replaces Unity's UnityEngine.UI): graphics, texts, raycaster, layout and scroll components holding their state; drawing, layout and raycasting do nothing.
+// uGUI stand-in (replaces Unity's UnityEngine.UI): graphics, texts, raycaster, layout and scroll components holding their state; drawing and layout do nothing, a raycaster meets the object that the start's input names under the pointer.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -41,6 +41,12 @@ namespace UnityEngine.UI
     {
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
+            // the object under the pointer, where it is in this raycaster's canvas
+            var over = EventSystem.existing?.pointerOver;
+            if (over != null && over.activeInHierarchy && over.transform.root == transform.root)
+            {
+                resultAppendList.Add(new RaycastResult { gameObject = over, module = this });
+            }
         }
     }
 

@@ -288,12 +288,12 @@ namespace Constellation.Tests.LoginScreen
         {
             using var game = new GameSession();
             game.Until(() => game.Shows("toggleBtnLabel"), "the family panel");
-            var dropdown = Object.FindObjectOfType<LanguageDropdownView>().GetComponent<TMP_Dropdown>();
-            var french = dropdown.options.FindIndex(o => o.text.StartsWith("Fr"));
-            dropdown.value = french;
+            var options = Object.FindObjectOfType<LanguageDropdownView>().GetComponent<TMP_Dropdown>().options.Select(o => o.text).ToArray();
+            var french = options.First(o => o.StartsWith("Fr"));
+            game.Do("type languageDropdown " + french);
             Assert.Equal("Activer", Text("toggleBtnLabel"));
-            Assert.Equal(dropdown.options[french].text, PlayerPrefs.GetString("player_lang"));
-            dropdown.value = 1 - french;
+            Assert.Equal(french, PlayerPrefs.GetString("player_lang"));
+            game.Do("type languageDropdown " + options.First(o => o != french));
             Assert.Equal("Turn on", Text("toggleBtnLabel"));
         }
     }

@@ -3,7 +3,6 @@ using System.Linq;
 using MainMenu;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 namespace Constellation.Tests.MainMenu
 {
@@ -35,16 +34,11 @@ namespace Constellation.Tests.MainMenu
             UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == under).GetComponentsInChildren<TMP_Text>()
                 .Where(t => t.name == holder).Select(t => t.text).ToArray();
 
-        /// <summary>Clicks the named button of the block that shows the given text (as the program's click does).</summary>
+        /// <summary>Clicks the named button of the block that shows the given text.</summary>
         public static void ClickIn(this GameSession game, string text, string button)
         {
             var block = UnityEngine.Object.FindObjectsOfType<TMP_Text>().First(t => t.text == text).transform.parent;
-            var target = block.GetComponentsInChildren<Transform>().First(t => t.name == button).gameObject;
-            var pointer = new PointerEventData(EventSystem.current);
-            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
-            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
-            game.Frames(1);
+            game.Do("click " + GameSession.Named(block.GetComponentsInChildren<Transform>().First(t => t.name == button).gameObject));
         }
     }
 }

@@ -48,8 +48,7 @@ namespace Constellation.Tests.PlayMode
 
         private static void ClickTile(GameSession game, float x, float y)
         {
-            var screen = UnityEngine.Object.FindObjectOfType<IsoTools.IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0));
-            game.Do(FormattableString.Invariant($"mouse {screen.x} {screen.y}"));
+            game.Mouse(UnityEngine.Object.FindObjectOfType<IsoTools.IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0)));
             game.Do("click Ground");
         }
 
@@ -181,8 +180,7 @@ namespace Constellation.Tests.PlayMode
             game.Frames(20);
             var islands = UnityEngine.Object.FindObjectsOfType<global::PlayMode.IslandJumper.IslandJumperBtn>();
             Assert.Equal(new[] { "Le port", "La colline" }, islands.Select(x => x.Subworld.Name));
-            UnityEngine.EventSystems.ExecuteEvents.Execute(islands[1].gameObject, new UnityEngine.EventSystems.PointerEventData(null),
-                UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+            game.Do("click " + GameSession.Named(islands[1].gameObject));
             game.Until(() => Island(game).ID == 52 && Island(game).IntroPassage != null && Island(game).PlayerCharacter != null
                 && (Vector2)At(game) == Island(game).IntroPassage.SpawnPoint, "the player at the jumped-to island's start passage");
             Assert.Equal("La colline", Field("subWorldInfo"));

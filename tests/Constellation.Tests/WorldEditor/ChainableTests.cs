@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IsoTools;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using WorldEditing.Models;
 using WorldEditing.UIElements;
 using WorldEditing.UIElements.Chainable;
@@ -26,24 +25,22 @@ namespace Constellation.Tests.WorldEditor
             Drag(game, fence, x, 18);
             UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
             MouseOnTile(game, x, 18);
-            game.Do("click fence_wood(Clone)");
+            game.Do("click " + GameSession.Named(fence.Transform.gameObject));
             Assert.Same(fence, state.SelectedObject);
             var arrow = UnityEngine.Object.FindObjectsOfType<ChainDragButton>().Single(b => b.IsoType == IsoType.NorthEast);
-            game.Do("key Mouse0 down");
-            ExecuteEvents.ExecuteHierarchy(arrow.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+            game.Do("press " + GameSession.Named(arrow.gameObject));
             for (var at = x + 1.5f; at <= toX; at += 0.5f)
             {
                 MouseOnTile(game, at, 18);
                 game.Frames(2);
             }
-            game.Do("key Mouse0 up");
+            game.Do("release");
             return Pieces();
         }
 
         private static void MouseOnTile(GameSession game, float x, float y)
         {
-            var to = UnityEngine.Object.FindObjectOfType<IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0));
-            game.Do(FormattableString.Invariant($"mouse {to.x} {to.y}"));
+            game.Mouse(UnityEngine.Object.FindObjectOfType<IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0)));
         }
 
         private static List<IWorldObject> Pieces() => UnityEngine.Object.FindObjectsOfType<IsoMetadata>()
@@ -69,18 +66,17 @@ namespace Constellation.Tests.WorldEditor
             using var game = OpenChallenge();
             var pieces = BuildFence(game, 6, 12);
             MouseOnTile(game, 9, 18);
-            game.Do("click fence_wood(Clone)");
+            game.Do("click " + GameSession.Named(pieces[3].Transform.gameObject));
             game.Do("click bulldozeBtn");
             Assert.All(pieces, p => Assert.True(p.IsBulldozing));
             MouseOnTile(game, 6, 18);
-            game.Do("key Mouse0 down");
-            ExecuteEvents.ExecuteHierarchy(pieces[0].Transform.gameObject, new PointerEventData(EventSystem.current) { position = Input.mousePosition }, ExecuteEvents.pointerDownHandler);
+            game.Do("press " + GameSession.Named(pieces[0].Transform.gameObject));
             for (var at = 6.5f; at <= 8; at += 0.5f)
             {
                 MouseOnTile(game, at, 18);
                 game.Frames(2);
             }
-            game.Do("key Mouse0 up");
+            game.Do("release");
             Assert.Equal(pieces.Skip(4), Pieces());
             Assert.Empty(game.Resolve<IWorld>().ActiveSubWorld.WorldObjects.Values.Intersect(pieces.Take(4)));
         }

@@ -1,6 +1,5 @@
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using UnityEngine.EventSystems;
 using WorldEditing.UIElements.Subworld;
 using Worlds.Interfaces;
 using Xunit;
@@ -29,9 +28,9 @@ namespace Constellation.Tests.WorldEditor
             using var game = OpenIslands();
             WorldEditorTests.ClickIsland(game, "Le secret", "reorderBtn");
             SelectSubWorldBtn Button(string name) => UnityEngine.Object.FindObjectsOfType<SelectSubWorldBtn>().First(x => x.Subworld.Name == name);
-            var pointer = new PointerEventData(EventSystem.current) { pointerEnter = Button("Arrivée").gameObject };
-            ExecuteEvents.Execute(Button("Le secret").gameObject, pointer, ExecuteEvents.beginDragHandler);
-            ExecuteEvents.Execute(Button("Le secret").gameObject, pointer, ExecuteEvents.endDragHandler);
+            game.Do("press " + GameSession.Named(Button("Le secret").gameObject));
+            game.Do("mouse 960 300");
+            game.Do("release " + GameSession.Named(Button("Arrivée").gameObject));
             int secret = (int)Island(game, "Le secret")["id"], arrival = (int)Island(game, "Arrivée")["id"];
             game.Until(() => game.Store.Worlds.First(x => (int)x["id"] == 42)["subworld_ids"].Values<int>().SequenceEqual(new[] { secret, arrival }), "the order saved");
             Assert.True((bool)Island(game, "Le secret")["isInitial"]);

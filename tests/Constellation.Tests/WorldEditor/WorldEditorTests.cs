@@ -5,7 +5,6 @@ using Database.Rules.Prerequisites;
 using Newtonsoft.Json.Linq;
 using TextManagement;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using WorldEditing.Models;
 using WorldEditing.UIElements;
 using WorldObject;
@@ -57,8 +56,8 @@ namespace Constellation.Tests.WorldEditor
         /// <summary>Moves the mouse onto the object and clicks it, as a user selects it.</summary>
         internal static void ClickObject(GameSession game, IWorldObject obj)
         {
-            game.Do(FormattableString.Invariant($"mouse {obj.Transform.position.x} {obj.Transform.position.y}"));
-            game.Do("click " + obj.Transform.name);
+            game.Mouse(obj.Transform.position);
+            game.Do("click " + GameSession.Named(obj.Transform.gameObject));
         }
 
         [Fact]
@@ -84,7 +83,7 @@ namespace Constellation.Tests.WorldEditor
             game.Until(() => game.Shows("Sapin_AddObjectButton"), "the objects panel");
             var panel = GameObject.Find("ObjectPanel(Clone)").transform;
             string Listed() => string.Join(" ", panel.GetComponentsInChildren<Transform>().Where(t => t.name.EndsWith("_AddObjectButton")).Select(t => t.name.Replace("_AddObjectButton", "")));
-            void Click(Transform button) => ExecuteEvents.ExecuteHierarchy(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            void Click(Transform button) => game.Do("click " + GameSession.Named(button.gameObject));
             Assert.Equal("Château Clôture Cône Lampadaire Maison Sapin Trottoir", Listed());
             Click(panel.GetComponentsInChildren<TMPro.TMP_Text>().First(t => t.text == "Médiéval").transform.parent);
             game.Frames(2);
@@ -149,14 +148,12 @@ namespace Constellation.Tests.WorldEditor
         {
             game.Frames(2);
             var go = obj.Transform.gameObject;
-            game.Do(FormattableString.Invariant($"mouse {go.transform.position.x} {go.transform.position.y}"));
-            var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
-            ExecuteEvents.ExecuteHierarchy(go, pointer, ExecuteEvents.pointerDownHandler);
+            game.Mouse(go.transform.position);
+            game.Do("press " + GameSession.Named(go));
             game.Frames(2);
-            var to = go.GetComponentInParent<IsoTools.IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0));
-            game.Do(FormattableString.Invariant($"mouse {to.x} {to.y}"));
+            game.Mouse(go.GetComponentInParent<IsoTools.IsoWorld>().IsoToScreen(new Vector3(x + 0.5f, y + 0.5f, 0)));
             game.Frames(3);
-            ExecuteEvents.ExecuteHierarchy(go, pointer, ExecuteEvents.pointerUpHandler);
+            game.Do("release");
             game.Frames(2);
         }
 
@@ -240,9 +237,7 @@ namespace Constellation.Tests.WorldEditor
                 UnityEngine.Object.FindObjectsOfType<WorldEditing.UIElements.Subworld.SelectSubWorldBtn>().FirstOrDefault(x => x.Subworld.Name == name);
             game.Until(() => Listed() != null, "the island " + name + " listed");
             var island = Listed().transform;
-            var target = button == null ? island.gameObject : island.Find(button).gameObject;
-            var pointer = new PointerEventData(EventSystem.current);
-            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
+            game.Do("click " + GameSession.Named(button == null ? island.gameObject : island.Find(button).gameObject));
             game.Frames(2);
         }
 
@@ -270,7 +265,7 @@ namespace Constellation.Tests.WorldEditor
             using var game = OpenChallenge();
             var passage = UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == "outroPassage").parent.gameObject;
             game.Do("click closeBtn");
-            game.Do(FormattableString.Invariant($"mouse {passage.transform.position.x} {passage.transform.position.y}"));
+            game.Mouse(passage.transform.position);
             game.Do("click " + passage.name);
             game.Until(() => game.Shows("goToSubworldBtn"), "the passage selected");
             game.Do("click goToSubworldBtn");
