@@ -199,8 +199,13 @@ namespace Constellation
         {
             if (!transform.gameObject.activeInHierarchy) return;
             var text = transform.GetComponent<TMP_Text>()?.text ?? transform.GetComponent<Text>()?.text;
+            // a dropdown shows its choice, and lists its options when opened
+            if (transform.GetComponents<TMP_Dropdown>().FirstOrDefault() is TMP_Dropdown dropdown && dropdown.options.Count > 0)
+            {
+                text = dropdown.options[dropdown.value].text + " [" + string.Join(" | ", dropdown.options.Select(o => o.text)) + "]";
+            }
             // an object of the world that the mouse can reach shows where it is on the screen
-            var at = transform.GetComponents<Collider2D>().Length > 0 && Camera.main.WorldToScreenPoint(transform.position) is var p
+            var at = transform.GetComponents<Collider2D>().Length + transform.GetComponents<IsoTools.IsoObject>().Length > 0 && Camera.main.WorldToScreenPoint(transform.position) is var p
                 ? FormattableString.Invariant($" @ {p.x:0} {p.y:0}") : "";
             output.WriteLine(new string(' ', depth * 2) + transform.name + at + (string.IsNullOrEmpty(text) ? "" : ": " + text.Replace("\n", " ")));
             foreach (Transform child in transform) Show(child, depth + 1, output);

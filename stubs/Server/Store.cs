@@ -278,6 +278,14 @@ namespace Server
             SubWorlds.Add(subWorld);
             ((JArray)world["subworld_ids"]).Add(Id(subWorld));
             MergeSubWorld(subWorld, body, false);
+            // the islands that a new island is connected to are connected to it
+            foreach (var other in SubWorlds.Where(x => x != subWorld && subWorld["connectedSubWorlds"].Values<int>().Contains(Id(x))))
+            {
+                if (!other["connectedSubWorlds"].Values<int>().Contains(Id(subWorld)))
+                {
+                    ((JArray)other["connectedSubWorlds"]).Add(Id(subWorld));
+                }
+            }
             return subWorld;
         }
 
