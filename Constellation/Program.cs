@@ -122,6 +122,7 @@ namespace Constellation
                     return 0;
                 case "click" when Find(line, out _) is GameObject target:
                     var pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+                    Deselect(target, pointer);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
@@ -130,6 +131,7 @@ namespace Constellation
                     Input.SetMouseButton(0, true);
                     EventSystem.current.pointerOver = pressed;
                     held = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pressPosition = Input.mousePosition, rawPointerPress = pressed };
+                    Deselect(pressed, held);
                     held.pointerPress = ExecuteEvents.ExecuteHierarchy(pressed, held, ExecuteEvents.pointerDownHandler);
                     return 1;
                 case "release":
@@ -186,11 +188,25 @@ namespace Constellation
             var named = Named.Match(line.Trim());
             rest = named.Groups["rest"].Value;
             var n = named.Groups["n"].Success ? int.Parse(named.Groups["n"].Value) : 1;
-            return !named.Success ? null : Roots().SelectMany(root => root.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+            var found = !named.Success ? null : Roots().SelectMany(root => root.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
                 .Where(go => go.name == named.Groups["name"].Value && go.activeInHierarchy).Skip(n - 1).FirstOrDefault();
+            return found != null && Reachable(found.transform) ? found : null;
         }
 
+        /// <summary>A canvas group that lets raycasts through keeps the pointer from the objects under it.</summary>
+        private static bool Reachable(Transform transform) =>
+            transform == null || transform.GetComponents<CanvasGroup>().All(g => g.blocksRaycasts) && Reachable(transform.parent);
+
         private static readonly Regex Named = new Regex("^\\S+\\s+(?:\"(?<name>[^\"]*)\"|(?<name>[^\\s#]+))(?:#(?<n>\\d+))?(?:\\s+(?<rest>.*))?$");
+
+        /// <summary>A press elsewhere than on the selected object deselects it, as the event system's input module does.</summary>
+        private static void Deselect(GameObject target, PointerEventData pointer)
+        {
+            if (ExecuteEvents.GetEventHandler<ISelectHandler>(target) != EventSystem.current.currentSelectedGameObject)
+            {
+                EventSystem.current.SetSelectedGameObject(null, pointer);
+            }
+        }
 
         /// <summary>The pointer held down by press, until release.</summary>
         private static PointerEventData held;
@@ -198,7 +214,7 @@ namespace Constellation
         private static void Show(Transform transform, int depth, TextWriter output)
         {
             if (!transform.gameObject.activeInHierarchy) return;
-            var text = transform.GetComponent<TMP_Text>()?.text ?? transform.GetComponent<Text>()?.text;
+            var text = transform.GetComponents<TMP_InputField>().FirstOrDefault()?.text ?? transform.GetComponent<TMP_Text>()?.text ?? transform.GetComponent<Text>()?.text;
             // a dropdown shows its choice, and lists its options when opened
             if (transform.GetComponents<TMP_Dropdown>().FirstOrDefault() is TMP_Dropdown dropdown && dropdown.options.Count > 0)
             {

@@ -96,7 +96,7 @@ namespace Constellation.Tests
             // a link the game keeps for its next scene (one process, one game) must not reach the next test's game
             typeof(App.DeepLinkHandler).GetField("deeplink", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(FenriRio.UniversalDeepLinking.DeepLinkManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Server.StopAsync().Wait();
+            Server.DisposeAsync().AsTask().Wait();
             Directory.Delete(dataFolder, true);
         }
     }

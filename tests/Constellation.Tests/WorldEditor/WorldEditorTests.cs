@@ -10,6 +10,7 @@ using WorldEditing.UIElements;
 using WorldObject;
 using WorldObject.DecorationObject;
 using Worlds.Interfaces;
+using Constellation.Tests.MainMenu;
 using Xunit;
 
 namespace Constellation.Tests.WorldEditor
@@ -200,19 +201,22 @@ namespace Constellation.Tests.WorldEditor
         }
 
         [Fact]
-        public void WritingEarnsBuildPointsThatPayForObjectsAndAreSaved()
+        public void AWriteAsYouBuildChallengeEarnsPointsByWritingThatPayForObjectsAndAreSavedWithItsTitle()
         {
-            var session = new GameSession();
-            var rules = session.Store.Challenges.First(x => (int)x["id"] == 22)["rules"];
-            rules["UseWriteAsYouBuild"] = true;
-            rules["WriteAsYouBuildLevel"] = 0;
-            rules["InitialBuildPointCount"] = 3;
-            using var game = OpenChallenge(session);
+            using var game = MainMenuGame.Open("zoe", "zoe123");
+            game.Open("myChallengesBtn", "playButton");
+            game.Frames(30);
+            game.ClickIn("La cabane des mots", "playButton");
+            game.Until(() => game.Shows("nextBtn"), "the challenge's introduction");
+            game.Do("click nextBtn");
+            game.Do("type worldNameInputField La cabane de Zoé");
+            game.Do("click nextBtn");
+            game.Do("click finishBtn");
             var points = game.Resolve<WorldEditing.WriteAsYouBuild.WriteAsYouBuildModel>();
             Assert.Equal(3, points.BpCount);
             var tree = PlaceTree(game);
             Drag(game, tree, 20, 20);
-            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            game.Do("click confirmBtn");
             Assert.Equal(1, points.BpCount);
             ClickObject(game, tree);
             game.Until(() => game.Shows("addTriggerBtn"), "the tree selected");
@@ -227,7 +231,25 @@ namespace Constellation.Tests.WorldEditor
             game.Until(() => game.Show().Contains("Écris encore un peu"), "the price refused");
             game.Do("click ConfirmButton");
             game.Do("click saveButton");
-            game.Until(() => (int?)UserChallenge(game)["data"]["BuildPointCount"] == 5, "the points saved");
+            JToken Work() => game.Store.UserChallenges.FirstOrDefault(x => (int)x["challenge_id"] == 27 && (int)x["student_id"] == 4);
+            game.Until(() => (int?)Work()?["data"]?["BuildPointCount"] == 5, "the points saved");
+            Assert.Equal("La cabane de Zoé", (string)game.Store.Worlds.First(x => (int)x["id"] == (int)Work()["world_id"])["name"]);
+        }
+
+        [Fact]
+        public void ALoadedObjectRotatedAndSavedIsStoredOnceWithItsNewOrientation()
+        {
+            using var game = PlayMode.PlayModeTests.Linked(2, "code-lea", 30, "WorldEditor");
+            var world = game.Resolve<IWorld>();
+            game.Until(() => world.ActiveSubWorld?.WorldObjects.Count > 0, "Léa's knight");
+            ClickObject(game, world.ActiveSubWorld.WorldObjects.Values.Single());
+            game.Until(() => game.Shows("rotateBtn"), "the knight selected");
+            game.Do("click rotateBtn");
+            game.Do("click confirmBtn");
+            game.Do("click saveButton");
+            JToken Knights() => game.Store.SubWorlds.First(x => (int)x["id"] == 50)["content"]["NPCInstances"];
+            game.Until(() => (int)Knights()[0]["Orientation"] != 1 || Knights().Count() > 1, "the knight saved");
+            Assert.Single(Knights());
         }
 
         /// <summary>Clicks the named button of the island of the subworld panel named so.</summary>

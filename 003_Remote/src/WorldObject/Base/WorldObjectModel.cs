@@ -64,5 +64,9 @@ namespace WorldObject.Base
 
         [OnDeserialized]
         private void OnDeserialized(StreamingContext context) => Updated = false;
+
+        public override bool Equals(object obj) => obj is WorldObjectModel other && other.InstanceId == InstanceId;
+
+        public override int GetHashCode() => InstanceId.GetHashCode();
     }
 }
