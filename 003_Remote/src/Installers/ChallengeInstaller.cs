@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using MainMenu.Controllers;
+using MainMenu.Elements;
 using MainMenu.Views;
 using Remote.WebServices.Responses.DataModels;
 using Remote.WebServices.Responses.MixedEntities;
@@ -88,7 +89,7 @@ namespace Installers
             Container.Bind<IPrerequisite>().To<ConclusionTextMaxWords>().AsTransient();
             
             Container.BindFactory<ChallengeInfoView, ChallengeInfoView.Factory<ChallengeInfoView>>().FromComponentInNewPrefab(settings.ChallengeInfoPrefab);
-            Container.Bind<ChallengeInfoController<ChallengeInfoView>>().AsSingle();
+            Container.Bind(typeof(ChallengeInfoController<ChallengeInfoView>), typeof(IMainMenuElement)).To<ChallengeInfoController<ChallengeInfoView>>().AsSingle();
             Container.Bind<ChallengeDescriptionController>().AsSingle();
             
             Container.BindFactory<string, List<CommentEntity>, TitleMultipleTextsPopup, TitleMultipleTextsPopup.Factory>()

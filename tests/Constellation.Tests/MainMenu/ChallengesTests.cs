@@ -1,5 +1,6 @@
 using System.Linq;
 using Constants;
+using MainMenu;
 using Newtonsoft.Json.Linq;
 using PlayMode;
 using Remote.WebServices.Responses.DataModels;
@@ -47,6 +48,15 @@ namespace Constellation.Tests.MainMenu
             Assert.Equal(new[] { "Le château (fermé)", "Le village du nord" }, game.Texts("publicGroup", "titleField"));
             Assert.Equal(new[] { "La forêt enchantée" }, game.Texts("waitingGroup", "titleField"));
             Assert.Equal(new[] { "Nouveau défi" }, game.Texts("newGroup", "titleField"));
+        }
+
+        [Fact]
+        public void ChallengeInfoOpensFromTheChallengesBlock()
+        {
+            using var game = MyChallenges();
+            game.Open("challengeInfoBtn", "ChallengeInfoPrefab(Clone)");
+            Assert.Equal(MainMenuSections.ChallengeInfos, game.Section());
+            Assert.Equal(new[] { "L'île mystérieuse" }, game.Texts("ChallengeInfoPrefab(Clone)", "title"));
         }
 
         [Fact]

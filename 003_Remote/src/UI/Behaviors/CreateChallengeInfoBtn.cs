@@ -11,8 +11,9 @@ namespace UI.Behaviors
 		SignalBus signalBus;
 
 		[Inject]
-		void Construct(SignalBus signalBus)
+		void Construct(SignalBus signalBus, ChallengeCombo challenge)
 		{
+			Challenge = challenge;
 			this.signalBus = signalBus;
 		}
 
