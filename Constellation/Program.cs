@@ -60,7 +60,7 @@ namespace Constellation
             var subWorldAssets = Asset<SubWorldAssetInstaller>();
             Scene("LoginScreen", new[] { typeof(LoginScreenInstaller) }, main, Asset<LoginPopupSettingsInstaller>());
             Scene("MainMenu", new[] { typeof(MainInstaller), typeof(MainMenuInstaller), typeof(ChallengeInstaller), typeof(TutorialInstaller) },
-                main, Asset<MainMenuTutorialSettingsInstaller>(), Asset<MainMenuDemoSettingsInstaller>(), Asset<CharacterSettingsInstaller>());
+                main, MainMenuTutorials(), MainMenuDemoTutorials(), Asset<CharacterSettingsInstaller>());
             Scene("WorldEditor", new[] { typeof(MainInstaller), typeof(ChallengeInstaller), typeof(TutorialInstaller), typeof(WorldEditingInstaller) },
                 main, gameScene, subWorldAssets, Asset<WorldEditSettingsInstaller>(), WorldEditTutorials(), WorldEditDemoTutorials(),
                 Asset<CharacterSettingsInstaller>());
@@ -202,11 +202,32 @@ namespace Constellation
 
         private static T Asset<T>() where T : ScriptableObject => ScriptableObject.Placeholder<T>(typeof(T).Name);
 
-        /// <summary>The editor's tutorial slides (the assets' slide lists): the basic slide and the conclusion; the demo's slide.</summary>
+        /// <summary>The main menu's tutorial slides (the assets' slide lists): My classroom's and My challenges'; the demo's menu and challenges.</summary>
+        private static MainMenuTutorialSettingsInstaller MainMenuTutorials()
+        {
+            var tutorials = Asset<MainMenuTutorialSettingsInstaller>();
+            tutorials.TutorialSettings.MyClassroomTutorialSlideData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_mm_classroom" });
+            tutorials.TutorialSettings.MyChallengesTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_mm_challenges" });
+            return tutorials;
+        }
+
+        private static MainMenuDemoSettingsInstaller MainMenuDemoTutorials()
+        {
+            var tutorials = Asset<MainMenuDemoSettingsInstaller>();
+            tutorials.tutorialTutorialDemoSettings.DefaultMenuSlides.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_demo_menu" });
+            tutorials.tutorialTutorialDemoSettings.MyChallengeDemoSlides.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_demo_challenges" });
+            return tutorials;
+        }
+
+        /// <summary>The editor's tutorial slides (the assets' slide lists): the basic slide, the subworld and write-as-you-build slides and the conclusion; the demo's slide.</summary>
         private static WorldEditTutorialSettingsInstaller WorldEditTutorials()
         {
             var tutorials = Asset<WorldEditTutorialSettingsInstaller>();
             tutorials.TutorialSettings.BasicWorldEditTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_basic" });
+            tutorials.TutorialSettings.SubworldsTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_subworlds" });
+            tutorials.TutorialSettings.LimitedSubworldsTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_subworlds_limited" });
+            tutorials.TutorialSettings.WriteAsYouBuildTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_write_as_you_build" });
+            tutorials.TutorialSettings.WriteAsYouBuildPlusSubworldsTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_write_as_you_build_subworlds" });
             tutorials.TutorialSettings.WorldEditConclusionTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_conclusion" });
             return tutorials;
         }

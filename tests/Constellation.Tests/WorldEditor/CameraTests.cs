@@ -55,6 +55,8 @@ namespace Constellation.Tests.WorldEditor
             PlayFirstChallenge(game, "prof", "prof123");
             game.Until(() => game.Shows("textField") && Text("textField") == Term("tutorial_we_basic"), "the first slide");
             game.Do("click nextBtn");
+            Assert.Equal(Term("tutorial_we_subworlds"), Text("textField"));
+            game.Do("click nextBtn");
             Assert.Equal(Term("tutorial_we_conclusion"), Text("textField"));
             game.Do("click finishBtn");
             Assert.False(game.Shows("SlidesTutoPrefab(Clone)"));
