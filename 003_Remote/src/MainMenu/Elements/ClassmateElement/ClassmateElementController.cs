@@ -98,8 +98,8 @@ namespace MainMenu.Elements.ClassmateElement
                 return;
             }
 
-            view.RefreshView();
-            clearCacheCommand.Setup(this, null);
+            needToReinit = true;
+            clearCacheCommand.Setup(this, view);
             clearCacheCommand.Execute();
         }
 
