@@ -433,9 +433,11 @@ namespace Server
 
         public JObject ClassroomView(JObject room, int viewerId)
         {
+            var manager = UserView(Get(Users, Id(room, "manager"), "User"));
+            ((JArray)manager["worlds"]).Where(x => viewerId != Id(manager) && (bool?)x["public"] != true).ToList().ForEach(x => x.Remove());
             return new JObject
             {
-                ["id"] = Id(room), ["name"] = room["name"], ["manager"] = UserView(Get(Users, Id(room, "manager"), "User")),
+                ["id"] = Id(room), ["name"] = room["name"], ["manager"] = manager,
                 ["rules"] = room["rules"]?.DeepClone() ?? new JObject(), ["language"] = room["language"]?.DeepClone(),
                 ["students"] = new JArray(Members(room).Where(x => (string)x["status"] == "CONFIRMED")
                     .Select(x => Find(Users, Id(x, "user"))).Where(x => x != null).Select(UserView)),

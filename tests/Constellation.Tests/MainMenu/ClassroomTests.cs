@@ -12,7 +12,7 @@ namespace Constellation.Tests.MainMenu
         {
             using var game = MainMenuGame.Open("lea", "lea123");
             game.Open("myClassroomBtn", "ClassmateBtn(Clone)");
-            game.Until(() => game.Show().Contains("text: 2"), "the teacher's world count");
+            game.Until(() => game.Show().Contains("text: 1"), "the teacher's world count");
             game.ClickIn("Mme Tremblay", "button");
             game.Until(() => game.Shows("ManagerWorldBlockPrefab(Clone)"), "the teacher's worlds");
             Assert.Equal(MainMenuSections.ClassmateChallenge, game.Section());
