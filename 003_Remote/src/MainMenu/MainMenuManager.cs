@@ -51,7 +51,11 @@ namespace MainMenu
 
         public void Initialize()
         {
-            elementManager.CurrentSection = MainMenuSections.Home;
+            if (navSwitcher.CurrentShowedScreen == null)
+            {
+                elementManager.CurrentSection = MainMenuSections.Home;
+            }
+
             mainMenuBackgroundFactory.Create();
             if (!string.IsNullOrEmpty(deepLink))
             {

@@ -67,6 +67,15 @@ namespace Constellation.Tests.DeepLinks
         }
 
         [Fact]
+        public void LinkWithGameClosedOpensAScreenShownAtOnceInsteadOfHome()
+        {
+            using var game = new GameSession(Link("{\"user_id\":2,\"scene\":\"MainMenu\",\"screen\":\"MyClassroom\"}"));
+            game.Until(() => InMainMenu(game, 2, MainMenuSections.MyClassroom), "Léa's classroom");
+            game.Frames(30);
+            Assert.True(InMainMenu(game, 2, MainMenuSections.MyClassroom));
+        }
+
+        [Fact]
         public void BadLinksShowTheBadDeeplinkMessage()
         {
             using var game = new GameSession();
