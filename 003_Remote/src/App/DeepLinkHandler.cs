@@ -78,6 +78,7 @@ namespace App {
                 ProcessLink();
             }
             catch (Exception e) {
+                deeplink = null;
                 uiManager.ShowErrorMessage(I2.Loc.LocalizationManager.GetTranslation("error_bad_deeplink"), WebExceptionButtons.Close);
                 Debug.LogException(e);
             }
@@ -106,13 +107,14 @@ namespace App {
 
             chainedPromise
                 .Catch(ex => {
+                    deeplink = null;
                     uiManager.ShowErrorMessage(I2.Loc.LocalizationManager.GetTranslation("error_bad_deeplink"), WebExceptionButtons.Close);
                     Debug.LogException(ex);
                 })
                 .Finally(() => {
                     // unblock UI when done
                     stillLoaderManager.UnblockUi(false);
-                    if (deeplink.HasConsumedLink) {
+                    if (deeplink?.HasConsumedLink == true) {
                         deeplink = null;
                     }
                 })
@@ -216,6 +218,7 @@ namespace App {
                 ProcessLink();
             }
             catch (Exception ex) {
+                deeplink = null;
                 uiManager.ShowErrorMessage(I2.Loc.LocalizationManager.GetTranslation("error_bad_deeplink"), WebExceptionButtons.Close);
                 Debug.LogException(ex);
             }

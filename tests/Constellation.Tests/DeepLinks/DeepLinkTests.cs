@@ -93,6 +93,21 @@ namespace Constellation.Tests.DeepLinks
         }
 
         [Fact]
+        public void AFailedLinkIsDroppedSoTheNextUsersLoginStaysInHisMainMenu()
+        {
+            using var game = new GameSession(Link("{\"user_id\":2,\"scene\":\"MainMenu\"}", "code-faux"));
+            game.Until(() => ShowsBadDeeplink(game), "the bad-deeplink message");
+            game.Do("click ConfirmButton");
+            game.LogIn("tom", "tom123");
+            game.Until(() => game.Shows("doneBtn"), "the news after login");
+            game.Do("click doneBtn");
+            game.Until(() => game.Scene == "MainMenu" && Try(() => game.Resolve<IPlayer>().ID) == 3, "Tom's main menu");
+            game.Frames(120);
+            Assert.Equal(("MainMenu", 3), (game.Scene, Try(() => game.Resolve<IPlayer>().ID)));
+            Assert.False(ShowsBadDeeplink(game));
+        }
+
+        [Fact]
         public void ADifferentLoggedInUserIsLoggedOutBeforeTheLinkLogsInItsOwn()
         {
             using var game = new GameSession();
