@@ -14,7 +14,7 @@ namespace Constellation.Tests.Launcher
 
         public LauncherTests()
         {
-            foreach (var file in new[] { "ConstellationLauncher", "ConstellationLauncher.dll", "ConstellationLauncher.runtimeconfig.json", "ConstellationLauncher.deps.json" })
+            foreach (var file in new[] { "Constellation.Launcher", "Constellation.Launcher.dll", "Constellation.Launcher.runtimeconfig.json", "Constellation.Launcher.deps.json" })
                 File.Copy(Path.Combine(AppContext.BaseDirectory, file), Path.Combine(_dir, file));
             WriteScript("Constellation.exe", "printf '%s\\n' \"$#\" \"$@\" > \"$(dirname \"$0\")/started.txt\"");
         }
@@ -30,7 +30,7 @@ namespace Constellation.Tests.Launcher
 
         private void RunLauncher(params string[] args)
         {
-            var info = new ProcessStartInfo(Path.Combine(_dir, "ConstellationLauncher")) { RedirectStandardOutput = true };
+            var info = new ProcessStartInfo(Path.Combine(_dir, "Constellation.Launcher")) { RedirectStandardOutput = true };
             foreach (var arg in args) info.ArgumentList.Add(arg);
             info.Environment["TMPDIR"] = _dir + "/";
             using var process = Process.Start(info);
