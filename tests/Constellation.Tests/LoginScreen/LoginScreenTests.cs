@@ -106,7 +106,7 @@ namespace Constellation.Tests.LoginScreen
             using var game = new GameSession();
             Open(game, "forgotPasswordBtn", "ForgotPasswordPrefab(Clone)");
             Assert.Equal(LoginPopupModel.LoginPopupState.ForgotPassword, Popup.CurrentState);
-            Popup.GoBack();
+            game.Do("click backBtn");
             Assert.Equal(LoginPopupModel.LoginPopupState.LoginStart, Popup.CurrentState);
         }
 
