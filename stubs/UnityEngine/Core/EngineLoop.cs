@@ -152,6 +152,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             PlayerPrefs.Reset();
+            RemoteSettings.Reset();
             Input.Reset();
             QuitRequested = false;
         }

@@ -1,4 +1,5 @@
 // Engine stand-in (replaces Unity's cloud services and platform hooks): crash reports, analytics, remote settings, screenshots, Android bridge; they do nothing on the desktop.
+// The remote settings are read from RemoteSettings.json in the data folder, else from the one the game ships in its resources.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,8 +20,15 @@ namespace UnityEngine
             get
             {
                 var file = Path.Combine(EngineLoop.DataRoot, "RemoteSettings.json");
+                file = File.Exists(file) ? file : Path.Combine(EngineLoop.ResourcesRoot, "RemoteSettings.json");
                 return values ??= File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file)) : new Dictionary<string, object>();
             }
+        }
+
+        internal static void Reset()
+        {
+            values = null;
+            Updated = null;
         }
 
         public static void ForceUpdate()

@@ -254,12 +254,23 @@ namespace Constellation.Tests.LoginScreen
             var content = game.Resolve<App.ILanguageManager>().Language == "English" ? "Hello" : "Salut";
             Assert.Equal(content, Text("contentTextField"));
             var data = game.Store.UserNamed("lea")["data"];
-            game.Until(() => (int)data["GenericNewsContentHash"] == content.GetHashCode(), "the news hash saved");
+            game.Until(() => (int)data["GenericNewsContentHash"] == (content == "Hello" ? 1402542731 : 468668335), "the news hash saved");
             game.Do("click doneBtn");
             game.Until(() => game.Shows("closeNewsBtn"), "the news bundle popup");
             game.Until(() => (int)game.Store.UserNamed("lea")["data"]["LastSeenPopupVersion"] == 2, "the news version saved");
             game.Do("click closeNewsBtn");
             game.Until(() => game.Scene == "MainMenu", "the main menu");
+        }
+
+        [Fact]
+        public void NewsReadInAnEarlierRunAreNotShownAgain()
+        {
+            using var game = new GameSession();
+            File.WriteAllText(Path.Combine(EngineLoop.DataRoot, "RemoteSettings.json"), "{\"newspopup.content-EN\": \"Hello\", \"newspopup.content-FR\": \"Hello\"}");
+            RemoteSettings.ForceUpdate();
+            game.Store.UserNamed("lea")["data"]["GenericNewsContentHash"] = 1402542731;
+            game.LogIn("lea", "lea123");
+            game.Until(() => game.Scene == "MainMenu", "the main menu with no news");
         }
 
         [Fact]

@@ -86,7 +86,7 @@ namespace LoginScreen.LoginFlow.GenericNews {
         return isNeeded;
       }
 
-      remoteHash = remoteContent.GetHashCode();
+      remoteHash = BitConverter.ToInt32(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(remoteContent)), 0);
       var localHash = popupModel.LoggedInUser.CustomData.GenericNewsContentHash;
       if (remoteHash == localHash) {
         isNeeded = false;
