@@ -23,9 +23,11 @@ namespace Constellation.Tests
         public readonly StringWriter Output = new StringWriter();
         private readonly string dataFolder = Directory.CreateTempSubdirectory("constellation").FullName;
 
-        public GameSession(string deepLink = null)
+        /// <param name="remoteSettings">the remote settings (JSON) that the game finds at its start</param>
+        public GameSession(string deepLink = null, string remoteSettings = null)
         {
             EngineLoop.DataRoot = dataFolder;
+            if (remoteSettings != null) File.WriteAllText(Path.Combine(dataFolder, "RemoteSettings.json"), remoteSettings);
             Program.Start(deepLink, Server.Urls.First() + "/");
         }
 

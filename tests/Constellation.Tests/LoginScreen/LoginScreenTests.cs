@@ -75,6 +75,14 @@ namespace Constellation.Tests.LoginScreen
         }
 
         [Fact]
+        public void TheLoginScreenOpensDuringASeasonalEvent()
+        {
+            using var game = new GameSession(remoteSettings: "{\"event.halloween\": true}");
+            game.Until(() => game.Shows("usernameInput"), "the login fields");
+            Assert.Equal(ScheduledEvent.ScheduledEvent.Halloween, game.Resolve<ScheduledEvent.ScheduledEventManager>().CurrentEvent);
+        }
+
+        [Fact]
         public void TeacherLogsInAndEntersTheMainMenu()
         {
             using var game = new GameSession();
