@@ -117,9 +117,9 @@ namespace Zenject
 
         public ConcreteBinder FromComponentInHierarchy() => From((t, c, a) => C.Existing(C.FindInContext(t), t));
 
-        public ConcreteBinder FromNewComponentOn(GameObject gameObject) => From((t, c, a) => C.NewComponent(t, gameObject, a, c.Constructed));
+        public ConcreteBinder FromNewComponentOn(GameObject gameObject) => From((t, c, a) => C.NewComponent(t, gameObject, a, c.Constructed, false));
 
-        public ConcreteBinder FromNewComponentSibling() => From((t, c, a) => C.NewComponent(t, (c.ObjectInstance as Component)?.gameObject ?? C.ContextRoot(), a));
+        public ConcreteBinder FromNewComponentSibling() => From((t, c, a) => C.NewComponent(t, (c.ObjectInstance as Component)?.gameObject ?? C.ContextRoot(), a, null, false));
 
         public ConcreteBinder FromNewComponentOnNewGameObject() => From((t, c, a) => C.NewComponent(t, C.NewGameObject(Inner.Name ?? t.Name, Inner), a));
 

@@ -187,7 +187,7 @@ namespace Zenject
 
         public T InstantiateComponent<T>(GameObject gameObject, IEnumerable<object> extraArgs = null) where T : Component => (T)InstantiateComponent(typeof(T), gameObject, extraArgs);
 
-        public Component InstantiateComponent(Type componentType, GameObject gameObject, IEnumerable<object> extraArgs = null) => NewComponent(componentType, gameObject, ToArgs(extraArgs));
+        public Component InstantiateComponent(Type componentType, GameObject gameObject, IEnumerable<object> extraArgs = null) => NewComponent(componentType, gameObject, ToArgs(extraArgs), null, false);
 
         public T InstantiateComponentOnNewGameObject<T>() where T : Component => (T)NewComponent(typeof(T), NewGameObject(typeof(T).Name, null), null);
 
@@ -568,9 +568,11 @@ namespace Zenject
             }
         }
 
-        internal Component NewComponent(Type type, GameObject go, List<Arg> args, Action<object> constructed = null)
+        // A new GameObject is kept inactive until its component is injected; a component added to an existing active
+        // one wakes and is enabled at once, before it is injected, as Unity's AddComponent does.
+        internal Component NewComponent(Type type, GameObject go, List<Arg> args, Action<object> constructed = null, bool newObject = true)
         {
-            var wasActive = go.activeSelf;
+            var wasActive = newObject && go.activeSelf;
             if (wasActive)
             {
                 go.SetActive(false);
