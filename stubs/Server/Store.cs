@@ -383,12 +383,22 @@ namespace Server
                 throw ApiError.Denied("Not allowed to change this user challenge");
             }
             var oldStatus = (string)stored["status"];
-            foreach (var key in new[] { "world_id", "status", "comments", "data", "has_student_viewed_latest" })
+            var oldComments = stored["comments"]?.ToString();
+            foreach (var key in new[] { "world_id", "status", "comments", "data" })
             {
                 if (body[key] != null && body[key].Type != JTokenType.Null)
                 {
                     stored[key] = body[key].DeepClone();
                 }
+            }
+            // the student has seen the latest once they update it; a teacher's new state or comment is unseen
+            if (Id(stored, "student_id") == Id(user))
+            {
+                stored["has_student_viewed_latest"] = true;
+            }
+            else if ((string)stored["status"] != oldStatus || stored["comments"]?.ToString() != oldComments)
+            {
+                stored["has_student_viewed_latest"] = false;
             }
             stored["updated_at"] = Now;
             if ((string)stored["status"] != oldStatus)

@@ -5,6 +5,7 @@ using FenriRio.UniversalDeepLinking;
 using Newtonsoft.Json;
 using TriggerSystem.BarkBubbles.IntroductionBubble;
 using UnityEngine;
+using Constellation.Tests.MainMenu;
 using Worlds.Interfaces;
 using Xunit;
 
@@ -139,6 +140,25 @@ namespace Constellation.Tests.PlayMode
             game.Do("click ConfirmButton");
             game.Until(() => game.Scene == "MainMenu", "the main menu");
             Assert.NotEqual(updated, (long)game.Store.UserChallenges.First(x => (int)x["id"] == 31)["updated_at"]);
+        }
+
+        [Fact]
+        public void X5_LeavingTheRevisionOfACorrectedWorldTakesItOutOfTheNewlyCorrected()
+        {
+            using var game = Linked(2, "code-lea", 0, "MainMenu", "WorldsAndChallenges");
+            game.Until(() => game.Shows("exploreButton"), "the corrected world's explore button");
+            game.Frames(30);
+            game.Do("click exploreButton");
+            game.Until(() => game.Scene == "PlayMode" && game.Shows("closeCommentBtn"), "the teacher's comment");
+            game.Do("click closeCommentBtn");
+            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
+            game.Do("click closeButton");
+            game.Do("click goToMainMenuBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the question to leave");
+            game.Do("click ConfirmButton");
+            game.Until(() => game.Scene == "MainMenu" && game.Shows("publicGroup"), "the worlds and challenges");
+            Assert.Equal(new[] { "Le village du nord" }, game.Texts("publicGroup", "titleField"));
+            Assert.DoesNotContain("Le village du nord", game.Texts("newlyCorrectedGroup", "titleField"));
         }
 
         [Fact]
