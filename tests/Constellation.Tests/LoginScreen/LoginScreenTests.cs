@@ -75,6 +75,14 @@ namespace Constellation.Tests.LoginScreen
         }
 
         [Fact]
+        public void TheLoginScreenOpensDuringASeasonalEvent()
+        {
+            using var game = new GameSession(remoteSettings: "{\"event.halloween\": true}");
+            game.Until(() => game.Shows("usernameInput"), "the login fields");
+            Assert.Equal(ScheduledEvent.ScheduledEvent.Halloween, game.Resolve<ScheduledEvent.ScheduledEventManager>().CurrentEvent);
+        }
+
+        [Fact]
         public void TeacherLogsInAndEntersTheMainMenu()
         {
             using var game = new GameSession();
@@ -106,7 +114,7 @@ namespace Constellation.Tests.LoginScreen
             using var game = new GameSession();
             Open(game, "forgotPasswordBtn", "ForgotPasswordPrefab(Clone)");
             Assert.Equal(LoginPopupModel.LoginPopupState.ForgotPassword, Popup.CurrentState);
-            Popup.GoBack();
+            game.Do("click backBtn");
             Assert.Equal(LoginPopupModel.LoginPopupState.LoginStart, Popup.CurrentState);
         }
 
@@ -254,12 +262,23 @@ namespace Constellation.Tests.LoginScreen
             var content = game.Resolve<App.ILanguageManager>().Language == "English" ? "Hello" : "Salut";
             Assert.Equal(content, Text("contentTextField"));
             var data = game.Store.UserNamed("lea")["data"];
-            game.Until(() => (int)data["GenericNewsContentHash"] == content.GetHashCode(), "the news hash saved");
+            game.Until(() => (int)data["GenericNewsContentHash"] == (content == "Hello" ? 1402542731 : 468668335), "the news hash saved");
             game.Do("click doneBtn");
             game.Until(() => game.Shows("closeNewsBtn"), "the news bundle popup");
             game.Until(() => (int)game.Store.UserNamed("lea")["data"]["LastSeenPopupVersion"] == 2, "the news version saved");
             game.Do("click closeNewsBtn");
             game.Until(() => game.Scene == "MainMenu", "the main menu");
+        }
+
+        [Fact]
+        public void NewsReadInAnEarlierRunAreNotShownAgain()
+        {
+            using var game = new GameSession();
+            File.WriteAllText(Path.Combine(EngineLoop.DataRoot, "RemoteSettings.json"), "{\"newspopup.content-EN\": \"Hello\", \"newspopup.content-FR\": \"Hello\"}");
+            RemoteSettings.ForceUpdate();
+            game.Store.UserNamed("lea")["data"]["GenericNewsContentHash"] = 1402542731;
+            game.LogIn("lea", "lea123");
+            game.Until(() => game.Scene == "MainMenu", "the main menu with no news");
         }
 
         [Fact]
