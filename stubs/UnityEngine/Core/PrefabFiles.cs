@@ -81,6 +81,8 @@ namespace UnityEngine
                         ? Refer(root, ((string)value.Value).Substring(1), field.FieldType)
                         : value.Value is JArray refs && field.FieldType.IsArray && refs.All(r => ((string)r)?.StartsWith("@") == true)
                         ? Refers(root, refs, field.FieldType.GetElementType())
+                        : value.Value is JArray listed && field.FieldType.IsGenericType && listed.All(r => r.Type == JTokenType.String && ((string)r).StartsWith("@"))
+                        ? Activator.CreateInstance(field.FieldType, Refers(root, listed, field.FieldType.GetGenericArguments()[0]))
                         : value.Value.ToObject(field.FieldType));
                 }
             }
