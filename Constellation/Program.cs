@@ -158,8 +158,9 @@ namespace Constellation
                         held.dragging = true;
                     }
                     return 0;
-                case "type" when Find(line, out var typed)?.GetComponentInParent<TMP_Dropdown>() is TMP_Dropdown dropdown:
-                    dropdown.value = int.TryParse(typed, out var index) ? index : dropdown.options.FindIndex(o => o.text == typed);
+                case "type" when Find(line, out var typed)?.GetComponentInParent<TMP_Dropdown>() is TMP_Dropdown dropdown
+                                 && (int.TryParse(typed, out var index) || (index = dropdown.options.FindIndex(o => o.text == typed)) >= 0):
+                    dropdown.value = index;
                     return 1;
                 case "type" when Find(line, out var typed)?.GetComponentInParent<TMP_InputField>() is TMP_InputField field:
                     field.Select();
