@@ -120,35 +120,15 @@ namespace Constellation.Tests.PlayMode
         }
 
         [Fact]
-        public void X5_ExploringOnesCorrectedWorldShowsTheTeachersCommentAndLeavingUpdatesTheUserChallenge()
-        {
-            using var game = Linked(2, "code-lea", 0, "MainMenu", "WorldsAndChallenges");
-            game.Until(() => game.Shows("exploreButton"), "the corrected world's explore button");
-            // what the explore button's StudentChallengeBlockController does
-            game.Resolve<global::Database.Rules.Command.GetChallengeComboCommand.Factory>().Create(31).Execute().Then(combo =>
-                game.Resolve<SceneChange.SceneChangeManager>().ChangeScene(SceneChange.GameScene.PlayMode, combo, global::PlayMode.PlayModeState.Revision));
-            game.Until(() => game.Scene == "PlayMode" && game.Shows("TeacherCommentPopup(Clone)"), "the teacher's comment");
-            Assert.Equal("Très beau village, bravo !", Text("commentText"));
-            Assert.Contains("Mme Tremblay", Text("teacherLabel"));
-            var updated = (long)game.Store.UserChallenges.First(x => (int)x["id"] == 31)["updated_at"];
-            game.Do("click closeCommentBtn");
-            game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
-            game.Do("click closeButton");
-            game.Do("click goToMainMenuBtn");
-            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the question to leave");
-            game.Do("click ConfirmButton");
-            game.Until(() => game.Scene == "MainMenu", "the main menu");
-            Assert.NotEqual(updated, (long)game.Store.UserChallenges.First(x => (int)x["id"] == 31)["updated_at"]);
-        }
-
-        [Fact]
-        public void X5_LeavingTheRevisionOfACorrectedWorldTakesItOutOfTheNewlyCorrected()
+        public void X5_ExploringOnesCorrectedWorldShowsTheTeachersCommentAndLeavingTakesItOutOfTheNewlyCorrected()
         {
             using var game = Linked(2, "code-lea", 0, "MainMenu", "WorldsAndChallenges");
             game.Until(() => game.Shows("exploreButton"), "the corrected world's explore button");
             game.Frames(30);
             game.Do("click exploreButton");
-            game.Until(() => game.Scene == "PlayMode" && game.Shows("closeCommentBtn"), "the teacher's comment");
+            game.Until(() => game.Scene == "PlayMode" && game.Shows("TeacherCommentPopup(Clone)"), "the teacher's comment");
+            Assert.Equal("Très beau village, bravo !", Text("commentText"));
+            Assert.Contains("Mme Tremblay", Text("teacherLabel"));
             game.Do("click closeCommentBtn");
             game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
             game.Do("click closeButton");

@@ -4,7 +4,6 @@ using System.Linq;
 using IsoTools;
 using UnityEngine;
 using WorldEditing.Models;
-using WorldEditing.UIElements;
 using WorldEditing.UIElements.Chainable;
 using WorldObject;
 using Worlds.Interfaces;
@@ -23,7 +22,7 @@ namespace Constellation.Tests.WorldEditor
             var fence = Place(game, "openWorldObjectPanelButton", "Clôture");
             var state = game.Resolve<WEStateModel>();
             Drag(game, fence, x, 18);
-            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            game.Do("click confirmBtn");
             MouseOnTile(game, x, 18);
             game.Do("click " + GameSession.Named(fence.Transform.gameObject));
             Assert.Same(fence, state.SelectedObject);
@@ -87,7 +86,7 @@ namespace Constellation.Tests.WorldEditor
             using var game = OpenChallenge();
             var tree = PlaceTree(game);
             Drag(game, tree, 9, 18);
-            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            game.Do("click confirmBtn");
             Assert.Equal(new[] { 6f, 7f, 8f }, BuildFence(game, 6, 12).Select(p => p.Position.x));
         }
     }

@@ -33,7 +33,7 @@ namespace Constellation.Tests.WorldEditor
             var lamp = PlaceLamp(game);
             Assert.False(game.Shows("lightButton") || game.Shows("light"));
             WorldEditorTests.Drag(game, lamp, 5, 5);
-            UnityEngine.Object.FindObjectOfType<WorldEditing.UIElements.MobileDragControl>().Confirm();
+            game.Do("click confirmBtn");
             game.Do("click openSubworldPanelBtn");
             game.Until(() => game.Shows("nightBtn"), "the islands");
             game.Do("click nightBtn");

@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using TextManagement;
 using UnityEngine;
 using WorldEditing.Models;
-using WorldEditing.UIElements;
 using WorldObject;
 using WorldObject.DecorationObject;
 using Worlds.Interfaces;
@@ -163,13 +162,12 @@ namespace Constellation.Tests.WorldEditor
         {
             using var game = OpenChallenge();
             var tree = PlaceTree(game);
-            var menu = UnityEngine.Object.FindObjectOfType<MobileDragControl>();
             var state = game.Resolve<WEStateModel>();
-            menu.Confirm();
+            game.Do("click confirmBtn");
             Assert.Same(tree, state.SelectedObject);
             Drag(game, tree, 5, 5);
             Assert.Equal(new Vector3(5, 5), tree.Position);
-            menu.Confirm();
+            game.Do("click confirmBtn");
             Assert.True(tree.IsSaved);
             Assert.Null(state.SelectedObject);
         }
@@ -306,7 +304,7 @@ namespace Constellation.Tests.WorldEditor
             var first = PlaceTree(game);
             Assert.False(ValidAt(first, 24, 5));
             Assert.True(ValidAt(first, 23, 23));
-            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            game.Do("click confirmBtn");
             var second = PlaceTree(game);
             Assert.False(ValidAt(second, 23, 23));
             Assert.True(ValidAt(second, 0, 0));
@@ -357,7 +355,7 @@ namespace Constellation.Tests.WorldEditor
             var npc = Place(game, "openNPCPanelButton", "Chevalier");
             var knight = (AI.IAiController)npc;
             Drag(game, npc, 20, 20);
-            UnityEngine.Object.FindObjectOfType<MobileDragControl>().Confirm();
+            game.Do("click confirmBtn");
             ClickObject(game, npc);
             game.Until(() => game.Shows("addTriggerBtn"), "the knight selected");
             game.Do("click addTriggerBtn");
