@@ -272,16 +272,16 @@ namespace Constellation
         private static MainMenuTutorialSettingsInstaller MainMenuTutorials()
         {
             var tutorials = Asset<MainMenuTutorialSettingsInstaller>();
-            tutorials.TutorialSettings.MyClassroomTutorialSlideData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_mm_classroom" });
-            tutorials.TutorialSettings.MyChallengesTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_mm_challenges" });
+            tutorials.TutorialSettings.MyClassroomTutorialSlideData.Add(Slide("tutorial_mm_classroom"));
+            tutorials.TutorialSettings.MyChallengesTutorialSlidesData.Add(Slide("tutorial_mm_challenges"));
             return tutorials;
         }
 
         private static MainMenuDemoSettingsInstaller MainMenuDemoTutorials()
         {
             var tutorials = Asset<MainMenuDemoSettingsInstaller>();
-            tutorials.tutorialTutorialDemoSettings.DefaultMenuSlides.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_demo_menu" });
-            tutorials.tutorialTutorialDemoSettings.MyChallengeDemoSlides.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_demo_challenges" });
+            tutorials.tutorialTutorialDemoSettings.DefaultMenuSlides.Add(Slide("tutorial_demo_menu"));
+            tutorials.tutorialTutorialDemoSettings.MyChallengeDemoSlides.Add(Slide("tutorial_demo_challenges"));
             return tutorials;
         }
 
@@ -289,19 +289,21 @@ namespace Constellation
         private static WorldEditTutorialSettingsInstaller WorldEditTutorials()
         {
             var tutorials = Asset<WorldEditTutorialSettingsInstaller>();
-            tutorials.TutorialSettings.BasicWorldEditTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_basic" });
-            tutorials.TutorialSettings.SubworldsTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_subworlds" });
-            tutorials.TutorialSettings.LimitedSubworldsTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_subworlds_limited" });
-            tutorials.TutorialSettings.WriteAsYouBuildTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_write_as_you_build" });
-            tutorials.TutorialSettings.WriteAsYouBuildPlusSubworldsTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_write_as_you_build_subworlds" });
-            tutorials.TutorialSettings.WorldEditConclusionTutorialSlidesData.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_conclusion" });
+            tutorials.TutorialSettings.BasicWorldEditTutorialSlidesData.Add(Slide("tutorial_we_basic"));
+            tutorials.TutorialSettings.SubworldsTutorialSlidesData.Add(Slide("tutorial_we_subworlds"));
+            tutorials.TutorialSettings.LimitedSubworldsTutorialSlidesData.Add(Slide("tutorial_we_subworlds_limited"));
+            tutorials.TutorialSettings.WriteAsYouBuildTutorialSlidesData.Add(Slide("tutorial_we_write_as_you_build"));
+            tutorials.TutorialSettings.WriteAsYouBuildPlusSubworldsTutorialSlidesData.Add(Slide("tutorial_we_write_as_you_build_subworlds"));
+            tutorials.TutorialSettings.WorldEditConclusionTutorialSlidesData.Add(Slide("tutorial_we_conclusion"));
             return tutorials;
         }
+
+        private static LocalizedTextImageSlide Slide(string term) => new LocalizedTextImageSlide { TextLocalizationKey = term };
 
         private static WEDemoTutorialSettingsInstaller WorldEditDemoTutorials()
         {
             var tutorials = Asset<WEDemoTutorialSettingsInstaller>();
-            tutorials.DemoTutorialSettings.StartWeSlides.Add(new LocalizedTextImageSlide { TextLocalizationKey = "tutorial_we_demo" });
+            tutorials.DemoTutorialSettings.StartWeSlides.Add(Slide("tutorial_we_demo"));
             return tutorials;
         }
 

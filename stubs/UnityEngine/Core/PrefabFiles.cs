@@ -79,23 +79,23 @@ namespace UnityEngine
                     }
                     field.SetValue(target, value.Value.Type == JTokenType.String && ((string)value.Value).StartsWith("@")
                         ? Refer(root, ((string)value.Value).Substring(1), field.FieldType)
-                        : value.Value is JArray refs && field.FieldType.IsArray && refs.All(r => ((string)r)?.StartsWith("@") == true)
-                        ? Refers(root, refs, field.FieldType.GetElementType())
-                        : value.Value is JArray listed && field.FieldType.IsGenericType && listed.All(r => r.Type == JTokenType.String && ((string)r).StartsWith("@"))
-                        ? Activator.CreateInstance(field.FieldType, Refers(root, listed, field.FieldType.GetGenericArguments()[0]))
+                        : value.Value is JArray refs && (field.FieldType.IsArray || field.FieldType.IsGenericType) && refs.All(r => r.Type == JTokenType.String && ((string)r).StartsWith("@"))
+                        ? Refers(root, refs, field.FieldType)
                         : value.Value.ToObject(field.FieldType));
                 }
             }
         }
 
-        private static Array Refers(GameObject root, JArray refs, Type type)
+        // an array or list field of references
+        private static object Refers(GameObject root, JArray refs, Type fieldType)
         {
+            var type = fieldType.IsArray ? fieldType.GetElementType() : fieldType.GetGenericArguments()[0];
             var array = Array.CreateInstance(type, refs.Count);
             for (var i = 0; i < refs.Count; i++)
             {
                 array.SetValue(Refer(root, ((string)refs[i]).Substring(1), type), i);
             }
-            return array;
+            return fieldType.IsArray ? array : Activator.CreateInstance(fieldType, array);
         }
 
         // "@path:Full.Type.Name" names a component of the object at that path.

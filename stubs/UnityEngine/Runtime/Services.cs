@@ -15,14 +15,13 @@ namespace UnityEngine
 
         public static event UpdatedEventHandler Updated;
 
-        private static Dictionary<string, object> Values
+        private static Dictionary<string, object> Values => values ??= Load();
+
+        private static Dictionary<string, object> Load()
         {
-            get
-            {
-                var file = Path.Combine(EngineLoop.DataRoot, "RemoteSettings.json");
-                file = File.Exists(file) ? file : Path.Combine(EngineLoop.ResourcesRoot, "RemoteSettings.json");
-                return values ??= File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file)) : new Dictionary<string, object>();
-            }
+            var file = Path.Combine(EngineLoop.DataRoot, "RemoteSettings.json");
+            file = File.Exists(file) ? file : Path.Combine(EngineLoop.ResourcesRoot, "RemoteSettings.json");
+            return File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file)) : new Dictionary<string, object>();
         }
 
         internal static void Reset()
