@@ -51,12 +51,15 @@ namespace Constellation.Tests.MainMenu
         }
 
         [Fact]
-        public void ChallengeInfoOpensFromTheChallengesBlock()
+        public void ChallengeInfoOpensFromTheChallengesBlockForTheChallengeOfThatBlock()
         {
             using var game = MyChallenges();
             game.Open("challengeInfoBtn", "ChallengeInfoPrefab(Clone)");
             Assert.Equal(MainMenuSections.ChallengeInfos, game.Section());
             Assert.Equal(new[] { "L'île mystérieuse" }, game.Texts("ChallengeInfoPrefab(Clone)", "title"));
+            game.Do("click MainMenuGoBackBtn");
+            game.Open("challengeInfoBtn#3", "ChallengeInfoPrefab(Clone)");
+            Assert.Equal(new[] { "La forêt enchantée" }, game.Texts("ChallengeInfoPrefab(Clone)", "title"));
         }
 
         [Fact]

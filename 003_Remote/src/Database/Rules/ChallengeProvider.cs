@@ -51,18 +51,19 @@ namespace Database.Rules
             get => currentChallengeCombo;
             set
             {
-                if (CurrentChallenge != value.Challenge)
+                var previousChallengeCombo = currentChallengeCombo;
+                userChallengeCreator = null;
+                currentChallengeCombo = value;
+
+                if (previousChallengeCombo?.Challenge != value.Challenge)
                 {
                     ChallengeChangedEvent?.Invoke(this, new EventArgs());
                 }
 
-                if (CurrentUserChallenge != value.UserChallenge)
+                if (previousChallengeCombo?.UserChallenge != value.UserChallenge)
                 {
                     UserChallengeChangedEvent?.Invoke(this, EventArgs.Empty);
                 }
-
-                userChallengeCreator = null;
-                currentChallengeCombo = value;
             }
         }
 

@@ -30,17 +30,18 @@ namespace Demo.Service
             get => currentChallengeCombo;
             set
             {
-                if (CurrentChallenge != value.Challenge)
+                var previousChallengeCombo = currentChallengeCombo;
+                currentChallengeCombo = value;
+
+                if (previousChallengeCombo?.Challenge != value.Challenge)
                 {
                     ChallengeChangedEvent?.Invoke(this, new System.EventArgs());
                 }
 
-                if (CurrentUserChallenge != value.UserChallenge)
+                if (previousChallengeCombo?.UserChallenge != value.UserChallenge)
                 {
                     UserChallengeChangedEvent?.Invoke(this, System.EventArgs.Empty);
                 }
-
-                currentChallengeCombo = value;
             }
         }
 
