@@ -8,7 +8,7 @@ namespace Constellation.Tests.MainMenu
     public class ClassroomTests
     {
         [Fact]
-        public void ClassmateButtonOpensTheTeachersWorlds()
+        public void ClassmateButtonOpensTheTeachersWorldsThatAStudentOnlyPlays()
         {
             using var game = MainMenuGame.Open("lea", "lea123");
             game.Open("myClassroomBtn", "ClassmateBtn(Clone)");
@@ -17,6 +17,11 @@ namespace Constellation.Tests.MainMenu
             game.Until(() => game.Shows("ManagerWorldBlockPrefab(Clone)"), "the teacher's worlds");
             Assert.Equal(MainMenuSections.ClassmateChallenge, game.Section());
             Assert.Contains("title: Les défis de Mme Tremblay", game.Show());
+            game.Do("click headerButton");
+            game.Frames(30);
+            Assert.False(game.Shows("editButton") || game.Shows("trashButton"));
+            game.Do("click classroomPlayButton");
+            game.Until(() => game.Scene == "PlayMode", "the teacher's world in play mode");
         }
 
         [Fact]
@@ -32,15 +37,18 @@ namespace Constellation.Tests.MainMenu
         }
 
         [Fact]
-        public void StudentSeesAClassmatesCompletedWorkAndGoesBackToHerChallenges()
+        public void StudentSeesAClassmatesCompletedWorkThenGoesFromTheTeachersWorldsToHisChallenges()
         {
             using var game = MainMenuGame.Open("tom", "tom123");
             game.Open("myClassroomBtn", "ClassmateBtn(Clone)");
             game.Until(() => game.Show().Contains("nameField: Léa"), "Léa's button");
             game.ClickIn("Léa", "button");
-            game.Until(() => game.Shows("GoToMyChallengesBtn"), "Léa's work");
+            game.Until(() => game.Show().Contains("titleField: Le village du nord"), "Léa's work");
             Assert.Equal(new[] { "Le village du nord" }, game.Texts("classmateChallengesGroup", "titleField"));
-            game.Open("GoToMyChallengesBtn", "WorldsAndChallenges(Clone)");
+            game.Do("click MainMenuGoBackBtn");
+            game.Until(() => game.Shows("MyClassroomPrefab(Clone)"), "his classroom");
+            game.ClickIn("Mme Tremblay", "button");
+            game.Open("goToWritingBtn", "WorldsAndChallenges(Clone)");
             Assert.Equal(MainMenuSections.MyChallenges, game.Section());
         }
     

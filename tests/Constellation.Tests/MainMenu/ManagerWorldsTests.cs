@@ -13,6 +13,16 @@ namespace Constellation.Tests.MainMenu
             return game;
         }
 
+        private static void OpenBlock(GameSession game, string world, params string[] clicks)
+        {
+            game.ClickIn(world, "headerButton");
+            foreach (var click in clicks)
+            {
+                game.Frames(30);
+                game.Do("click " + click);
+            }
+        }
+
         [Fact]
         public void TeacherSeesHerWorldsAndAddingOneNeedsALicence()
         {
@@ -26,23 +36,24 @@ namespace Constellation.Tests.MainMenu
         }
 
         [Fact]
-        public void EditingAWorldSavesItsNameAndDescription()
+        public void EditingTheSecondWorldSavesItsNameAndDescription()
         {
             using var game = TeacherWorlds();
-            game.ClickIn("Brouillon de la prof", "editButton");
+            OpenBlock(game, "Le monde modèle", "editButton");
             game.Do("type worldNameInput Le monde caché");
             game.Do("type worldDescriptionInput Pour la classe");
             game.Do("click okButton");
-            var world = game.Store.Worlds.First(x => (int)x["id"] == 46);
+            var world = game.Store.Worlds.First(x => (int)x["id"] == 45);
             game.Until(() => (string)world["name"] == "Le monde caché", "the saved world");
             Assert.Equal("Pour la classe", (string)world["description"]);
+            Assert.Equal("Brouillon de la prof", (string)game.Store.Worlds.First(x => (int)x["id"] == 46)["name"]);
         }
 
         [Fact]
         public void DeletingAWorldAsksFirstThenRemovesIt()
         {
             using var game = TeacherWorlds();
-            game.ClickIn("Brouillon de la prof", "trashButton");
+            OpenBlock(game, "Brouillon de la prof", "trashButton");
             game.Until(() => game.Shows("YesNoPopup(Clone)"), "the warning");
             Assert.Contains(game.Store.Worlds, x => (int)x["id"] == 46);
             game.Do("click ConfirmButton");
@@ -54,7 +65,7 @@ namespace Constellation.Tests.MainMenu
         public void PlayingHerOwnWorldOpensItInTheWorldEditor()
         {
             using var game = TeacherWorlds();
-            game.ClickIn("Le monde modèle", "playButton");
+            OpenBlock(game, "Le monde modèle", "editButton", "playButton");
             game.Until(() => game.Scene == "WorldEditor", "the world editor");
         }
 
