@@ -23,11 +23,14 @@ namespace Constellation.Tests.MainMenu
         private static JObject Character(GameSession game) => (JObject)game.Store.Users.First(x => (int)x["id"] == 2)["character"];
 
         [Fact]
-        public void EquippingAHatFromItsTabWearsIt()
+        public void EquippingAHatFromItsTabOpenedAgainShowsItsIconsAndWearsIt()
         {
             using var game = MyAvatar(out var avatar);
             Assert.Equal(StrawHat, avatar.Metadata.HatId);
             game.Open("hatTab", "Casquette_AddObjectButton");
+            game.Open("hairTab", "Tresses_AddObjectButton");
+            game.Open("hatTab", "Casquette_AddObjectButton");
+            game.Until(() => UnityEngine.Object.FindObjectsOfType<PlayerCreation.UI.ChangePartButtons.ChangeHatButton>().All(b => b.IconImage.gameObject.activeSelf), "the hat icons");
             game.Do("click Casquette_AddObjectButton");
             game.Until(() => avatar.Metadata.HatId == Cap, "the cap worn");
             Assert.True(avatar.SaveRequired);

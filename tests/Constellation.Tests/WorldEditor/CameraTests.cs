@@ -52,7 +52,7 @@ namespace Constellation.Tests.WorldEditor
         public void TheTeacherSeesTheEditorTutorialAtHerFirstOpeningAndNotAgain()
         {
             using var game = new GameSession();
-            PlayFirstChallenge(game, "prof", "prof123");
+            PlayFirstChallenge(game, "prof", "prof123", "headerButton", "editButton");
             game.Until(() => game.Shows("textField") && Text("textField") == Term("tutorial_we_basic"), "the first slide");
             game.Do("click nextBtn");
             Assert.Equal(Term("tutorial_we_subworlds"), Text("textField"));

@@ -18,14 +18,20 @@ namespace Constellation.Tests.WorldEditor
     public class WorldEditorTests
     {
         /// <summary>Logs the user in and clicks the play button of her first challenge (a teacher's: her first world).</summary>
-        internal static void PlayFirstChallenge(GameSession game, string user, string password)
+        /// <summary>A teacher's block opens by the clicks given before its play button shows.</summary>
+        internal static void PlayFirstChallenge(GameSession game, string user, string password, params string[] opening)
         {
             game.LogIn(user, password);
             game.Until(() => game.Shows("doneBtn"), "the news after login");
             game.Do("click doneBtn");
             game.Until(() => game.Shows("myChallengesBtn"), "the main menu");
             game.Do("click myChallengesBtn");
-            game.Until(() => game.Shows("playButton"), "the challenges");
+            game.Until(() => game.Shows(opening.FirstOrDefault() ?? "playButton"), "the challenges");
+            foreach (var click in opening)
+            {
+                game.Frames(30);
+                game.Do("click " + click);
+            }
             game.Frames(30);
             game.Do("click playButton");
         }
@@ -110,6 +116,18 @@ namespace Constellation.Tests.WorldEditor
             using var game = OpenChallenge();
             Assert.Equal(362653873, Place(game, "openNPCPanelButton", "Chevalier").PrefabId);
             Assert.Contains("RecentlyUsedNPCPanel\n  Chevalier_AddObjectButton", game.Show());
+        }
+
+        [Fact]
+        public void TheObjectPanelOpenedAgainLoadsItsIconsAgain()
+        {
+            using var game = OpenChallenge();
+            game.Do("click openWorldObjectPanelButton");
+            game.Until(() => game.Shows("Sapin_AddObjectButton"), "the objects panel");
+            game.Do("click openNPCPanelButton");
+            game.Do("click openWorldObjectPanelButton");
+            game.Until(() => game.Shows("Sapin_AddObjectButton")
+                && UnityEngine.Object.FindObjectsOfType<WorldEditing.UIElements.AddDecorationObjectButton>().All(b => b.IconImage.gameObject.activeSelf), "the icons loaded again");
         }
 
         [Fact]
@@ -427,7 +445,7 @@ namespace Constellation.Tests.WorldEditor
         public void TheTeacherOpensHerWorldGetsAFirstSubworldAndRenamesItInTheSettingsWindow()
         {
             using var game = new GameSession();
-            PlayFirstChallenge(game, "prof", "prof123");
+            PlayFirstChallenge(game, "prof", "prof123", "headerButton", "editButton");
             game.Until(() => game.Scene == "WorldEditor" && game.Resolve<IWorld>().ActiveSubWorld != null, "the editor");
             Assert.Equal(46, game.Resolve<IWorld>().ID);
             Assert.Single(game.Store.SubWorlds, x => (int)x["world"] == 46);
