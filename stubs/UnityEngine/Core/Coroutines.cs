@@ -111,7 +111,7 @@ namespace UnityEngine
             Running.RemoveAll(c => c.Done);
         }
 
-        internal static void Step(bool endOfFrame)
+        internal static void Step(bool endOfFrame, bool fixedUpdate = false)
         {
             foreach (var c in Running.ToArray())
             {
@@ -124,7 +124,7 @@ namespace UnityEngine
                     c.Done = true;
                     continue;
                 }
-                if (Ready(c, endOfFrame))
+                if (Ready(c, endOfFrame, fixedUpdate))
                 {
                     Advance(c);
                 }
@@ -132,8 +132,13 @@ namespace UnityEngine
             Running.RemoveAll(c => c.Done);
         }
 
-        private static bool Ready(Coroutine c, bool endOfFrame)
+        private static bool Ready(Coroutine c, bool endOfFrame, bool fixedUpdate)
         {
+            // as in Unity, a wait for the fixed update ends after the next FixedUpdate (the next frame's, when yielded in Update)
+            if ((c.Waiting is WaitForFixedUpdate) != fixedUpdate)
+            {
+                return false;
+            }
             switch (c.Waiting)
             {
                 case WaitForEndOfFrame _:

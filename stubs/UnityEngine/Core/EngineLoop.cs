@@ -66,6 +66,7 @@ namespace UnityEngine
             Guard(SceneManager.RunPendingLoads);
             Lifecycle.RunStarts();
             Lifecycle.RunAll("FixedUpdate");
+            Coroutines.Step(false, true);
             Lifecycle.RunAll("Update");
             RunTimers();
             Coroutines.Step(false);

@@ -77,6 +77,8 @@ namespace Constellation.Tests.WorldEditor
             }
             game.Do("release");
             Assert.Equal(pieces.Skip(4), Pieces());
+            game.Frames(2);
+            Assert.False(((WorldObject.DecorationObject.DecorationObjectFacade)pieces[4]).ChainableConnections.SouthWest);
             Assert.Empty(game.Resolve<IWorld>().ActiveSubWorld.WorldObjects.Values.Intersect(pieces.Take(4)));
         }
 

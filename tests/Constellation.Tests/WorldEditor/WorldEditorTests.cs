@@ -91,6 +91,16 @@ namespace Constellation.Tests.WorldEditor
             Click(panel.Find("FilterObjectBarColorizer").GetChild(1 + (int)global::Database.Metadata.Category.Chainables));
             game.Frames(2);
             Assert.Equal("Clôture Trottoir", Listed());
+            Click(panel.Find("FilterObjectBarColorizer").GetChild(0));
+            game.Frames(2);
+            Assert.Equal("Clôture Cône Lampadaire Maison Trottoir", Listed());
+            var all = panel.GetComponentsInChildren<TMPro.TMP_Text>().First(t => t.text == "Tous").transform.parent;
+            Click(all);
+            game.Frames(2);
+            Assert.Equal("Château Clôture Cône Lampadaire Maison Sapin Trottoir", Listed());
+            Click(all);
+            game.Frames(2);
+            Assert.Equal("Château Clôture Cône Lampadaire Maison Sapin Trottoir", Listed());
         }
 
         [Fact]

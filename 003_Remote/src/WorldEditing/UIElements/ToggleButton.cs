@@ -10,7 +10,11 @@ namespace WorldEditing.UIElements
 
         public bool ToggledOn { get; set; }
 
-        public void OnPointerClick(PointerEventData eventData) => OnClick();
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            ToggledOn = !ToggledOn;
+            OnClick();
+        }
 
         protected virtual void OnClick() => Clicked?.Invoke(this, EventArgs.Empty);
     }
