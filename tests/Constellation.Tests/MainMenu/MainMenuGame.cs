@@ -34,6 +34,16 @@ namespace Constellation.Tests.MainMenu
             UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == under).GetComponentsInChildren<TMP_Text>()
                 .Where(t => t.name == holder).Select(t => t.text).ToArray();
 
+        /// <summary>Clicks each named object in turn, after the frames that the block opened before takes to unfold.</summary>
+        public static void ClickEach(this GameSession game, params string[] clicks)
+        {
+            foreach (var click in clicks)
+            {
+                game.Frames(30);
+                game.Do("click " + click);
+            }
+        }
+
         /// <summary>Clicks the named button of the block that shows the given text.</summary>
         public static void ClickIn(this GameSession game, string text, string button)
         {

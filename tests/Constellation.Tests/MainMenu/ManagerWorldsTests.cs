@@ -16,11 +16,7 @@ namespace Constellation.Tests.MainMenu
         private static void OpenBlock(GameSession game, string world, params string[] clicks)
         {
             game.ClickIn(world, "headerButton");
-            foreach (var click in clicks)
-            {
-                game.Frames(30);
-                game.Do("click " + click);
-            }
+            game.ClickEach(clicks);
         }
 
         [Fact]

@@ -27,13 +27,7 @@ namespace Constellation.Tests.WorldEditor
             game.Until(() => game.Shows("myChallengesBtn"), "the main menu");
             game.Do("click myChallengesBtn");
             game.Until(() => game.Shows(opening.FirstOrDefault() ?? "playButton"), "the challenges");
-            foreach (var click in opening)
-            {
-                game.Frames(30);
-                game.Do("click " + click);
-            }
-            game.Frames(30);
-            game.Do("click playButton");
+            game.ClickEach(opening.Append("playButton").ToArray());
         }
 
         internal static GameSession OpenChallenge(GameSession game = null)
