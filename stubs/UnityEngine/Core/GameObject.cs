@@ -124,7 +124,8 @@ namespace UnityEngine
         {
             type = Concrete(type);
             var ok = IsPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Transform).IsAssignableFrom(type)
-                && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour);
+                && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour)
+                && !(typeof(Collider2D).IsAssignableFrom(type) && FindOwn(typeof(Collider2D)) != null);
             return ok ? AddComponent(type) : null;
         }
 

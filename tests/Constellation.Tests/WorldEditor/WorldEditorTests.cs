@@ -146,6 +146,11 @@ namespace Constellation.Tests.WorldEditor
             Drag(game, tree, 20, 20);
             game.Do("click confirmBtn");
             Assert.True(tree.IsSaved);
+            game.Do("click " + GameSession.Named(tree.Transform.gameObject));
+            game.Until(() => game.Shows("rotateBtn"), "the tree selected where it was dropped");
+            game.Do("click rotateBtn");
+            Assert.Equal(orientation, ((WorldObject.Base.BaseObjectFacade)tree).Orientation);
+            game.Do("click confirmBtn");
             void Select()
             {
                 ClickObject(game, tree);
