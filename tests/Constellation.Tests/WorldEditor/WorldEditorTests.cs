@@ -17,8 +17,7 @@ namespace Constellation.Tests.WorldEditor
     /// <summary>Léa opens her challenge to revise (L'île mystérieuse, user challenge 32, world 42) from her challenges list.</summary>
     public class WorldEditorTests
     {
-        /// <summary>Logs the user in and clicks the play button of her first challenge (a teacher's: her first world).</summary>
-        /// <summary>A teacher's block opens by the clicks given before its play button shows.</summary>
+        /// <summary>Logs the user in and clicks the play button of her first challenge (a teacher's: her first world, whose block opens by the clicks given).</summary>
         internal static void PlayFirstChallenge(GameSession game, string user, string password, params string[] opening)
         {
             game.LogIn(user, password);
