@@ -55,7 +55,7 @@ namespace AI.GenericActions
 				npcIsoAgent.SetRoute(clampedPath);
 
 				// Inform the action manager we used some APs.
-				var actionPoints = (int)Math.Ceiling((decimal)lastNodesIndex / TilesMovedPerActionPoint);
+				var actionPoints = (int)Math.Ceiling((decimal)Math.Min(lastNodesIndex, maximumTilesMovedHere) / TilesMovedPerActionPoint);
 
 				ActionPerformedEventHandler?.Invoke(this, new ActionPerformedArgs(actionPoints, pathWasClamped));
 			}
