@@ -57,6 +57,11 @@ namespace App {
         }
 
         private static void UpdateWindowName() {
+            if (Application.platform != RuntimePlatform.WindowsPlayer &&
+                Application.platform != RuntimePlatform.WindowsEditor) {
+                return;
+            }
+
             SetWindowText(FindWindow(null, "La Constellation de l'Ours"),
                 I2.Loc.LocalizationManager.GetTranslation("Game_Name"));
         }
