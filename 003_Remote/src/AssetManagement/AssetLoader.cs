@@ -15,6 +15,7 @@ namespace AssetManagement
     public class AssetLoader : MonoBehaviour
     {
         private readonly Dictionary<string, AssetBundle> bundles = new Dictionary<string, AssetBundle>();
+        private readonly HashSet<string> loadingBundles = new HashSet<string>();
 
         private static string BundlesPath
         {
@@ -41,10 +42,14 @@ namespace AssetManagement
         private IEnumerator LoadBundleAsync(string assetBundleName, Promise<AssetBundle> promise)
         {
             AssetBundle bundle;
+            while (loadingBundles.Contains(assetBundleName))
+                yield return null;
             if (!bundles.TryGetValue(assetBundleName, out bundle))
             {
+                loadingBundles.Add(assetBundleName);
                 var request = AssetBundle.LoadFromFileAsync(Path.Combine(BundlesPath, assetBundleName));
                 yield return request;
+                loadingBundles.Remove(assetBundleName);
                 bundle = request.assetBundle;
                 if (bundle == null)
                 {
