@@ -79,6 +79,9 @@ namespace Character.Controller
 
         private void AddOrientationListener()
         {
+            if (WorldObjectModel == null)
+                return;
+
             AddOrientationListenerImplementation();
 
             isListeningOrientation = true;
