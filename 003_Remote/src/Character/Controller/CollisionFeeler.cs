@@ -14,6 +14,7 @@ namespace Character.Controller
         private IsoObject obj;
         private IsoObject playerIsoObject;
         private FeelerType type;
+        private int overlapCount;
         public bool FeelerCollide { get; private set; }
 
         public float MovementForce => movementForce;
@@ -56,12 +57,14 @@ namespace Character.Controller
 
         private void OnIsoTriggerEnter(IsoCollider isoCollider)
         {
-            FeelerCollide = true;
+            overlapCount++;
+            FeelerCollide = overlapCount > 0;
         }
 
         private void OnIsoTriggerExit(IsoCollider isoCollider)
         {
-            FeelerCollide = false;
+            overlapCount--;
+            FeelerCollide = overlapCount > 0;
         }
 
         public void ChangeOrientation(Isometric.IsoOrientation.IsoOrientationType orientation)
