@@ -1,4 +1,4 @@
-// Engine stand-in (replaces Unity's UnityEngine): Animator holds its parameters and a one-second state clock; nothing is animated.
+// Engine stand-in (replaces Unity's UnityEngine): Animator holds its parameters and a one-second state clock; a trigger starts its state at once; nothing is animated.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -57,6 +57,8 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
         public void SetInteger(int id, int value) => parameters[id] = value;
         public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
+        public bool GetBool(string name) => parameters.TryGetValue(StringToHash(name), out var value) && value is true;
+        public bool IsInTransition(int layerIndex) => false;
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => Play(StringToHash(stateName), layer, normalizedTime);
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)

@@ -32,6 +32,10 @@ namespace Commands.PromiseCommands
         private IEnumerator animationComplete()
         {
             yield return new WaitForEndOfFrame();
+            while (animator.GetBool(actionId) || animator.IsInTransition(0))
+            {
+                yield return null;
+            }
             while (animator.GetCurrentAnimatorStateInfo(0).normalizedTime <= 0.9f)
             {
                 yield return null;
