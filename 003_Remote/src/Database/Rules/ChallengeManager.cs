@@ -43,10 +43,11 @@ namespace Database.Rules
                                                      .ToList());
             }
             
-            getChallengesOperation.ClassroomID = classroomManager.CurrentClassroom.ID;
+            var classroomID = classroomManager.CurrentClassroom.ID;
+            getChallengesOperation.ClassroomID = classroomID;
             return getChallengesOperation.Send().Then(challengeEntities =>
                 {
-                    RetrievedClassrooms.Add(classroomManager.CurrentClassroom.ID);
+                    RetrievedClassrooms.Add(classroomID);
                     foreach (var challengeEntity in challengeEntities)
                     {
                         if (Challenges.ContainsKey(challengeEntity.ID))
