@@ -81,12 +81,13 @@ namespace Database.Save
                                     $"SubWorldData NPCs: {subWorldData.NPCInstances.Count}");
             }
 
-            if (sceneObjectManager.DecorationObjects.Count != subWorldData.DecorationObjectInstances.Count)
+            int expectedDecorationCount = subWorldData.DecorationObjectInstances.Count(d => d != null);
+            if (sceneObjectManager.DecorationObjects.Count != expectedDecorationCount)
             {
                 throw new Exception(
                     "The number of DecorationObjects loaded does not match the number in the SubWorldData. \n" +
                     $"Loaded DecorationObjects: {sceneObjectManager.DecorationObjects.Count} \n" +
-                    $"SubWorldData DecorationObjects: {subWorldData.DecorationObjectInstances.Count}");
+                    $"SubWorldData DecorationObjects: {expectedDecorationCount}");
             }
         }
 
