@@ -53,7 +53,7 @@ namespace Isometric.IsoOrientation.OrientationBehavior.Simple
             int posY;
             if (isFlipped)
             {
-                var diff = Mathf.RoundToInt((RootIsoObject.sizeX - RootIsoObject.sizeY) / 2);
+                var diff = RootIsoObject.sizeX == isoSize.y && RootIsoObject.sizeY == isoSize.x ? 0 : Mathf.RoundToInt((isoSize.x - isoSize.y) / 2);
                 posX = Mathf.RoundToInt(model.Position.x + diff);
                 posY = Mathf.RoundToInt(model.Position.y - diff);
                 RootIsoObject.sizeX = isoSize.y;
@@ -61,7 +61,7 @@ namespace Isometric.IsoOrientation.OrientationBehavior.Simple
             }
             else
             {
-                var diff = Mathf.RoundToInt((RootIsoObject.sizeY - RootIsoObject.sizeX) / 2);
+                var diff = RootIsoObject.sizeX == isoSize.x && RootIsoObject.sizeY == isoSize.y ? 0 : Mathf.RoundToInt((isoSize.x - isoSize.y) / 2);
                 posX = Mathf.RoundToInt(model.Position.x - diff);
                 posY = Mathf.RoundToInt(model.Position.y + diff);
                 RootIsoObject.sizeX = isoSize.x;
