@@ -19,7 +19,8 @@ namespace Isometric.Pathfinding.Visualization
 
 		public void Start()
 		{
-			pathLine = GetComponent<LineRenderer>() ?? gameObject.AddComponent<LineRenderer>();
+			pathLine = GetComponent<LineRenderer>();
+			if (pathLine == null) pathLine = gameObject.AddComponent<LineRenderer>();
 			pathLine.material = new Material(Shader.Find("Sprites/Default"));
 			pathLine.startColor = PathColour;
 			pathLine.endColor = PathColour;
