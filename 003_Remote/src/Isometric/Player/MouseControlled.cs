@@ -94,7 +94,7 @@ namespace Isometric.Player
                 }
 
                 isoAgent.SetRoute(path);
-                var requiredActionPoints = (int) Math.Ceiling((decimal) tilesToBeMoved / tilesMovedPerActionPoint);
+                var requiredActionPoints = (int) Math.Ceiling((decimal) Math.Min(tilesToBeMoved, maxTilesAbleToMove) / tilesMovedPerActionPoint);
 
                 ActionPerformedEventHandler?.Invoke(this, new ActionPerformedArgs(requiredActionPoints, insufficientEnergy));
             }
