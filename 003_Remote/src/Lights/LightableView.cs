@@ -84,6 +84,13 @@ namespace Lights
         }
 
 
-        private void OnDestroy() { model.LightStateChanged -= LightStateChanged; }
+        private void OnDestroy()
+        {
+            model.LightStateChanged -= LightStateChanged;
+            foreach (var light in AllLights)
+            {
+                lightManager.SwitchedOnLights.Remove(light);
+            }
+        }
     }
 }
