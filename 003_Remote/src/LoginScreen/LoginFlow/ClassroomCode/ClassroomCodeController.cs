@@ -67,6 +67,7 @@ namespace LoginScreen.LoginFlow.ClassroomCode
         {
 			if (isValid)
 			{
+				view.ShowCorrectTick();
                 return PromiseUtil.Resolve();
 			}
 			if (validityCheckPromise != null && validityCheckPromise.CurState == PromiseState.Pending)
@@ -74,6 +75,7 @@ namespace LoginScreen.LoginFlow.ClassroomCode
 				return validityCheckPromise;
 			}
 			validityCheckPromise = new Promise();
+			var checkPromise = validityCheckPromise;
             
 			view.InputEnabled = false;
 			verifyClassroomCodeOperation.ShowSpinner = false;
@@ -83,11 +85,12 @@ namespace LoginScreen.LoginFlow.ClassroomCode
 				.Then(entity =>
 				{
 					view.InputEnabled = true;
+					if (checkPromise != validityCheckPromise) { return; }
 					view.ShowCorrectTick();
 					view.ConfirmBtnEnabled = true;
 					isValid = true;
                     if (ClassroomVerifiedEvent != null) { ClassroomVerifiedEvent (this, entity); }
-                    validityCheckPromise.Resolve();
+                    checkPromise.Resolve();
 				})
 				.Catch(ex =>
 				{
@@ -95,6 +98,7 @@ namespace LoginScreen.LoginFlow.ClassroomCode
 					if (ex is Events.UserDenyException) {
 						return;
 					}
+					if (checkPromise != validityCheckPromise) { return; }
 					
 					isValid = false;
 					view.ShowIncorrectCross();
