@@ -77,9 +77,14 @@ namespace LoginScreen.LoginFlow.ClassroomCode
                 }).Catch((exception) =>
                 {
                     var errorMessage = "";
+                    Debug.LogException(exception);
                     if (exception is InvalidOperationException)
                     {
                         return;
+                    }
+                    if (exception is Events.WebRequestException webException && webException.ErrorType == "ALREADY_EXIST")
+                    {
+                        errorMessage = I2.Loc.LocalizationManager.GetTranslation("join_classroom_already_exist");
                     }
                     if (!string.IsNullOrEmpty(errorMessage))
                     {
