@@ -63,7 +63,7 @@ namespace LoginScreen.LoginFlow.CreateAccount
         {
             CreateAccount().Then(result =>
             {
-                if (familyModeModel.Enabled)
+                if (result && familyModeModel.Enabled)
                 {
                     familyModeController.AddUser(createAccountModel.Username, createAccountModel.Password);
                 }
