@@ -132,17 +132,24 @@ namespace LoginScreen.LoginFlow.CreateAccount
 			{
 				return validityCheckPromise;
 			}
-			validityCheckPromise = new RSG.Promise<bool>();
+			var promise = new RSG.Promise<bool>();
+			validityCheckPromise = promise;
 			verifyUsernameOperation.ShowSpinner = false;
 			verifyUsernameOperation.Username = username;
 			verifyUsernameOperation.Send()
 				.Then(entity =>
 				{
-					validityCheckPromise.Resolve(entity.Available);
+					if (promise.CurState == RSG.PromiseState.Pending)
+					{
+						promise.Resolve(entity.Available);
+					}
 				})
 				.Catch(ex =>
 				{
-					validityCheckPromise.Reject(ex);
+					if (promise.CurState == RSG.PromiseState.Pending)
+					{
+						promise.Reject(ex);
+					}
 				});
 			return validityCheckPromise;
 		}
