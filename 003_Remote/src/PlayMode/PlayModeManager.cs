@@ -78,6 +78,7 @@ namespace PlayMode
             catch (System.IO.FileNotFoundException e)
             {
                 Debug.LogException(e);
+                stillLoaderManager.UnblockUi();
                 return PromiseUtil.Resolve();
             }
         }
