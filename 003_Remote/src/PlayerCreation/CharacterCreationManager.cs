@@ -237,7 +237,12 @@ namespace PlayerCreation
                         uiManager.ShowSmallBearPopUp(LocalizationManager.GetTranslation("Avatar_Saved"),
                             BearPopUp.BearType.SmallRanger);
                         return PromiseUtil.Resolve();
-                    });
+                    })
+                .Catch(ex =>
+                {
+                    SaveRequired = true;
+                    throw ex;
+                });
         }
 
         public void ChangeHeadColor(Color32 color)
