@@ -23,6 +23,7 @@ namespace PlayerCreation.UI.ChangePartButtons
         public void OnPointerClick(PointerEventData eventData)
         {
             characterCreationManager.ClearComponent(typeof(TMetadata));
+            characterCreationManager.MetadataCreatedEvent -= OnMetadataCreated;
             characterCreationManager.MetadataCreatedEvent += OnMetadataCreated;
             MarkSelected();
         }
@@ -32,6 +33,7 @@ namespace PlayerCreation.UI.ChangePartButtons
             backgroundImage.SetActive(true);
             image.color = Color.white;
 
+            characterCreationManager.ObjectChangedEvent -= OnChangedObject;
             characterCreationManager.ObjectChangedEvent += OnChangedObject;
         }
 
@@ -55,6 +57,7 @@ namespace PlayerCreation.UI.ChangePartButtons
         private void OnDestroy()
         {
             characterCreationManager.MetadataCreatedEvent -= OnMetadataCreated;
+            characterCreationManager.ObjectChangedEvent -= OnChangedObject;
         }
 
         public class CustomFactory<TButton> : IFactory<TButton> where TButton : NoPartButton<TMetadata>
