@@ -105,7 +105,13 @@ namespace Remote.Family
                 {
                     model.FamilyUsers.RemoveAll((x) => x.Username == username);
                     model.Save();
-                });
+                })
+                .Finally(
+                    () =>
+                    {
+                        accessTokenInterceptor.TokenInformation.Empty();
+                        accessTokenInterceptor.TokenInformation.Save(accessTokenInterceptor);
+                    });
         }
 
         public void FamilyUserLogin(FamilyUserStub user)
@@ -118,6 +124,7 @@ namespace Remote.Family
         private void OnRefreshTokenRetrieved(object sender, string newRefreshToken)
         {
             model.LoggedInStub.RefreshToken = newRefreshToken;
+            model.Save();
         }
 
         private void OnLogout(object sender, EventArgs e)
