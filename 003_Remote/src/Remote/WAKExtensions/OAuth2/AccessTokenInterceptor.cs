@@ -287,7 +287,8 @@ namespace Remote.WAKExtensions.OAuth2
             else
             {
                 signalBus.Fire(new AccessTokenFailedSignal(oAuthException));
-                Debug.LogException(oAuthException);
+                if (oAuthException != null)
+                    Debug.LogException(oAuthException);
                 oAuthException = null;
             }
 
