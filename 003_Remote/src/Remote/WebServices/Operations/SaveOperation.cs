@@ -35,7 +35,7 @@ namespace Remote.WebServices.Operations {
 		public override IPromise<SaveEntity> Send() {
 			WorldId = SaveEntity.World.ID;
 			if ( WorldId == 0 ) {
-				PromiseUtil.Reject<SaveEntity>( new InvalidURISegmentException( "WorldId", "SaveOperation" ));
+				return PromiseUtil.Reject<SaveEntity>( new InvalidURISegmentException( "WorldId", "SaveOperation" ));
 			}
 			return base.Send();
 		}
