@@ -58,6 +58,7 @@ namespace ScheduledEvent
 
 		private void FetchCurrentEvent()
 		{
+			currentEvent = default(ScheduledEvent);
 			foreach (var pair in ScheduledEventConstants.EventPairs)
 			{
 				if (UnityEngine.RemoteSettings.GetBool(pair.Key))
