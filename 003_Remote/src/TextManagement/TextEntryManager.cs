@@ -102,6 +102,7 @@ namespace TextManagement
                 .Then(textEntry =>
                 {
                     Entries = textEntry;
+                    ClearWordCount();
                     OnTextLoadedEvent?.Invoke(this, EventArgs.Empty);
 
                     return Entries;
