@@ -6,7 +6,7 @@ using Zenject;
 
 namespace TriggerSystem.BarkBubbles.ConclusionBubble
 {
-    public class ConclusionBubbleInstaller : Installer<PlayBarkBubbleInstaller>
+    public class ConclusionBubbleInstaller : Installer<ConclusionBubbleInstaller>
     {
         private readonly PlayModeState playModeState;
         private readonly TextEntry text;
