@@ -25,6 +25,9 @@ namespace TriggerSystem.Results
 	            InvokeRepeating("Shake", 0, 9);
             }
 
+            if (bubble == null)
+                return Promise.Resolved();
+
             return bubble.Open()
                 .Then(PromiseUtil.Resolve)
                 .Catch(Debug.LogException);
