@@ -18,7 +18,7 @@ namespace UI.BlockUI
         {
             mainShieldShown = isMainShield || mainShieldShown;
 
-            if (IsShieldActive || mainShieldShown)
+            if (IsShieldActive)
             {
                 return;
             }
