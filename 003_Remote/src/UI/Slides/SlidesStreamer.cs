@@ -124,7 +124,11 @@ namespace UI.Slides
                 image.sprite = gameob.GetComponent<SpriteRenderer>().sprite;
 
                 ShowTextAndNav(currentSlide);
-            }).Catch(Debug.LogException);
+            }).Catch(ex =>
+            {
+                Debug.LogException(ex);
+                ShowTextAndNav(currentSlide);
+            });
         }
 
         private void ShowTextAndNav(SlideModel slide)
