@@ -53,7 +53,8 @@ namespace UI.UIElements.Challenges
             else
             {
                 uiManager.ShowYesNoPopup(LocalizationManager.GetTranslation("Send_to_teacher_but_still_revision"))
-                    .Then(TrySendToTeacher);
+                    .Then(TrySendToTeacher)
+                    .Catch(error => { clicked = false; });
             }
         }
 
