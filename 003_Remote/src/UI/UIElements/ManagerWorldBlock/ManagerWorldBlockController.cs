@@ -256,7 +256,11 @@ namespace UI.UIElements.ManagerWorldBlock
 				model.FromEntity(entity);
 				var sceneState = user.ID == model.UserID ? GameScene.Manager : GameScene.Classroom;
 				sceneChangeManager.ChangeScene(sceneState, (IWorldModel)model, true);
-			}).Catch(Debug.LogException);
+			}).Catch(ex =>
+			{
+				Debug.LogException(ex);
+				launchingWorld = false;
+			});
 		}
 
 		#endregion Private Methods
