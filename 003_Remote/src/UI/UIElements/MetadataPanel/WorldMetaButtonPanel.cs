@@ -47,8 +47,9 @@ namespace UI.UIElements.MetadataPanel
 
         public IEnumerator DisableButtons()
         {
-            foreach (Transform button in ContentTransform)
+            while (ContentTransform.childCount > 0)
             {
+                Transform button = ContentTransform.GetChild(0);
                 button.gameObject.SetActive(false);
                 button.SetParent(ContentTransform.parent, false);
             }
