@@ -126,8 +126,9 @@ namespace UI
         {
             if (currentUniqueWindow != null)
             {
-                HideWindow(currentUniqueWindow);
-                return currentUniqueWindow;
+                var hiddenWindow = currentUniqueWindow;
+                HideWindow(hiddenWindow);
+                return hiddenWindow;
             }
 
             CheckIfWindowsRemaining();
