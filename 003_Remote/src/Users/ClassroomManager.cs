@@ -128,7 +128,9 @@ namespace Users
 
         private IPromise CacheMyClassrooms()
         {
-            return GetMyClassrooms().Then(classroomEntities =>
+            var promise = new Promise();
+
+            GetMyClassrooms().Then(classroomEntities =>
             {
                 var classrooms =
                     classroomEntities.Select(entity => classroomFactory.Create(entity)).ToList().Where(x =>
@@ -137,15 +139,23 @@ namespace Users
                 classroomCache.Classrooms = classrooms;
 
                 return PromiseUtil.Resolve();
-            }).Catch(exception =>
+            }).Then(() => promise.Resolve()).Catch(exception =>
             {
                 Debug.LogException(exception);
 
                 if (exception is WebRequestException webException)
                     webExceptionHandler.DisplayWebRequestException(webException,
                         WebExceptionButtons.Retry | WebExceptionButtons.Close)
-                        .Then(CacheMyClassrooms);
+                        .Then(CacheMyClassrooms)
+                        .Then(() => promise.Resolve())
+                        .Catch(retryException => { if (classroomCache.Classrooms != null) promise.Resolve(); else promise.Reject(retryException); });
+                else if (classroomCache.Classrooms != null)
+                    promise.Resolve();
+                else
+                    promise.Reject(exception);
             });
+
+            return promise;
         }
 
         private IPromise<List<ClassroomEntity>> GetMyClassrooms()
