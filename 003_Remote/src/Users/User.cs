@@ -58,7 +58,7 @@ namespace Users
         {
             return getMyUserOperation.Send().Then(userEntity =>
             {
-                this.userEntity = userEntity;
+                UserEntity = userEntity;
                 CacheRefreshedEvent?.Invoke(this, EventArgs.Empty);
             }).Catch(Debug.LogException);
         }
