@@ -14,7 +14,9 @@ namespace Utils.UI
         public void Initialize(GameObject content)
         {
             this.content = content;
-            canvasGroup = content.GetComponent<CanvasGroup>() ?? content.AddComponent<CanvasGroup>();
+            canvasGroup = content.GetComponent<CanvasGroup>();
+            if (canvasGroup == null)
+                canvasGroup = content.AddComponent<CanvasGroup>();
         }
 
         public IPromise Show()
