@@ -89,7 +89,7 @@ namespace WorldEditing.Interactions
 				timer.WaitForEndOfFrame()
 					.Then(() =>
 					{
-						if (shown)
+						if (shown && TriggerIndicator != null)
 						{
 							TriggerIndicator.gameObject.SetActive(true);
 						}
