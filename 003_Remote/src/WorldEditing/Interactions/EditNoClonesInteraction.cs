@@ -56,6 +56,7 @@ namespace WorldEditing.Interactions
 				rendererMaterial.Renderer.material = rendererMaterial.Material;
 				rendererMaterial.Renderer.material.renderQueue = -1;
 			}
+			rendererMaterials.Clear();
 			gameObject.ColorizeAllSprites(new Color32(255, 255, 255, 255));
 		}
 		
