@@ -102,6 +102,7 @@ namespace WorldEditing.Managers
             {
                 Debug.LogException(ex);
                 uiShieldManager.UnblockUi();
+                stateModel.CanInteractWithObjects = true;
             });
         }
 
