@@ -87,6 +87,7 @@ namespace WorldEditing.Managers
                     .Then(() => stillLoaderManager.UnblockUi(false))
                     .Then(() => startChallengeCommand.Execute())
                     .Done(() => WorldCreatedEvent?.Invoke(this, EventArgs.Empty), ex => {
+                    stillLoaderManager.UnblockUi(false);
                     Debug.LogException(ex);
                     if (ex is WebRequestException exception)
                     {
