@@ -74,7 +74,7 @@ namespace WorldEditing.UIElements.Subworld
             var result = world.SubWorlds.First(x => x.ID == world.ActiveSubWorld.ID);
             subworldIndexField.text = (result.OrderPosition + 1).ToString();
 
-            var textEntriesInActiveSubworld = textEntryManager.GetEntries(x => x.SubWorldId != world.ActiveSubWorld.ID);
+            var textEntriesInActiveSubworld = textEntryManager.GetEntries(x => x.SubWorldId == world.ActiveSubWorld.ID);
 
             needRevisionIndicator.SetActive(textEntriesInActiveSubworld.Any(x => x.NeedsRevision));
         }
