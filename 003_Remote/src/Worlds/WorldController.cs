@@ -181,7 +181,12 @@ namespace Worlds
 				{
 					stillLoaderManager.BlockUi();
 					uiManager.HideAllWindow();
-				}).Then(() => ActiveSubWorld.Save()).Then(() => ActiveSubWorld.Dispose()).Then(() => Load(ID)).Then(() => stillLoaderManager.UnblockUi());
+				}).Then(() => ActiveSubWorld.Save()).Then(() => ActiveSubWorld.Dispose()).Then(() => Load(ID)).Then(() => stillLoaderManager.UnblockUi())
+				.Catch(ex =>
+				{
+					stillLoaderManager.UnblockUi();
+					HandleLoadError(ex);
+				});
 		}
 
 		public IPromise Load(int key)
