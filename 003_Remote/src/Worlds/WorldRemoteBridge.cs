@@ -81,10 +81,8 @@ namespace Worlds
 				   {
 					   worldModel.Name = worldName;
 				   }
-
-				   uiShield.UnblockUi();
 			   }
-			);
+			).Finally(() => uiShield.UnblockUi());
 		}
 
 		public IPromise<SubWorldModel> AddSubWorld(ChapterRules chapterRules, bool isInitial = false, IList<SubWorldModel> connectedSubWorlds = null)
