@@ -172,7 +172,17 @@ namespace Constellation
                     var command = console.ConsoleCommands.Select(c => (c, m: c.GetType().GetMethod(words[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)))
                         .FirstOrDefault(x => x.m?.GetParameters().Length == args.Length);
                     if (command.m == null) goto default;
-                    command.m.Invoke(command.c, command.m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+                    object[] values;
+                    try
+                    {
+                        values = command.m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+                    }
+                    catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+                    {
+                        output.WriteLine("? " + line);
+                        return 0;
+                    }
+                    command.m.Invoke(command.c, values);
                     return 1;
                 default:
                     output.WriteLine("? " + line);
