@@ -98,6 +98,7 @@ namespace WorldEditing.Managers
             catch (FileNotFoundException e)
             {
                 Debug.LogException(e);
+                stillLoaderManager.UnblockUi(false);
             }
         }
 
