@@ -20,7 +20,7 @@ namespace Database.Save
         {
             //Remove deleted in game objects first
             model.LoadedData.DecorationObjectInstances.RemoveAll(
-                x => sceneObjectManager.DecorationObjects.All(y => x.InstanceId != y.Value.InstanceId));
+                x => x == null || sceneObjectManager.DecorationObjects.All(y => x.InstanceId != y.Value.InstanceId));
 
             model.LoadedData.NPCInstances.RemoveAll(
                 x => sceneObjectManager.NPCs.All(y => x.InstanceId != y.Value.InstanceId));

@@ -139,7 +139,7 @@ namespace WorldEditing.Commands
         {
             var subWorld = new SubWorldData();
 
-            foreach (DecorationObjectModel instance in originContent.DecorationObjectInstances)
+            foreach (DecorationObjectModel instance in originContent.DecorationObjectInstances.Where(x => x != null))
             {
                 subWorld.DecorationObjectInstances.Add(new DecorationObjectModel(instance));
             }
