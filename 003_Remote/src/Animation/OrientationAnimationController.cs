@@ -41,6 +41,9 @@ namespace Animation
 		/// </summary>
 		private void OnEnable()
 		{
+			if (worldObjectModel == null)
+				return;
+
 			ClearOrientationListener();
 			AddOrientationListener();
 			ChangeOrientation();
