@@ -95,6 +95,8 @@ namespace Constellation.Tests.WorldEditor
         public void TheDebugConsoleOfTheEditorAddsObjects()
         {
             using var game = OpenChallenge();
+            game.Do("console CreateFishTrucks two");
+            Assert.Contains("? console CreateFishTrucks two", game.Output.ToString());
             game.Do("console CreateFishTrucks 2");
             game.Until(() => UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>().Count(t => t.name == "house_small(Clone)") == 2, "the two houses");
         }

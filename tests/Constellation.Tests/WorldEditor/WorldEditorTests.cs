@@ -70,6 +70,7 @@ namespace Constellation.Tests.WorldEditor
             Assert.Equal(2, game.Store.SubWorlds.Count(x => (int)x["world"] == 42));
             Assert.Equal(7, game.Resolve<ITextEntryManager>().WordCount);
             Assert.Contains("Ajoute une conclusion", game.Show());
+            Assert.True(game.Shows("needRevisionIndicator"), "the active subworld's text needs revision");
         }
 
         private static int Trees() => UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>().Count(t => t.name == "tree_pine(Clone)");
@@ -420,6 +421,10 @@ namespace Constellation.Tests.WorldEditor
             game.Resolve<IChallengeProvider>().CurrentChallenge.Rules.MinWordCount = 50;
             game.Do("click handInChallengeBtn");
             game.Until(() => game.Shows("YesNoPopup(Clone)"), "the revision warning");
+            game.Do("click DenyButton");
+            game.Until(() => !game.Shows("YesNoPopup(Clone)"), "the revision warning declined");
+            game.Do("click handInChallengeBtn");
+            game.Until(() => game.Shows("YesNoPopup(Clone)"), "the revision warning again");
             game.Do("click ConfirmButton");
             game.Until(() => game.Shows("ValidationFeedbackWindow(Clone)"), "the validation feedback");
             game.Resolve<IChallengeProvider>().CurrentChallenge.Rules.MinWordCount = 5;
