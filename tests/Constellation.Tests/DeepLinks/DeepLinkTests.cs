@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Constellation.Tests.DeepLinks
 {
-    // The game's side of the deep-link jobs (D3, D5): links handed to DeepLinkManager as the start, the file watcher or
+    // The game's side of the deep-link jobs: links handed to DeepLinkManager as the start, the file watcher or
     // the platform provider hand them on, then DeepLinkHandler's login and scene branches.
     public class DeepLinkTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Constellation.Tests.DeepLinks
 {
-    // D4: the macOS provider's native library exists only on macOS; here a small library built for this host plays it
+    // The macOS provider's native library exists only on macOS; here a small library built for this host plays it
     // (it keeps the callback that the provider registers and calls it when a link comes).
     public class MacLinkProviderTests
     {

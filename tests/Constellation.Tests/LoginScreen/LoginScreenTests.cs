@@ -16,7 +16,7 @@ using Object = UnityEngine.Object;
 
 namespace Constellation.Tests.LoginScreen
 {
-    /// <summary>The login screen's jobs (L0-L14 of jobs.md section 3), typed as a player types them.</summary>
+    /// <summary>The login screen's jobs, typed as a player types them.</summary>
     public class LoginScreenTests
     {
         private static string Text(string name) =>

@@ -54,7 +54,7 @@ namespace Constellation.Tests.PlayMode
         }
 
         [Fact]
-        public void X0_ExploringShowsTheIntroductionThenTheTitleWithThePlayerAtTheStartPassageWritingNothing()
+        public void ExploringShowsTheIntroductionThenTheTitleWithThePlayerAtTheStartPassageWritingNothing()
         {
             string Saved(GameSession g) => JsonConvert.SerializeObject(new object[] { g.Store.Worlds, g.Store.SubWorlds, g.Store.TextEntries, g.Store.UserChallenges });
             using var game = Linked(2, "code-lea", 31);
@@ -71,7 +71,7 @@ namespace Constellation.Tests.PlayMode
         }
 
         [Fact]
-        public void X1_AClickedTileIsReachedByAPathAndArrowKeysWalkTurningTheBody()
+        public void AClickedTileIsReachedByAPathAndArrowKeysWalkTurningTheBody()
         {
             using var game = InNordhavn();
             ClickTile(game, 4, 15);
@@ -90,7 +90,7 @@ namespace Constellation.Tests.PlayMode
         }
 
         [Fact]
-        public void X2_X4_ThePassageLoadsTheNextIslandWhoseEndTellsTheConclusionThenAsksToLeaveToTheMainMenu()
+        public void ThePassageLoadsTheNextIslandWhoseEndTellsTheConclusionThenAsksToLeaveToTheMainMenu()
         {
             using var game = InNordhavn();
             game.Do("key RightArrow down");
@@ -105,7 +105,7 @@ namespace Constellation.Tests.PlayMode
         }
 
         [Fact]
-        public void X4_TheMainMenuButtonAsksThenLeavesToTheWorldsAndChallenges()
+        public void TheMainMenuButtonAsksThenLeavesToTheWorldsAndChallenges()
         {
             using var game = InNordhavn();
             Assert.False(game.Shows("goToWorldEditBtn") && GameObject.Find("goToWorldEditBtn") != null, "a completed world is not editable");
@@ -120,7 +120,7 @@ namespace Constellation.Tests.PlayMode
         }
 
         [Fact]
-        public void X5_ExploringOnesCorrectedWorldShowsTheTeachersCommentAndLeavingTakesItOutOfTheNewlyCorrected()
+        public void ExploringOnesCorrectedWorldShowsTheTeachersCommentAndLeavingTakesItOutOfTheNewlyCorrected()
         {
             using var game = Linked(2, "code-lea", 0, "MainMenu", "WorldsAndChallenges");
             game.Until(() => game.Shows("exploreButton"), "the corrected world's explore button");
@@ -141,7 +141,7 @@ namespace Constellation.Tests.PlayMode
         }
 
         [Fact]
-        public void X6_TheTeacherCorrectingAClassmatesWorldSendsStateAndCommentAndOpensThePlatformOnTheReview()
+        public void TheTeacherCorrectingAClassmatesWorldSendsStateAndCommentAndOpensThePlatformOnTheReview()
         {
             var console = Console.Out;
             var printed = new System.IO.StringWriter();
@@ -172,7 +172,7 @@ namespace Constellation.Tests.PlayMode
         }
 
         [Fact]
-        public void X3_X7_TheIslandJumperSwitchesIslandAndTheInfoPanelsNameChallengePlayerIslandAndUserChallenge()
+        public void TheIslandJumperSwitchesIslandAndTheInfoPanelsNameChallengePlayerIslandAndUserChallenge()
         {
             using var game = InNordhavn();
             Assert.Equal(("Le village du nord", "Léa", "Le port", "#31"), (Field("challengeInfo"), Field("playerInfo"), Field("subWorldInfo"), Field("userChallengeIdPanel")));
@@ -187,7 +187,7 @@ namespace Constellation.Tests.PlayMode
         }
 
         [Fact]
-        public void X7_ClickingTheInfoBoxExpandsItsFieldsAndClickingAgainFoldsThem()
+        public void ClickingTheInfoBoxExpandsItsFieldsAndClickingAgainFoldsThem()
         {
             using var game = InNordhavn();
             var box = Bubble<global::PlayMode.UI.ExpandableInfo.ExpandableInfoBox>();
@@ -250,7 +250,7 @@ namespace Constellation.Tests.PlayMode
         private static WorldObject.NPCObject.INPCObject Knight(GameSession game) => Island(game).WorldObjects.Values.OfType<WorldObject.NPCObject.INPCObject>().Single();
 
         [Fact]
-        public void X2_WalkingNearTheNpcOpensItsBarkBubbleWithItsText()
+        public void WalkingNearTheNpcOpensItsBarkBubbleWithItsText()
         {
             using var game = InTheForest();
             var bubble = Bubble<TriggerSystem.BarkBubbles.PlayBarkBubble.PlayBarkBubbleView>();

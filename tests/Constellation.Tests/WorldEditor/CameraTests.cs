@@ -7,7 +7,7 @@ using static Constellation.Tests.WorldEditor.WorldEditorTests;
 
 namespace Constellation.Tests.WorldEditor
 {
-    /// <summary>W19: screenshots, the editor's tutorial slides and its debug console.</summary>
+    /// <summary>Screenshots, the editor's tutorial slides and its debug console.</summary>
     public class CameraTests
     {
         private static string Term(string term) => I2.Loc.LocalizationManager.GetTranslation(term);
