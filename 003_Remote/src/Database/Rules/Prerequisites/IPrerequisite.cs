@@ -1,7 +1,10 @@
 namespace Database.Rules.Prerequisites
 {
-    public interface IPrerequisite
-    {
-        ValidationResult Validate();
-    }
+	/// <summary>
+	/// Base Interface for a Challenge Prerequisites
+	/// </summary>
+	public interface IPrerequisite
+	{
+		ValidationResult Validate();
+	}
 }
