@@ -266,7 +266,7 @@ namespace Constellation
 
         private static void SceneCamera<T>() where T : Component
         {
-            var camera = (GameObject)Object.Instantiate(GameObject.Placeholder("Main Camera"));
+            var camera = Object.Instantiate(GameObject.Placeholder("Main Camera"));
             camera.name = "Main Camera";
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();

@@ -62,7 +62,7 @@ namespace hg.ApiWebKit.providers
                     headers[header.Key] = string.Join(", ", header.Value);
                 }
                 return new HttpResponse(request, watch.Elapsed.TotalSeconds, headers, null, Encoding.UTF8.GetString(data), data,
-                    (HttpStatusCode)(int)answer.StatusCode);
+                    (HttpStatusCode)answer.StatusCode);
             }
             catch (Exception e)
             {

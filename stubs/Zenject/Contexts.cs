@@ -215,7 +215,7 @@ namespace Zenject
             {
                 if (instance == null)
                 {
-                    var go = (GameObject)Object.Instantiate(GameObject.Placeholder("ProjectContext"));
+                    var go = Object.Instantiate(GameObject.Placeholder("ProjectContext"));
                     go.name = "ProjectContext";
                     Object.DontDestroyOnLoad(go);
                     instance = go.AddComponent<ProjectContext>();
@@ -315,7 +315,7 @@ namespace Zenject
             }
             try
             {
-                var go = (GameObject)Object.Instantiate(GameObject.Placeholder("SceneContext"));
+                var go = Object.Instantiate(GameObject.Placeholder("SceneContext"));
                 go.name = "SceneContext";
                 var context = go.AddComponent<SceneContext>();
                 if (Registered.TryGetValue(scene.name, out var addInstallers))

@@ -670,7 +670,7 @@ namespace Zenject
             GameObject copy;
             try
             {
-                copy = (GameObject)Object.Instantiate(source, parent);
+                copy = Object.Instantiate(source, parent);
             }
             finally
             {

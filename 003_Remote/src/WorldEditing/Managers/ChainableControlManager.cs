@@ -101,23 +101,23 @@ namespace WorldEditing.Managers
             switch (isoOrientation)
             {
                 case IsoOrientationType.SouthWest:
-                    newIsoPosition = new Vector2((float) targetIsoObject.positionX - targetIsoObject.sizeX,
-                                                 (float) targetIsoObject.positionY);
+                    newIsoPosition = new Vector2(targetIsoObject.positionX - targetIsoObject.sizeX,
+                                                 targetIsoObject.positionY);
                     break;
                 case IsoOrientationType.SouthEast:
                     newIsoPosition =
-                        new Vector2((float) targetIsoObject.positionX,
-                                    (float) targetIsoObject.positionY - targetIsoObject.sizeY);
+                        new Vector2(targetIsoObject.positionX,
+                                    targetIsoObject.positionY - targetIsoObject.sizeY);
                     break;
                 case IsoOrientationType.NorthWest:
                     newIsoPosition =
-                        new Vector2((float) targetIsoObject.positionX,
-                                    (float) targetIsoObject.positionY + targetIsoObject.sizeY);
+                        new Vector2(targetIsoObject.positionX,
+                                    targetIsoObject.positionY + targetIsoObject.sizeY);
                     break;
                 case IsoOrientationType.NorthEast:
                     newIsoPosition =
-                        new Vector2((float) targetIsoObject.positionX + targetIsoObject.sizeX,
-                                    (float) targetIsoObject.positionY);
+                        new Vector2(targetIsoObject.positionX + targetIsoObject.sizeX,
+                                    targetIsoObject.positionY);
                     break;
             }
 
@@ -254,20 +254,20 @@ namespace WorldEditing.Managers
             switch (isoType)
             {
                 case IsoOrientationType.SouthWest:
-                    position = new Vector3((float) targetIsoObject.positionX - targetIsoObject.sizeX,
-                                           (float) targetIsoObject.positionY);
+                    position = new Vector3(targetIsoObject.positionX - targetIsoObject.sizeX,
+                                           targetIsoObject.positionY);
                     break;
                 case IsoOrientationType.SouthEast:
-                    position = new Vector3((float) targetIsoObject.positionX,
-                                           (float) targetIsoObject.positionY - targetIsoObject.sizeY);
+                    position = new Vector3(targetIsoObject.positionX,
+                                           targetIsoObject.positionY - targetIsoObject.sizeY);
                     break;
                 case IsoOrientationType.NorthWest:
-                    position = new Vector3((float) targetIsoObject.positionX,
-                                           (float) targetIsoObject.positionY + targetIsoObject.sizeY);
+                    position = new Vector3(targetIsoObject.positionX,
+                                           targetIsoObject.positionY + targetIsoObject.sizeY);
                     break;
                 case IsoOrientationType.NorthEast:
-                    position = new Vector3((float) targetIsoObject.positionX + targetIsoObject.sizeX,
-                                           (float) targetIsoObject.positionY);
+                    position = new Vector3(targetIsoObject.positionX + targetIsoObject.sizeX,
+                                           targetIsoObject.positionY);
                     break;
             }
 

@@ -255,7 +255,7 @@ namespace UI.UIElements.ManagerWorldBlock
 			{
 				model.FromEntity(entity);
 				var sceneState = user.ID == model.UserID ? GameScene.Manager : GameScene.Classroom;
-				sceneChangeManager.ChangeScene(sceneState, (IWorldModel)model, true);
+				sceneChangeManager.ChangeScene(sceneState, model, true);
 			}).Catch(ex =>
 			{
 				Debug.LogException(ex);
