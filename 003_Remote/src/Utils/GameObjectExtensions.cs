@@ -7,8 +7,7 @@ namespace Utils
         public static T AddComponent<T>(this GameObject go, T toAdd)
             where T : Component
         {
-            var copyComponent = go.AddComponent<T>().GetCopyOf(toAdd);
-            return copyComponent;
+            return go.AddComponent<T>().GetCopyOf(toAdd);
         }
 
         public static Bounds GetSpriteRenderersBounds(this GameObject self)

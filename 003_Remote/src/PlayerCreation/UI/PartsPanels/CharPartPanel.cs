@@ -57,8 +57,7 @@ namespace PlayerCreation.UI.PartsPanels
             public TPanel Create()
             {
                 var panelObject = diContainer.InstantiatePrefab(settings.CharPartPanelPrefab);
-                var panel = diContainer.InstantiateComponent<TPanel>(panelObject);
-                return panel;
+                return diContainer.InstantiateComponent<TPanel>(panelObject);
             }
         }
     }
