@@ -8,7 +8,7 @@ using static Constellation.Tests.WorldEditor.WorldEditorTests;
 namespace Constellation.Tests.WorldEditor
 {
     /// <summary>Screenshots, the editor's tutorial slides and its debug console.</summary>
-    public class CameraTests
+    public class ScreenshotTutorialAndConsoleTests
     {
         private static string Term(string term) => I2.Loc.LocalizationManager.GetTranslation(term);
 
