@@ -440,18 +440,18 @@ namespace WorldObject
 
             this.obAtCorner = null;
 
-            var g = IsoUtilsFunctions.GetObjectsAtPosition(pos, this.isoWorldManager.IsoWalkWorld);
-            foreach (var poGA in g)
+            var objectsAtPos = IsoUtilsFunctions.GetObjectsAtPosition(pos, this.isoWorldManager.IsoWalkWorld);
+            foreach (var objectAtPos in objectsAtPos)
             {
-                if (!poGA)
+                if (!objectAtPos)
                     continue;
                 if (!this.gameObject)
                     continue;
-                if (poGA.Equals(null))
+                if (objectAtPos.Equals(null))
                     continue;
-                if (poGA.name == this.gameObject.name)
+                if (objectAtPos.name == this.gameObject.name)
                 {
-                    this.obAtCorner = poGA.GetComponent<IsoObject>();
+                    this.obAtCorner = objectAtPos.GetComponent<IsoObject>();
                     return true;
                 }
             }

@@ -80,13 +80,13 @@ namespace Isometric.Player
                 movementApprovedIndicator.transform.position = cameraCanvas.transform.TransformPoint(position);
                 var tilesToBeMoved = foundPath.NodeCount-1; //We don't wanna count the tile where the char is located 
                 Path path;
-                var insufficientEnergy = true;
+                var completed = true;
                 var maxTilesAbleToMove = turnBasedActor.AvailableActionPoints * tilesMovedPerActionPoint;
 
                 if (tilesToBeMoved > maxTilesAbleToMove)
                 {
                     path = PathfindingUtils.ClampPath(foundPath, maxTilesAbleToMove);
-                    insufficientEnergy = false;
+                    completed = false;
                 }
                 else
                 {
@@ -96,7 +96,7 @@ namespace Isometric.Player
                 isoAgent.SetRoute(path);
                 var requiredActionPoints = (int) Math.Ceiling((decimal) Math.Min(tilesToBeMoved, maxTilesAbleToMove) / tilesMovedPerActionPoint);
 
-                ActionPerformedEventHandler?.Invoke(this, new ActionPerformedArgs(requiredActionPoints, insufficientEnergy));
+                ActionPerformedEventHandler?.Invoke(this, new ActionPerformedArgs(requiredActionPoints, completed));
             }
             else
             {

@@ -18,8 +18,8 @@ namespace Remote.ExceptionCommands
 
         public IPromise Execute(WebRequestException ex, WebExceptionButtons buttons = WebExceptionButtons.Close)
         {
-            var i2 = buttons.HasFlag(WebExceptionButtons.Retry) ? "Error_Generic" : "Error_Generic_WithoutRetry";
-            var message = GetTranslation(i2, true, 0, true);
+            var term = buttons.HasFlag(WebExceptionButtons.Retry) ? "Error_Generic" : "Error_Generic_WithoutRetry";
+            var message = GetTranslation(term, true, 0, true);
             return uiManager.ShowErrorMessage(message, buttons);
         }
     }

@@ -90,10 +90,9 @@ namespace WorldEditing.Interactions
                 return;
             }
 
-            var transform1 = transform;
-            bool posDelta = lastPos != transform1.position;
-            lastPos = transform1.position;
-            if (posDelta)
+            bool hasMoved = lastPos != transform.position;
+            lastPos = transform.position;
+            if (hasMoved)
             {
                 validateDrag.CheckPos();
             }
@@ -129,7 +128,7 @@ namespace WorldEditing.Interactions
             }
             else
             {
-                if (posDelta) // Only if we have moved positin
+                if (hasMoved) // Only if we have moved positin
                 {
                     if (Input.mousePosition.x > Screen.width - DRAG_CAM_MARGIN_X)
                     {

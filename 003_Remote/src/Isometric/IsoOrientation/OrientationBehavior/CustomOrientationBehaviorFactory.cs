@@ -22,10 +22,10 @@ namespace Isometric.IsoOrientation.OrientationBehavior
 
 		public IOrientationBehavior Create(GameObject parent, IIsoOrientationDef def)
 		{
-			var notClicObject = 0;
+			var receiverChildCount = 0;
 			if (parent.GetComponent<NpcReceiverList>() != null && parent.GetComponent<NpcReceiverList>().NpcReceivers.Count != 0)
 			{
-				notClicObject = 1;
+				receiverChildCount = 1;
 			}
 			var rootIsoObject = parent.GetComponent<IsoObject>();
 
@@ -39,22 +39,22 @@ namespace Isometric.IsoOrientation.OrientationBehavior
 			var visualChildCount = parent.transform.GetChild(0).childCount;
 			if (def.IsFourDirections)
 			{
-				if (visualChildCount == 2+notClicObject)
+				if (visualChildCount == 2+receiverChildCount)
 				{
 					return container.Instantiate<FourSidesTwoVisualSimpleOrientator>(new[] {rootIsoObject});
 				}
-				if (visualChildCount == 4+notClicObject)
+				if (visualChildCount == 4+receiverChildCount)
 				{
 					return container.Instantiate<FourSideFourVisualSimpleOrientator>(new[] {rootIsoObject});
 				}
 			}
 			else
 			{
-				if (visualChildCount == 1+notClicObject)
+				if (visualChildCount == 1+receiverChildCount)
 				{
 					return container.Instantiate<SingleVisualSimpleOrientator>(new[] {rootIsoObject});
 				}
-				if (visualChildCount == 2+notClicObject)
+				if (visualChildCount == 2+receiverChildCount)
 				{
 					return container.Instantiate<TwoSideSimpleOrientator>(new[] {rootIsoObject});
 				}

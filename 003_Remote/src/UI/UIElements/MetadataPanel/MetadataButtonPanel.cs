@@ -98,12 +98,12 @@ namespace UI.UIElements.MetadataPanel
             var total =
                 allButtonsList.Count > NO_BUTTONS_TO_LOAD_AT_START ? NO_BUTTONS_TO_LOAD_AT_START : allButtonsList.Count;
 
-            for (int i = 0, aux = 0; i < allButtonsList.Count && aux < total; i++)
+            for (int i = 0, loadedCount = 0; i < allButtonsList.Count && loadedCount < total; i++)
             {
                 if (allButtonsList[i].gameObject.activeInHierarchy)
                 {
                     allButtonsList[i].LoadIcon();
-                    aux++;
+                    loadedCount++;
                 }
             }
         }
