@@ -22,8 +22,8 @@ namespace MainMenu
             this.signalBus.Subscribe<ChangeSectionSignal>(OnSectionChanged);
             Elements = elements;
 
-            var hs = new HashSet<MainMenuSections>();
-            if (!Elements.All(x=> hs.Add(x.MenuSection)))
+            var seenSections = new HashSet<MainMenuSections>();
+            if (!Elements.All(x=> seenSections.Add(x.MenuSection)))
             {
                 throw new ZenjectException("You have injected more that one element with the same MainMenuSectionthis is not allowed. Each section can only be available once");
             }

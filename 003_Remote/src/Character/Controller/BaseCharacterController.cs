@@ -100,14 +100,14 @@ namespace Character.Controller
             if (!gameob)
                 return;
 
-            var s = gameob.GetComponent<ChangeableParts.TwoSided.BaseTwoSidedObject>();
+            var twoSided = gameob.GetComponent<ChangeableParts.TwoSided.BaseTwoSidedObject>();
 
-            if (s != null)
+            if (twoSided != null)
             {
                 if (isFront)
-                    s.FaceFront();
+                    twoSided.FaceFront();
                 else
-                    s.FaceBack();
+                    twoSided.FaceBack();
             }
         }
     }

@@ -47,11 +47,11 @@ namespace UI.UIElements.Popup
             NoInternetText.gameObject.SetActive(false);
             InternetRestoredText.gameObject.SetActive(true);
 
-            var img1 = Panel.GetComponent<UnityEngine.UI.Image>();
-            var img2Color = new Color(0, 255, 0, img1.color.a);
+            var panelImage = Panel.GetComponent<UnityEngine.UI.Image>();
+            var restoredColor = new Color(0, 255, 0, panelImage.color.a);
 
             DOTween.Sequence()
-                .Append(img1.DOColor(img2Color, 0.1f))
+                .Append(panelImage.DOColor(restoredColor, 0.1f))
                 .AppendInterval(2)
                 .Append(Panel.DOAnchorPosY(HIDDEN_Y_POS, TIME_TO_HIDE))
                 .AppendCallback(delegate
