@@ -148,14 +148,20 @@ namespace Users
                         WebExceptionButtons.Retry | WebExceptionButtons.Close)
                         .Then(CacheMyClassrooms)
                         .Then(() => promise.Resolve())
-                        .Catch(retryException => { if (classroomCache.Classrooms != null) promise.Resolve(); else promise.Reject(retryException); });
-                else if (classroomCache.Classrooms != null)
-                    promise.Resolve();
+                        .Catch(ResolveWithCacheOrReject);
                 else
-                    promise.Reject(exception);
+                    ResolveWithCacheOrReject(exception);
             });
 
             return promise;
+
+            void ResolveWithCacheOrReject(Exception exception)
+            {
+                if (classroomCache.Classrooms != null)
+                    promise.Resolve();
+                else
+                    promise.Reject(exception);
+            }
         }
 
         private IPromise<List<ClassroomEntity>> GetMyClassrooms()

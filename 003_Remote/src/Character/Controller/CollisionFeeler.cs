@@ -15,7 +15,7 @@ namespace Character.Controller
         private IsoObject playerIsoObject;
         private FeelerType type;
         private int overlapCount;
-        public bool FeelerCollide { get; private set; }
+        public bool FeelerCollide => overlapCount > 0;
 
         public float MovementForce => movementForce;
 
@@ -58,13 +58,11 @@ namespace Character.Controller
         private void OnIsoTriggerEnter(IsoCollider isoCollider)
         {
             overlapCount++;
-            FeelerCollide = overlapCount > 0;
         }
 
         private void OnIsoTriggerExit(IsoCollider isoCollider)
         {
             overlapCount--;
-            FeelerCollide = overlapCount > 0;
         }
 
         public void ChangeOrientation(Isometric.IsoOrientation.IsoOrientationType orientation)
