@@ -446,12 +446,18 @@ namespace Constellation.Tests.WorldEditor
             var rules = game.Resolve<IChallengeProvider>().CurrentChallenge.Rules;
             var validator = game.Resolve<ChallengeValidator>();
             Assert.Empty(validator.Validate(rules));
+            // the intro's and the conclusion's word counts count only where that text is mandatory
+            rules.MaxIntroWordCount = 3;
+            rules.MinConclusionWordCount = 5;
+            Assert.Empty(validator.Validate(rules));
             rules.MinWordCount = 8;
             rules.MaxWordCount = 3;
+            rules.MandatoryIntro = true;
             rules.MandatoryConclusion = true;
             rules.MinIntroWordCount = 10;
             Assert.Equal(new[] { ValidationResult.DoesNotMeetMinimumWords, ValidationResult.ExceedsMaximumWords,
-                ValidationResult.IntroTextDoesNotMeetMinimumWords, ValidationResult.ConclusionTextDoesNotExist }, validator.Validate(rules));
+                ValidationResult.IntroTextDoesNotMeetMinimumWords, ValidationResult.IntroTextExceedsMaximumWords,
+                ValidationResult.ConclusionTextDoesNotExist, ValidationResult.ConclusionTextDoesNotMeetMinimumWords }, validator.Validate(rules));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Database.Rules.Prerequisites
         {
             var maxConclusionWorkCount = challengeProvider.CurrentChallenge.Rules.MaxConclusionWordCount;
             
-            if (maxConclusionWorkCount <= 0)
+            if (maxConclusionWorkCount <= 0 || !challengeProvider.CurrentChallenge.Rules.MandatoryConclusion)
             {
                 // This check is ignored.
                 return ValidationResult.None;

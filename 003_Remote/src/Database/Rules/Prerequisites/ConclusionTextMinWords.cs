@@ -19,7 +19,7 @@ namespace Database.Rules.Prerequisites
         {
             var minConclusionWordCount = challengeProvider.CurrentChallenge.Rules.MinConclusionWordCount;
             
-            if (minConclusionWordCount <= 0)
+            if (minConclusionWordCount <= 0 || !challengeProvider.CurrentChallenge.Rules.MandatoryConclusion)
             {
                 return ValidationResult.None;
             }

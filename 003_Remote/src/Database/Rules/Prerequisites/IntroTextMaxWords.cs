@@ -19,7 +19,7 @@ namespace Database.Rules.Prerequisites
         {
             var maxIntroWordCount = challengeProvider.CurrentChallenge.Rules.MaxIntroWordCount;
             
-            if (maxIntroWordCount <= 0)
+            if (maxIntroWordCount <= 0 || !challengeProvider.CurrentChallenge.Rules.MandatoryIntro)
             {
                 // This check is ignored.
                 return ValidationResult.None;

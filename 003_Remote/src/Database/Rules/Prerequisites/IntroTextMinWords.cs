@@ -21,7 +21,7 @@ namespace Database.Rules.Prerequisites
         {
             var minIntroWordCount = challengeProvider.CurrentChallenge.Rules.MinIntroWordCount;
             
-            if (minIntroWordCount <= 0)
+            if (minIntroWordCount <= 0 || !challengeProvider.CurrentChallenge.Rules.MandatoryIntro)
             {
                 return ValidationResult.None;
             }
