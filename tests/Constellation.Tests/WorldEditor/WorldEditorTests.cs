@@ -120,6 +120,14 @@ namespace Constellation.Tests.WorldEditor
             using var game = OpenChallenge();
             Assert.Equal(362653873, Place(game, "openNPCPanelButton", "Chevalier").PrefabId);
             Assert.Contains("RecentlyUsedNPCPanel\n  Chevalier_AddObjectButton", game.Show());
+            // the panel keeps three: the fourth NPC takes the oldest's button, which loads its icon again
+            var recent = GameObject.Find("RecentlyUsedNPCPanel").transform;
+            foreach (var name in new[] { "Brigadière", "Cheval", "Dragon" })
+            {
+                Place(game, "openNPCPanelButton", name);
+                game.Until(() => recent.GetChild(0).name == name + "_AddObjectButton", name + " recently used");
+            }
+            Assert.False(recent.GetChild(0).GetComponent<WorldEditing.UIElements.AddNPCButton>().IconImage.gameObject.activeSelf);
         }
 
         [Fact]

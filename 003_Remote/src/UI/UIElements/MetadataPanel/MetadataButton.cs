@@ -221,8 +221,8 @@ namespace UI.UIElements.MetadataPanel
         {
             protected override void OnDespawned(MetadataButton<TMetadata> item)
             {
-                item.Metadata = default(TMetadata);
                 item.UnloadIcon();
+                item.Metadata = default(TMetadata);
             }
 
             protected override void Reinitialize(TMetadata metadata, MetadataButton<TMetadata> item)
