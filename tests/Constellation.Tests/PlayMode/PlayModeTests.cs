@@ -151,12 +151,26 @@ namespace Constellation.Tests.PlayMode
                 using var game = Linked(1, "code-prof", 33);
                 game.Until(() => game.Shows("WorldTitleStart(Clone)") && game.Shows("finishWorkBtn"), "the owner's title and the finish panel");
                 Assert.Equal(("Tom", "Le village de Tom"), (Text("nameField"), Text("worldNameField")));
+                game.Until(() => Bubble<IntroductionBubbleView>()?.IsOpen == true, "the introduction");
+                game.Do("click closeButton");
+                // the server refusing the state: its error shows, and no completion window
+                var userChallenge = game.Store.UserChallenges.First(x => (int)x["id"] == 33);
+                game.Store.UserChallenges.Remove(userChallenge);
+                game.Do("click finishWorkBtn");
+                game.Until(() => game.Shows("FinishWorkPopup(Clone)"), "the finish popup");
+                game.ClickEach("completedStateBtn", "ConfirmButton");
+                game.Until(() => game.Shows("TextButtonPopup(Clone)") || game.Shows("FinishWorkCompletePopup(Clone)"), "the error");
+                game.Frames(30);
+                Assert.False(game.Shows("FinishWorkCompletePopup(Clone)"));
+                Assert.Contains("Impossible de terminer le défi.", game.Show());
+                game.Do("click ConfirmButton");
+                game.Until(() => !game.Shows("TextButtonPopup(Clone)"), "the error closed");
+                game.Store.UserChallenges.Add(userChallenge);
                 game.Do("click finishWorkBtn");
                 game.Until(() => game.Shows("FinishWorkPopup(Clone)"), "the finish popup");
                 game.Do("click needRevisionStateBtn");
                 game.Do("type commentTextArea Ajoute des personnages.");
                 game.Do("click ConfirmButton");
-                var userChallenge = game.Store.UserChallenges.First(x => (int)x["id"] == 33);
                 game.Until(() => (string)userChallenge["status"] == "NEED_REVISION", "the sent state");
                 Assert.Equal("Ajoute des personnages.", (string)userChallenge["comments"].Last["comment"]);
                 game.Do("click goTeacherPlatformBtn");

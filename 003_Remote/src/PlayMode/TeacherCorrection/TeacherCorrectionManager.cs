@@ -87,6 +87,7 @@ namespace PlayMode.TeacherCorrection
         {
             uiManager.CreateTwoChoicePromise(finishWorkFactory.Create())
                 .Then(SubmitWorkFinish)
+                .Then(ShowCompleteWindow)
                 .Catch(ex =>
                 {
                     if (ex is Events.UserDenyException) return;
@@ -96,7 +97,6 @@ namespace PlayMode.TeacherCorrection
                         I2.Loc.LocalizationManager.GetTranslation("403_finish_challenge_error"),
                         WebExceptionButtons.Close);
                 })
-                .Then(ShowCompleteWindow)
                 .Catch(Debug.LogException);
         }
 
