@@ -30,7 +30,7 @@ namespace UI.UIElements.Popup
         {
             if (view != null)
             {
-                return PromiseUtil.Resolve();
+                return promise;
             }
             if (promise != null)
             {
