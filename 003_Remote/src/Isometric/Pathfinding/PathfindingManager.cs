@@ -109,8 +109,8 @@ namespace Isometric.Pathfinding
 				return true; //Path exists if you place the selected object -> so you can place this decoration
 			}
 
-			ChangeAreaWalkabalitity(originPos, originSize, false);
 			ChangeAreaWalkabalitity(worldObject.Position, worldObject.Size, true);
+			ChangeAreaWalkabalitity(originPos, originSize, false);
 
 			return false;
 		}
