@@ -1,6 +1,5 @@
 using RSG;
 using UnityEngine;
-using Utils;
 using Utils.Timer;
 
 namespace UI.UIElements.Popup
